@@ -1,0 +1,42 @@
+using System;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Controls;
+
+
+namespace Sprinkler {
+	//***********************************************************************************
+	//親機階層用コンバータ
+	//***********************************************************************************
+	public class ItemsPanelOrientationConverter : IValueConverter {
+		/// <summary>
+		/// Returns Horizontal for every presenter inside a TreeViewItem. Any other value gives
+		/// Binding.DoNothing, which leaves the target unchanged.
+		/// </summary>
+		public object Convert( object value, Type targetType, object parameter, System.Globalization.CultureInfo culture ) {
+			ItemsPresenter	presenter = value as ItemsPresenter;
+			if( presenter == null )
+				return Binding.DoNothing;
+
+			TreeViewItem item = presenter.TemplatedParent as TreeViewItem;
+			if( item == null ) {
+				return Binding.DoNothing;
+			}
+
+			Connect_Remote	header;
+			header = item.Header as Connect_Remote;
+			string name = header.Name;
+
+
+			ItemsControl itemsControl = ItemsControl.ItemsControlFromItemContainer( item );
+
+			return Orientation.Horizontal;
+		}
+		/// <summary>
+		/// Only one-way binding is supported.
+		/// </summary>
+		public object ConvertBack( object value, Type targetType, object parametaer, System.Globalization.CultureInfo culture ) {
+			throw new NotSupportedException("failed");
+		}
+	}
+}

@@ -1,0 +1,696 @@
+namespace WaterSpCLRDLL
+{
+	/// <summary>
+	/// Owns a 64-byte native route buffer that is freed on Dispose or by the finalizer. The nested
+	/// types mirror the command and reply records of the radio protocol, and the static fields hold
+	/// the reserved marker values used in replies.
+	/// </summary>
+	public class WaterSpCLR : global::System.IDisposable
+	{
+		/// <summary>
+		/// The finalizer path reaches ___finalize directly. Only native memory is released there,
+		/// because other managed objects may already have been finalized.
+		/// </summary>
+		~WaterSpCLR() { Dispose(false); }
+		private unsafe byte* CLRDeviceRoute;
+
+		/// <summary>
+		/// The 64-byte native allocation matches DefMAXHOP_COUNT and the 64-byte managed route in
+		/// RegistRouteInfo_CLI, so one route byte per hop fits up to 64 hops. Every construction
+		/// writes 64 into the static DefMAXHOP_COUNT, which overwrites any value a caller assigned
+		/// earlier.
+		/// </summary>
+		public unsafe WaterSpCLR() { byte* t1 = (byte*)NativeMethods.OperatorNew(64u); CLRDeviceRoute = t1; DefMAXHOP_COUNT = 64; }
+		private void __dtor() { ___finalize(); }
+		/// <summary>
+		/// The pointer is set to null after the delete, so a second Dispose, or the finalizer
+		/// running after Dispose, finds null and does not free the buffer twice.
+		/// </summary>
+		private unsafe void ___finalize() { if (CLRDeviceRoute != null) { NativeMethods.OperatorDelete(CLRDeviceRoute); CLRDeviceRoute = null; } }
+
+		/// <summary>
+		/// No instance data is passed to the native call, so the limit is not tied to this object.
+		/// </summary>
+		public void MyTdWaterSp_SetMyMaxHopCount(int count) { NativeMethods.TdWaterSp_SetMaxHopCount(count); }
+		public int MyTdWaterSp_GetMyMaxHopCount() { int t1 = NativeMethods.TdWaterSp_GetMaxHopCount(); return t1; }
+
+		public void MyTdWaterSp_SetMyMaxSprinklerCount(int count) { NativeMethods.TdWaterSp_SetMaxSprinklerCount(count); }
+		public int MyTdWaterSp_GetMyMaxSprinklerCount() { int t1 = NativeMethods.TdWaterSp_GetMaxSprinklerCount(); return t1; }
+		/// <summary>
+		/// The native result is cast to int. Callers compare it as a plain int.
+		/// </summary>
+		public int MyTdWaterSp_GetErrorState() { int t1 = (int)NativeMethods.TdWaterSp_GetErrorState(); return t1; }
+
+		/// <summary>
+		/// Both branches end in ___finalize. The split only keeps the usual Dispose(bool) shape for
+		/// subclasses that override it.
+		/// </summary>
+		protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+		/// <summary>
+		/// SuppressFinalize comes after the release, so the finalizer does not run again for an
+		/// object that is already disposed.
+		/// </summary>
+		public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+
+		/// <summary>
+		/// This is a static field and can be written, so every instance shares it. The WaterSpCLR
+		/// constructor resets it to 64.
+		/// </summary>
+		public static int DefMAXHOP_COUNT = 64;
+		/// <summary>
+		/// The byte markers reserve 254 for an error, 255 for the end and 253 for the "MY" end. A
+		/// real geo, temperature or humidity reading with one of these values cannot be told apart
+		/// from the marker.
+		/// </summary>
+		public static byte DefGEOERRDATA = 254;
+		public static byte DefTEMPRERRDATA = 254;
+		public static byte DefRHERRDATA = 254;
+		public static byte DefGEOENDDATA = 255;
+		public static byte DefGEOMYENDDATA = 253;
+		public static byte DefTEMPRENDDATA = 255;
+		public static byte DefTEMPRMYENDDATA = 253;
+		public static byte DefRHENDDATA = 255;
+		public static byte DefRHMYENDDATA = 253;
+		/// <summary>
+		/// The per-download counts equal the array sizes in the receive records: 60 sprinkler
+		/// entries and 120 humidity entries. With 30 packets each, a full download holds at most 30
+		/// × 60 = 1800 sprinkler entries and 30 × 120 = 3600 humidity entries.
+		/// </summary>
+		public static int DefSPRONEDOWNLOAD_COUNT = 60;
+		public static int DefRHONEDOWNLOAD_COUNT = 120;
+		public static int DefSPRALLDOWNLOADPACKET_COUNT = 30;
+		public static int DefRHALLDOWNLOADPACKET_COUNT = 30;
+		/// <summary>
+		/// The 32-bit sprinkler markers repeat the byte markers in every byte. For example,
+		/// 0xFEFEFEFE is 254 four times and 0xFDFDFDFD is 253 four times.
+		/// </summary>
+		public static uint DefSPRDOWNLOADEND_DATA = 0xFFFFFFFF;
+		public static uint DefSPRDOWNLOADERR_DATA = 0xFEFEFEFE;
+		public static uint DefSPRDOWNLOADMYEND_DATA = 0xFDFDFDFD;
+		/// <summary>
+		/// This is a 16-bit marker returned for a failed valve opening. It is kept distinct from
+		/// the 32-bit log markers.
+		/// </summary>
+		public static ushort DefSPROPENBULBERR_DATA = 0xFFF0;
+
+		/// <summary>
+		/// Holds one device's addressing and its hop route. The route is a fixed 64-byte array, and
+		/// only the first HopLength bytes are filled from the caller.
+		/// </summary>
+		public class RegistRouteInfo_CLI : global::System.IDisposable
+		{
+			~RegistRouteInfo_CLI() { Dispose(false); }
+			private uint SerialID;
+			private ushort GroupID;
+			private ushort AddrID;
+			private ushort ChannelID;
+			private ushort DeviceID;
+			private int HopLength;
+			private byte[] DeviceRoute;
+			private bool unique_stat;
+
+			/// <summary>
+			/// The route array is sized to the 64-hop maximum up front, so SetRegistRouteInfo never
+			/// reallocates it.
+			/// </summary>
+			public RegistRouteInfo_CLI() { SerialID = 0; GroupID = 0; AddrID = 0; DeviceID = 0; ChannelID = 0; HopLength = 0; DeviceRoute = new byte[64]; unique_stat = false; }
+			private void __dtor() { ___finalize(); }
+			/// <summary>
+			/// Only the reference is dropped. The garbage collector reclaims the array itself,
+			/// since no native memory is held here.
+			/// </summary>
+			private void ___finalize() { if (DeviceRoute != null) { DeviceRoute = null; DeviceRoute = null; } }
+
+			public void SetRegistRouteInfo(ushort groupID, ushort channelID, int hopLength, byte[] deviceRoute)
+			{
+				GroupID = groupID;
+				ChannelID = channelID;
+				HopLength = hopLength;
+
+				// HopLength must be between 0 and 64, and deviceRoute must hold at least HopLength
+				// bytes. Otherwise an IndexOutOfRangeException is thrown after the IDs have
+				// already been updated. A zero or negative length copies nothing. Bytes past
+				// HopLength keep their earlier values.
+				for (int i = 0; i < HopLength; ++i)
+				{
+					DeviceRoute[i] = deviceRoute[i];
+				}
+			}
+
+			public uint GetSerialID() { uint t1 = SerialID; return t1; }
+			public void SetSerialID(uint serialID) { SerialID = serialID; }
+			public ushort GetGroupID() { ushort t1 = GroupID; return t1; }
+			public void SetGroupID(ushort groupID) { GroupID = groupID; }
+			public ushort GetAddrID() { ushort t1 = AddrID; return t1; }
+			public void SetAddrID(ushort addrID) { AddrID = addrID; }
+			public ushort GetChannelID() { ushort t1 = ChannelID; return t1; }
+			public void SetChannelID(ushort channelID) { ChannelID = channelID; }
+			public ushort GetDeviceID() { ushort t1 = DeviceID; return t1; }
+			public void SetDeviceID(ushort deviceID) { DeviceID = deviceID; }
+			public int GetHopLength() { int t1 = HopLength; return t1; }
+			/// <summary>
+			/// This changes only the count. The route bytes are left as they were.
+			/// </summary>
+			public void SetHopLength(int hopLength) { HopLength = hopLength; }
+			/// <summary>
+			/// The internal array is returned, not a copy, so writes by the caller change the
+			/// stored route.
+			/// </summary>
+			public byte[] GetDeviceRoute() { byte[] t1 = DeviceRoute; return t1; }
+			public bool GetUniqueStat() { bool t1 = unique_stat; return t1; }
+			public void SetUniqueStat(bool stat) { unique_stat = stat; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Addressing for one device without a route. It holds no native memory, so disposing it
+		/// releases nothing.
+		/// </summary>
+		public class DeviceInfoComData_CLI : global::System.IDisposable
+		{
+			~DeviceInfoComData_CLI() { Dispose(false); }
+			private uint SerialID;
+			private ushort GroupID;
+			private ushort AddrID;
+			private ushort ChannelID;
+
+			public DeviceInfoComData_CLI() { SerialID = 0; GroupID = 0; AddrID = 0; ChannelID = 0; }
+			private void __dtor() { ___finalize(); }
+			/// <summary>
+			/// Empty on purpose: the class has no native resource to release.
+			/// </summary>
+			private void ___finalize() { }
+
+			public uint GetSerialID() { uint t1 = SerialID; return t1; }
+			public void SetSerialID(uint serialID) { SerialID = serialID; }
+			public ushort GetGroupID() { ushort t1 = GroupID; return t1; }
+			public void SetGroupID(ushort groupID) { GroupID = groupID; }
+			public ushort GetAddrID() { ushort t1 = AddrID; return t1; }
+			public void SetAddrID(ushort addrID) { AddrID = addrID; }
+			public ushort GetChannelID() { ushort t1 = ChannelID; return t1; }
+			public void SetChannelID(ushort channelID) { ChannelID = channelID; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds link-quality samples with from/to addresses and a signed RSSI value.
+		/// </summary>
+		public class RSSIInfoComData_CLI : global::System.IDisposable
+		{
+			~RSSIInfoComData_CLI() { Dispose(false); }
+			private ushort[] From;
+			private ushort[] To;
+			private sbyte[] Rssi;
+
+			public RSSIInfoComData_CLI() { From = new ushort[128]; To = new ushort[128]; Rssi = new sbyte[64]; }
+			private void __dtor() { ___finalize(); }
+			private void ___finalize() { if (From != null) { From = null; From = null; }
+				if (To != null) { To = null; To = null; }
+				if (Rssi != null) { Rssi = null; Rssi = null; } }
+
+			public ushort[] GetFrom() { ushort[] t1 = From; return t1; }
+			/// <summary>
+			/// Reads exactly four values from the pointer, so the source must have at least four
+			/// readable elements. Only slots 0 to 3 are written.
+			/// </summary>
+			public unsafe void SetFrom(ushort* from)
+			{
+				for (int i = 0; i < 4; ++i)
+				{
+					From[i] = *(from + i);
+				}
+			}
+			public ushort[] GetTo() { ushort[] t1 = To; return t1; }
+			public unsafe void SetTo(ushort* to)
+			{
+				for (int i = 0; i < 4; ++i)
+				{
+					To[i] = *(to + i);
+				}
+			}
+			public sbyte[] GetRssi() { sbyte[] t1 = Rssi; return t1; }
+			public unsafe void SetRssi(sbyte* rssi)
+			{
+				for (int i = 0; i < 4; ++i)
+				{
+					Rssi[i] = *(rssi + i);
+				}
+			}
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Pairs command data of any type with the route it is sent over. Disposing it disposes
+		/// both.
+		/// </summary>
+		public class AllComData_CLI<T> : global::System.IDisposable
+		{
+			~AllComData_CLI() { Dispose(false); }
+			public T cmdData;
+			/// <summary>
+			/// Readonly and created with the container, so every instance always has a route object
+			/// to fill.
+			/// </summary>
+			public readonly RegistRouteInfo_CLI rRoute_CLI = new RegistRouteInfo_CLI();
+
+			private void __dtor() { ___finalize(); }
+			private void ___finalize()
+			{
+				// cmdData is disposed only if it implements IDisposable. A null value or a plain
+				// value type is skipped.
+				var __dtor = this.cmdData as global::System.IDisposable;
+				if (__dtor != null)
+					__dtor.Dispose();
+			}
+
+			public void SetRegistRouteInfo(ushort groupID, ushort channelID, int hopLength, byte[] deviceRoute) { rRoute_CLI.SetRegistRouteInfo(groupID, channelID, hopLength, deviceRoute); }
+
+			protected virtual void Dispose(bool disposing)
+			{
+				// The finally block makes sure the route is disposed even if disposing cmdData
+				// throws. The finalizer branch leaves rRoute_CLI alone, because that object has
+				// its own finalizer.
+				if (disposing) { try { __dtor(); } finally { ((global::System.IDisposable)rRoute_CLI).Dispose(); } }
+				else { ___finalize(); }
+			}
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds the clock-setting command. The send bytes and their length both come from the
+		/// native record.
+		/// </summary>
+		public class Cmd_SetTime_CLI : global::System.IDisposable
+		{
+			~Cmd_SetTime_CLI() { Dispose(false); }
+			private unsafe Cmd_SetTime* cmd_SetTime;
+			private uint SetTime;
+			private uint DiffTime;
+			private uint SmrTime;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_SetTime != null) { NativeMethods.OperatorDelete(cmd_SetTime); cmd_SetTime = null; } }
+
+			/// <summary>
+			/// Returns a native pointer to the encoded command. Its length is given by
+			/// GetAllSendSize, so the two calls must refer to the same record.
+			/// </summary>
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_SetTime(cmd_SetTime); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_SetTime(cmd_SetTime); return t1; }
+
+			public uint GetSetTime() { uint t2 = SetTime; return t2; }
+			public void SetSetTime(uint setTime) { SetTime = setTime; }
+			public uint GetdiffTime() { uint t3 = DiffTime; return t3; }
+			public void SetDiffTime(uint diffTime) { DiffTime = diffTime; }
+			public uint GetSmrTime() { uint t4 = SmrTime; return t4; }
+			public void SetSmrTime(uint smrTime) { SmrTime = smrTime; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		public class Cmd_GetTime_CLI : global::System.IDisposable
+		{
+			~Cmd_GetTime_CLI() { Dispose(false); }
+			private unsafe Cmd_GetTime* cmd_GetTime;
+			private uint GetTime;
+			private uint DiffTime;
+			private uint SmrTime;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_GetTime != null) { NativeMethods.OperatorDelete(cmd_GetTime); cmd_GetTime = null; } }
+			public uint GetGetTime() { uint t1 = GetTime; return t1; }
+			public void SetGetTime(uint getTime) { GetTime = getTime; }
+			public uint GetDiffTime() { uint t2 = DiffTime; return t2; }
+			public void SetDiffTime(uint diffTime) { DiffTime = diffTime; }
+			public uint GetSmrTime() { uint t3 = SmrTime; return t3; }
+			public void SetSmrTime(uint smrTime) { SmrTime = smrTime; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds the valve-opening command with the time at which the valve closes.
+		/// </summary>
+		public class Cmd_OpenBulb_CLI : global::System.IDisposable
+		{
+			~Cmd_OpenBulb_CLI() { Dispose(false); }
+			private uint CloseTime;
+			private unsafe Cmd_OpenBulb* cmd_OpenBulb;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_OpenBulb != null) { NativeMethods.OperatorDelete(cmd_OpenBulb); cmd_OpenBulb = null; } }
+			public uint GetCloseTime() { uint t1 = CloseTime; return t1; }
+			public void SetCloseTime(uint closeTime) { CloseTime = closeTime; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// One schedule entry. The fields are public so that callers fill them directly before
+		/// sending.
+		/// </summary>
+		public class OneSprinklerInfo_CLI : global::System.IDisposable
+		{
+			~OneSprinklerInfo_CLI() { Dispose(false); }
+			public byte No;
+			public ushort SprTime;
+			public ushort SprData;
+			public byte RhData;
+			public ushort DelayTime;
+			public unsafe OneSprinklerInfo* oneSprinklerInfo;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (oneSprinklerInfo != null) { NativeMethods.OperatorDelete(oneSprinklerInfo); oneSprinklerInfo = null; } }
+
+			/// <summary>
+			/// The size is computed by the native side from the native entry, not from the managed
+			/// fields.
+			/// </summary>
+			public unsafe int getSize() {int t1 = NativeMethods.TdWaterSp_OneSprinklerInfo_getSize(oneSprinklerInfo); return t1; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds a schedule upload of up to 62 entries. InfoCount is stored separately and is not
+		/// checked against the array length.
+		/// </summary>
+		public class Cmd_SetSprinklerInfo_CLI : global::System.IDisposable
+		{
+			~Cmd_SetSprinklerInfo_CLI() { Dispose(false); }
+			private unsafe Cmd_SetSprinklerInfo* cmd_SetSprinklerInfo;
+			private ushort Offset;
+			private int InfoCount;
+			/// <summary>
+			/// The array starts with 62 null slots, so callers must create each entry before using
+			/// it.
+			/// </summary>
+			public OneSprinklerInfo_CLI[] Info = new OneSprinklerInfo_CLI[62];
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_SetSprinklerInfo != null) { NativeMethods.OperatorDelete(cmd_SetSprinklerInfo); cmd_SetSprinklerInfo = null; }
+				// The loop bound 62 must match the array size above. Null slots fail the as-cast
+				// and are skipped.
+				if (Info != null) { for (int i=0; i < 62; ++i) { global::System.IDisposable __dtor = this.Info[i] as global::System.IDisposable; if (__dtor != null) __dtor.Dispose(); }
+				Info = null; Info = null; } }
+
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_SetSprinklerInfo(cmd_SetSprinklerInfo); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_SetSprinklerInfo(cmd_SetSprinklerInfo); return t1; }
+			public ushort GetOffset() { ushort t1 = Offset; return t1; }
+			public void SetOffset(ushort offset) { Offset = offset; }
+			public int GetInfoCount() { int t1 = InfoCount; return t1; }
+			public void SetInfoCount(int infoCount) { InfoCount = infoCount; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		public class OneSprinklerSendInfo_CLI : global::System.IDisposable
+		{
+			~OneSprinklerSendInfo_CLI() { Dispose(false); }
+			private unsafe OneSprinklerSendInfo* oneSprinklerSendInfo;
+			private ushort SetNum;
+			private ushort SetCount;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (oneSprinklerSendInfo != null) { NativeMethods.OperatorDelete(oneSprinklerSendInfo); oneSprinklerSendInfo = null; } }
+			public ushort GetSetNum() { ushort t1 = SetNum; return t1; }
+			public void SetSetNum(ushort setNum) { SetNum = setNum; }
+			public ushort GetSetCount() { ushort t1 = SetCount; return t1; }
+			public void SetSetCount(ushort setCount) { SetCount = setCount; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds the request for reading a schedule. The single Info entry is created with the
+		/// command and disposed with it.
+		/// </summary>
+		public class Cmd_GetSprinklerInfo_Send_CLI : global::System.IDisposable
+		{
+			~Cmd_GetSprinklerInfo_Send_CLI() { Dispose(false); }
+			private unsafe Cmd_GetSprinklerInfo_Send* cmd_GetSprinklerInfo_Send;
+			public OneSprinklerSendInfo_CLI Info = new OneSprinklerSendInfo_CLI();
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_GetSprinklerInfo_Send != null) { NativeMethods.OperatorDelete(cmd_GetSprinklerInfo_Send); cmd_GetSprinklerInfo_Send = null; }
+				// Info is disposed before the reference is dropped, so a second Dispose sees null
+				// and does nothing.
+				if (Info != null) { global::System.IDisposable __dtor = this.Info as global::System.IDisposable; if (__dtor != null) __dtor.Dispose();Info = null; } }
+
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_GetSprinklerInfo_Send(cmd_GetSprinklerInfo_Send); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_GetSprinklerInfo_Send(cmd_GetSprinklerInfo_Send); return t1; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds the device status reply: clock, log positions, record interval and remaining
+		/// battery.
+		/// </summary>
+		public class Cmd_GetRecState_CLI : global::System.IDisposable
+		{
+			~Cmd_GetRecState_CLI() { Dispose(false); }
+			private unsafe Cmd_GetRecState* cmd_GetRecState;
+			private uint CrtTime_Clock;
+			private uint DiffTime;
+			private ushort RhPos;
+			private uint LastTime_rh;
+			private ushort RecInterval;
+			private ushort SprinklerPos;
+			private uint CrtTime_Progress;
+			private uint LastTime_sprinkler;
+			private byte Battery_Remain;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_GetRecState != null) { NativeMethods.OperatorDelete(cmd_GetRecState); cmd_GetRecState = null; } }
+			public uint GetCrtTime_Clock() { uint t1 = CrtTime_Clock; return t1; }
+			public void SetCrtTime_Clock(uint crtTime_Clock) { CrtTime_Clock = crtTime_Clock; }
+			public uint GetDiffTime() { uint t2 = DiffTime; return t2; }
+			public void SetDiffTime(uint diffTime) { DiffTime = diffTime; }
+			public ushort GetRhPos() { ushort t3 = RhPos; return t3; }
+			public void SetRhPos(ushort rhPos) { RhPos = rhPos; }
+			public uint GetLastTime_rh() { uint t4 = LastTime_rh; return t4; }
+			public void SetLastTime_rh(uint lastTime_rh) { LastTime_rh = lastTime_rh; }
+			public ushort GetRecInterval() { ushort t5 = RecInterval; return t5; }
+			public void SetRecInterval(ushort recInterval) { RecInterval = recInterval; }
+			public ushort GetSprinklerPos() { ushort t6 = SprinklerPos; return t6; }
+			public void SetSprinklerPos(ushort sprinklerPos) { SprinklerPos = sprinklerPos; }
+			public uint GetCrtTime_Progress() { uint t7 = CrtTime_Progress; return t7; }
+			public void SetCrtTime_Progress(uint crtTime_Progress) { CrtTime_Progress = crtTime_Progress; }
+			public uint GetLastTime_sprinkler() { uint t8 = LastTime_sprinkler; return t8; }
+			public void SetLastTime_sprinkler(uint lastTime_sprinkler) { LastTime_sprinkler = lastTime_sprinkler; }
+			public byte GetBattery_Remain() { byte t9 = Battery_Remain; return t9; }
+			public void SetBattery_Remain(byte battery_remain) { Battery_Remain = battery_remain; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds the request for a range of the sprinkler log, given by base position, start, count
+		/// and end time.
+		/// </summary>
+		public class Cmd_GetSprinklerLoggingData_Send_CLI : global::System.IDisposable
+		{
+			~Cmd_GetSprinklerLoggingData_Send_CLI() { Dispose(false); }
+			private unsafe Cmd_GetSprinklerLoggingData_Send* cmd_GetSprinklerLoggingData_Send;
+			private ushort BasePos;
+			private ushort StartPos;
+			private ushort Count;
+			private uint EndTime;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_GetSprinklerLoggingData_Send != null) { NativeMethods.OperatorDelete(cmd_GetSprinklerLoggingData_Send); cmd_GetSprinklerLoggingData_Send = null; } }
+
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_GetSprinklerLoggingData_Send(cmd_GetSprinklerLoggingData_Send); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_GetSprinklerLoggingData_Send(cmd_GetSprinklerLoggingData_Send); return t1; }
+			public ushort GetBasePos() { ushort t1 = BasePos; return t1; }
+			public void SetBasePos(ushort basePos) { BasePos = basePos; }
+			public ushort GetStartPos() { ushort t1 = StartPos; return t1; }
+			public void SetStartPos(ushort startPos) { StartPos = startPos; }
+			public ushort GetCount() { ushort t1 = Count; return t1; }
+			public void SetCount(ushort count) { Count = count; }
+			public uint GetEndTime() { uint t2 = EndTime; return t2; }
+			public void SetEndTime(uint endTime) { EndTime = endTime; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		public class OneSprinklerLoggingData_CLI : global::System.IDisposable
+		{
+			~OneSprinklerLoggingData_CLI() { Dispose(false); }
+			private unsafe OneSprinklerLoggingData* oneSprinklerLoggingData;
+			public uint SprTime;
+			public ushort SprTimeCount;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (oneSprinklerLoggingData != null) { NativeMethods.OperatorDelete(oneSprinklerLoggingData); oneSprinklerLoggingData = null; } }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds one sprinkler log reply with up to 60 entries, matching DefSPRONEDOWNLOAD_COUNT.
+		/// </summary>
+		public class Cmd_GetSprinklerLoggingData_Recv_CLI : global::System.IDisposable
+		{
+			~Cmd_GetSprinklerLoggingData_Recv_CLI() { Dispose(false); }
+			private unsafe Cmd_GetSprinklerLoggingData_Recv* cmd_GetSprinklerLoggingData_Recv;
+			private uint CrtTime_Clock;
+			private uint CrtTime_Progress;
+			private ushort BasePos;
+			private ushort StartPos;
+			private ushort Count;
+			public OneSprinklerLoggingData_CLI[] logData = new OneSprinklerLoggingData_CLI[60];
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_GetSprinklerLoggingData_Recv != null) { NativeMethods.OperatorDelete(cmd_GetSprinklerLoggingData_Recv); cmd_GetSprinklerLoggingData_Recv = null; }
+				// The loop bound 60 must match the array size above. Empty slots are skipped.
+				if (logData != null) { for (int i=0; i < 60; ++i) { global::System.IDisposable __dtor = this.logData[i] as global::System.IDisposable; if (__dtor != null) __dtor.Dispose(); }
+				logData = null; logData = null; } }
+
+			public uint GetCrtTime_Clock() { uint t1 = CrtTime_Clock; return t1; }
+			public void SetCrtTime_Clock(uint crtTime_Clock) { CrtTime_Clock = crtTime_Clock; }
+			public uint GetCrtTime_Progress() { uint t2 = CrtTime_Progress; return t2; }
+			public void SetCrtTime_Progress(uint crtTime_Progress) { CrtTime_Progress = crtTime_Progress; }
+			public ushort GetBasePos() { ushort t3 = BasePos; return t3; }
+			public void SetBasePos(ushort basePos) { BasePos = basePos; }
+			public ushort GetStartPos() { ushort t4 = StartPos; return t4; }
+			public void SetStartPos(ushort startPos) { StartPos = startPos; }
+			public ushort GetCount() { ushort t5 = Count; return t5; }
+			public void SetCount(ushort count) { Count = count; }
+			/// <summary>
+			/// logNum must be between 0 and 59, and the slot must already hold an entry. Otherwise
+			/// an IndexOutOfRangeException or a NullReferenceException is thrown.
+			/// </summary>
+			public void SetlogData(int logNum, uint sprTime, ushort sprTimeCount) { logData[logNum].SprTime = sprTime; logData[logNum].SprTimeCount = sprTimeCount; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds the request for a range of the humidity/temperature log.
+		/// </summary>
+		public class Cmd_GetRHLoggingData_Send_CLI : global::System.IDisposable
+		{
+			~Cmd_GetRHLoggingData_Send_CLI() { Dispose(false); }
+			private unsafe Cmd_GetRHLoggingData_Send* cmd_GetRHLoggingData_Send;
+			private ushort BasePos;
+			private ushort StartPos;
+			private ushort Count;
+			private uint EndTime;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_GetRHLoggingData_Send != null) { NativeMethods.OperatorDelete(cmd_GetRHLoggingData_Send); cmd_GetRHLoggingData_Send = null; } }
+
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_GetRHLoggingData_Send(cmd_GetRHLoggingData_Send); return t1; }
+			/// <summary>
+			/// The send size is returned as a byte, unlike the ushort used by the other commands,
+			/// so callers receive values from 0 to 255 only.
+			/// </summary>
+			public unsafe byte GetAllSendSize() { byte t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_GetRHLoggingData_Send(cmd_GetRHLoggingData_Send); return t1; }
+			public ushort GetBasePos() { ushort t1 = BasePos; return t1; }
+			public void SetBasePos(ushort basePos) { BasePos = basePos; }
+			public ushort GetStartPos() { ushort t1 = StartPos; return t1; }
+			public void SetStartPos(ushort startPos) { StartPos = startPos; }
+			public ushort GetCount() { ushort t1 = Count; return t1; }
+			public void SetCount(ushort count) { Count = count; }
+			public uint GetEndTime() { uint t2 = EndTime; return t2; }
+			public void SetEndTime(uint endTime) { EndTime = endTime; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// One humidity/temperature sample. Each field can carry the reserved 253, 254 or 255
+		/// markers instead of a reading.
+		/// </summary>
+		public class OneRHLoggingData_CLI : global::System.IDisposable
+		{
+			~OneRHLoggingData_CLI() { Dispose(false); }
+			public byte RhData;
+			public byte TemprData;
+			public byte GeoData;
+			public byte BattData;
+
+			public OneRHLoggingData_CLI() { RhData = 0; TemprData = 0; GeoData = 0; BattData = 0; }
+			private void __dtor() { ___finalize(); }
+			private void ___finalize() { }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		/// <summary>
+		/// Holds one humidity/temperature log reply with up to 120 samples, matching
+		/// DefRHONEDOWNLOAD_COUNT.
+		/// </summary>
+		public class Cmd_GetRHLoggingData_Recv_CLI : global::System.IDisposable
+		{
+			~Cmd_GetRHLoggingData_Recv_CLI() { Dispose(false); }
+			private unsafe Cmd_GetRHLoggingData_Recv* cmd_GetRHLoggingData_Recv;
+			private uint LastTime;
+			private ushort RecInterval;
+			private ushort BasePos;
+			private ushort StartPos;
+			private ushort Count;
+			public OneRHLoggingData_CLI[] logData = new OneRHLoggingData_CLI[120];
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (cmd_GetRHLoggingData_Recv != null) { NativeMethods.OperatorDelete(cmd_GetRHLoggingData_Recv); cmd_GetRHLoggingData_Recv = null; }
+				// The loop bound 120 must match the array size above. Empty slots are skipped.
+				if (logData != null) { for (int i=0; i < 120; ++i) { global::System.IDisposable __dtor = this.logData[i] as global::System.IDisposable; if (__dtor != null) __dtor.Dispose(); }
+				logData = null; logData = null; } }
+
+			public uint GetLastTime() { uint t1 = LastTime; return t1; }
+			public void SetLastTime(uint lastTime) { LastTime = lastTime; }
+			public ushort GetRecInterval() { ushort t2 = RecInterval; return t2; }
+			public void SetRecInterval(ushort recInterval) { RecInterval = recInterval; }
+			public ushort GetBasePos() { ushort t3 = BasePos; return t3; }
+			public void SetBasePos(ushort basePos) { BasePos = basePos; }
+			public ushort GetStartPos() { ushort t4 = StartPos; return t4; }
+			public void SetStartPos(ushort startPos) { StartPos = startPos; }
+			public ushort GetCount() { ushort t5 = Count; return t5; }
+			public void SetCount(ushort count) { Count = count; }
+			/// <summary>
+			/// logNum must be between 0 and 119, and the slot must already hold an entry. Otherwise
+			/// an IndexOutOfRangeException or a NullReferenceException is thrown.
+			/// </summary>
+			public void SetlogData(int logNum, byte rhData, byte temprData, byte geoData, byte battData) { logData[logNum].RhData = rhData; logData[logNum].TemprData = temprData; logData[logNum].GeoData = geoData; logData[logNum].BattData = battData; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+
+		public class DummyClass_CLI : global::System.IDisposable
+		{
+			~DummyClass_CLI() { Dispose(false); }
+			private unsafe DummyClass* dummyClass;
+			private uint blankData;
+
+			private void __dtor() { ___finalize(); }
+			private unsafe void ___finalize() { if (dummyClass != null) { NativeMethods.OperatorDelete(dummyClass); dummyClass = null; } }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_DummyClass(dummyClass); return t1; }
+
+			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
+			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
+		};
+	};
+};
