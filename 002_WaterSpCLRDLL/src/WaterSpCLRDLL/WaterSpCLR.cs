@@ -1,3 +1,5 @@
+using NativeMethods = Module1;
+
 namespace WaterSpCLRDLL
 {
 	/// <summary>
@@ -301,8 +303,8 @@ namespace WaterSpCLRDLL
 			/// Returns a native pointer to the encoded command. Its length is given by
 			/// GetAllSendSize, so the two calls must refer to the same record.
 			/// </summary>
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_SetTime(cmd_SetTime); return t1; }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_SetTime(cmd_SetTime); return t1; }
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeSetTime(cmd_SetTime); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetSetTimeSize(cmd_SetTime); return t1; }
 
 			public uint GetSetTime() { uint t2 = SetTime; return t2; }
 			public void SetSetTime(uint setTime) { SetTime = setTime; }
@@ -375,7 +377,7 @@ namespace WaterSpCLRDLL
 			/// The size is computed by the native side from the native entry, not from the managed
 			/// fields.
 			/// </summary>
-			public unsafe int getSize() {int t1 = NativeMethods.TdWaterSp_OneSprinklerInfo_getSize(oneSprinklerInfo); return t1; }
+			public unsafe int getSize() {int t1 = NativeMethods.GetOneSprinklerInfoSize(oneSprinklerInfo); return t1; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
 			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
@@ -404,8 +406,8 @@ namespace WaterSpCLRDLL
 				if (Info != null) { for (int i=0; i < 62; ++i) { global::System.IDisposable __dtor = this.Info[i] as global::System.IDisposable; if (__dtor != null) __dtor.Dispose(); }
 				Info = null; Info = null; } }
 
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_SetSprinklerInfo(cmd_SetSprinklerInfo); return t1; }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_SetSprinklerInfo(cmd_SetSprinklerInfo); return t1; }
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeSetSprinklerInfo(cmd_SetSprinklerInfo); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetSetSprinklerInfoSize(cmd_SetSprinklerInfo); return t1; }
 			public ushort GetOffset() { ushort t1 = Offset; return t1; }
 			public void SetOffset(ushort offset) { Offset = offset; }
 			public int GetInfoCount() { int t1 = InfoCount; return t1; }
@@ -449,8 +451,8 @@ namespace WaterSpCLRDLL
 				// and does nothing.
 				if (Info != null) { global::System.IDisposable __dtor = this.Info as global::System.IDisposable; if (__dtor != null) __dtor.Dispose();Info = null; } }
 
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_GetSprinklerInfo_Send(cmd_GetSprinklerInfo_Send); return t1; }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_GetSprinklerInfo_Send(cmd_GetSprinklerInfo_Send); return t1; }
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeSprinklerInfoSend(cmd_GetSprinklerInfo_Send); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetSprinklerInfoSendSize(cmd_GetSprinklerInfo_Send); return t1; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
 			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
@@ -515,8 +517,8 @@ namespace WaterSpCLRDLL
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetSprinklerLoggingData_Send != null) { NativeMethods.OperatorDelete(cmd_GetSprinklerLoggingData_Send); cmd_GetSprinklerLoggingData_Send = null; } }
 
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_GetSprinklerLoggingData_Send(cmd_GetSprinklerLoggingData_Send); return t1; }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_GetSprinklerLoggingData_Send(cmd_GetSprinklerLoggingData_Send); return t1; }
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeSprinklerLoggingSend(cmd_GetSprinklerLoggingData_Send); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetSprinklerLoggingSendSize(cmd_GetSprinklerLoggingData_Send); return t1; }
 			public ushort GetBasePos() { ushort t1 = BasePos; return t1; }
 			public void SetBasePos(ushort basePos) { BasePos = basePos; }
 			public ushort GetStartPos() { ushort t1 = StartPos; return t1; }
@@ -599,12 +601,12 @@ namespace WaterSpCLRDLL
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetRHLoggingData_Send != null) { NativeMethods.OperatorDelete(cmd_GetRHLoggingData_Send); cmd_GetRHLoggingData_Send = null; } }
 
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.TdWaterSp_Member2Send_Cmd_GetRHLoggingData_Send(cmd_GetRHLoggingData_Send); return t1; }
+			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeRHLoggingSend(cmd_GetRHLoggingData_Send); return t1; }
 			/// <summary>
 			/// The send size is returned as a byte, unlike the ushort used by the other commands,
 			/// so callers receive values from 0 to 255 only.
 			/// </summary>
-			public unsafe byte GetAllSendSize() { byte t1 = NativeMethods.TdWaterSp_GetSendAll_Cmd_GetRHLoggingData_Send(cmd_GetRHLoggingData_Send); return t1; }
+			public unsafe byte GetAllSendSize() { byte t1 = NativeMethods.GetRHLoggingSendSize(cmd_GetRHLoggingData_Send); return t1; }
 			public ushort GetBasePos() { ushort t1 = BasePos; return t1; }
 			public void SetBasePos(ushort basePos) { BasePos = basePos; }
 			public ushort GetStartPos() { ushort t1 = StartPos; return t1; }
@@ -687,7 +689,7 @@ namespace WaterSpCLRDLL
 
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (dummyClass != null) { NativeMethods.OperatorDelete(dummyClass); dummyClass = null; } }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.TdWaterSp_GetSendAll_DummyClass(dummyClass); return t1; }
+			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetDummySize(dummyClass); return t1; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
 			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
