@@ -97,11 +97,11 @@ namespace Sprinkler {
         protected BackgroundWorker _bw = new BackgroundWorker();
 
         /// <summary>
-        /// Static, so every ComStateDlg shares it. The worker writes it and bw_RunWorkerCompleted
-        /// reads it after the worker has ended. Only DownloadDataFuncImp resets it to NoError; the
-        /// other routines assign it only when they fail.
+        /// One per dialog, so each command starts from NoError. The worker writes it and
+        /// bw_RunWorkerCompleted reads it after the worker has ended; the routines other than
+        /// DownloadDataFuncImp assign it only when they fail.
         /// </summary>
-        private static ErrorKind _MyErrorID = ErrorKind.NoError;
+        private ErrorKind _MyErrorID = ErrorKind.NoError;
 
         /// <summary>
         /// 通信スレッド結果

@@ -517,7 +517,7 @@ namespace Sprinkler
                     tempData = -tempData;
                 }
                 // 表示位置は最大+1する
-                if (tempData == _dispFirstData)
+                if (tempData == tempDispFirstData)
                 {
                     tempData = (int)(tempData - tempInterval);
                 }

@@ -26,7 +26,7 @@ namespace Sprinkler
             set
             {
                 this._sprTime_H = value;
-                OnPropertyChanged("SprTimeH");
+                OnPropertyChanged("SprTime_H");
             }
         }
 

@@ -515,7 +515,7 @@ namespace Sprinkler
             sendData.SetRegistRouteInfo(this._registRouteInfo.GroupID, this._registRouteInfo.ChannelID, this._registRouteInfo.HopLength, this._registRouteInfo.DeviceRoute);
             //UTCに変更
             DateTime now = DateTime.UtcNow;
-            now.AddSeconds(((_registRouteInfo.HopLength - 1) * 0.33));
+            now = now.AddSeconds(((_registRouteInfo.HopLength - 1) * 0.33));
             DateTimeOffset jst = DateTimeOffset.Now;
             CommonUtyClass commonUty = new CommonUtyClass();
 

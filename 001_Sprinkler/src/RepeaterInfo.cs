@@ -96,7 +96,7 @@ namespace Sprinkler
 		public bool Add_Repeater(ref RepeaterData repeaterData, Window owner)
 		{
 			// Fills the caller's object through ref but neither adds it to the collection nor
-			// saves; returns true even when the device write fails.
+			// saves; returns false when the device write fails.
 			Boolean retValue = true;
 			int statusCode = 0;
 			RemoteGroupInfo groupInfo = RemoteGroupInfo.GetInstance();
@@ -109,6 +109,7 @@ namespace Sprinkler
 					if(repeaterCom.SetDeviceInfo_Com(repeaterData.Data, ref statusCode) == false)
 					{
 						MessageBox.Show(owner, def.GetErr(statusCode), Define.appName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+						retValue = false;
 					}
 				}
 				else

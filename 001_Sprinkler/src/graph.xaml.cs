@@ -410,8 +410,8 @@ namespace Sprinkler
 			}
 			DataGridInfo dt = (DataGridInfo)this.DataContext;
 			dt.MyOneGraphInfo.MyGraphData.MakeGraphObject.IsCheckedDisp1 = dt.MyRemoteTimeData.IsDispChecked1_Graph;
-			dt.MyOneGraphInfo.MyGraphData.MakeGraphObject.IsCheckedDisp2 = dt.MyRemoteTimeData.IsDispChecked1_Graph;
-			dt.MyOneGraphInfo.MyGraphData.MakeGraphObject.IsCheckedDisp3 = dt.MyRemoteTimeData.IsDispChecked1_Graph;
+			dt.MyOneGraphInfo.MyGraphData.MakeGraphObject.IsCheckedDisp2 = dt.MyRemoteTimeData.IsDispChecked2_Graph;
+			dt.MyOneGraphInfo.MyGraphData.MakeGraphObject.IsCheckedDisp3 = dt.MyRemoteTimeData.IsDispChecked3_Graph;
 		}
 		private void InitDispRhLineText()
 		{

@@ -105,7 +105,7 @@ namespace Sprinkler
 
         public void SetIsCheckedDisp(bool isCheckedDisp)
         {
-            _isCheckedDisp = true;
+            _isCheckedDisp = isCheckedDisp;
             // Forces a redraw so the stored scale settings are applied.
             this.InvalidateVisual();
         }

@@ -313,7 +313,7 @@ namespace CommonUty {
 
 			for ( int i = 0; i < freq.Length; i++ ) {
 				foreach ( OneGroupData item in _allGroupData ) {
-					if ( i == item.ChannelID ) {
+					if ( freq[i] == item.ChannelID ) {
 						noExistsFlg = true;
 						break;
 					}
