@@ -44,6 +44,290 @@ namespace WaterSpCLRDLL
 		public int MyTdWaterSp_GetErrorState() { int t1 = (int)NativeMethods.TdWaterSp_GetErrorState(); return t1; }
 
 		/// <summary>
+		/// Copies the route into the 64-byte native buffer and writes it, with group, channel and
+		/// hop count, into the header of a fresh command block.
+		/// </summary>
+		private unsafe void SetRoute(RegistRouteInfo* t, RegistRouteInfo_CLI route)
+		{
+			byte[] deviceRoute = route.GetDeviceRoute();
+			for (int i = 0; i < 64; ++i) { CLRDeviceRoute[i] = deviceRoute[i]; }
+			NativeMethods.SetRoute(t, route.GetGroupID(), route.GetChannelID(), route.GetHopLength(), CLRDeviceRoute);
+		}
+
+		public unsafe bool MyTdWaterSp_GetDongleDeviceInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<RegistRouteInfo_CLI> getData)
+		{
+			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			l* t2 = NativeMethods.InitRouteInfoCommand((l*)NativeMethods.OperatorNew(168u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_GetDongleDeviceInfo_USB(t1, t2);
+			if (ret)
+			{
+				RegistRouteInfo* t3 = (RegistRouteInfo*)((byte*)t2 + 84);
+				getData.cmdData.SetSerialID(NativeMethods.GetSerialID(t3));
+				getData.cmdData.SetGroupID(NativeMethods.GetGroupID(t3));
+				getData.cmdData.SetAddrID(NativeMethods.GetAddrID(t3));
+				getData.cmdData.SetChannelID(NativeMethods.GetChannelID(t3));
+			}
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		public unsafe bool MyTdWaterSp_SetDongleDeviceInfo_USB(AllComData_CLI<RegistRouteInfo_CLI> sendData, AllComData_CLI<DummyClass_CLI> getData)
+		{
+			l* t1 = NativeMethods.InitRouteInfoCommand((l*)NativeMethods.OperatorNew(168u));
+			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			RegistRouteInfo* t3 = (RegistRouteInfo*)((byte*)t1 + 84);
+			NativeMethods.SetSerialID(t3, sendData.cmdData.GetSerialID());
+			NativeMethods.SetGroupID(t3, sendData.cmdData.GetGroupID());
+			NativeMethods.SetAddrID(t3, sendData.cmdData.GetAddrID());
+			NativeMethods.SetChannelID(t3, sendData.cmdData.GetChannelID());
+			bool ret = NativeMethods.TdWaterSp_SetDongleDeviceInfo_USB(t1, t2);
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		public unsafe bool MyTdWaterSp_GetDeviceInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<DeviceInfoComData_CLI> getData)
+		{
+			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			m* t2 = NativeMethods.InitDeviceInfoCommand((m*)NativeMethods.OperatorNew(96u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_GetDeviceInfo_USB(t1, t2);
+			if (ret)
+			{
+				DeviceInfoComData* t3 = (DeviceInfoComData*)((byte*)t2 + 84);
+				getData.cmdData.SetSerialID(*(uint*)t3);
+				getData.cmdData.SetGroupID(NativeMethods.GetDeviceInfoField4(t3));
+				getData.cmdData.SetAddrID(NativeMethods.GetDeviceInfoField6(t3));
+				getData.cmdData.SetChannelID(NativeMethods.GetDeviceInfoField8(t3));
+			}
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		/// <summary>
+		/// The new group, channel and address travel in the payload; the header holds the route.
+		/// </summary>
+		public unsafe bool MyTdWaterSp_SetDeviceInfo_USB(AllComData_CLI<RegistRouteInfo_CLI> sendData, AllComData_CLI<DummyClass_CLI> getData)
+		{
+			l* t1 = NativeMethods.InitRouteInfoCommand((l*)NativeMethods.OperatorNew(168u));
+			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			RegistRouteInfo* t3 = (RegistRouteInfo*)((byte*)t1 + 84);
+			NativeMethods.SetSerialID(t3, sendData.cmdData.GetSerialID());
+			NativeMethods.SetGroupID(t3, sendData.cmdData.GetGroupID());
+			NativeMethods.SetAddrID(t3, sendData.cmdData.GetAddrID());
+			NativeMethods.SetChannelID(t3, sendData.cmdData.GetChannelID());
+			bool ret = NativeMethods.TdWaterSp_SetDeviceInfo_USB(t1, t2);
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		public unsafe bool MyTdWaterSp_GetRSSIInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<RSSIInfoComData_CLI> getData)
+		{
+			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			n* t2 = NativeMethods.InitRSSIInfoCommand((n*)NativeMethods.OperatorNew(660u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_GetRSSIInfo_USB(t1, t2);
+			if (ret)
+			{
+				RSSIInfoComData* t3 = (RSSIInfoComData*)((byte*)t2 + 84);
+				getData.cmdData.SetFrom(NativeMethods.GetRSSIFirstTable(t3));
+				getData.cmdData.SetTo(NativeMethods.GetRSSISecondTable(t3));
+				getData.cmdData.SetRssi(NativeMethods.GetRSSIBytes(t3));
+			}
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		public unsafe bool MyTdWaterSp_CloseBulb_USB(AllComData_CLI<DummyClass_CLI> sendData)
+		{
+			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_CloseBulb_USB(t1, t2);
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		public unsafe bool MyTdWaterSp_OpenBulb_USB(AllComData_CLI<Cmd_OpenBulb_CLI> sendData)
+		{
+			q* t1 = NativeMethods.InitOpenBulbCommand((q*)NativeMethods.OperatorNew(88u));
+			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			NativeMethods.SetCloseTime((Cmd_OpenBulb*)((byte*)t1 + 84), sendData.cmdData.GetCloseTime());
+			bool ret = NativeMethods.TdWaterSp_OpenBulb_USB(t1, t2);
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		/// <summary>
+		/// Entries sit at +12 of the payload with a 10-byte stride: No +0, SprTime +2, SprData +4,
+		/// RhData +6, DelayTime +8 (see InitOneSprinklerInfo).
+		/// </summary>
+		public unsafe bool MyTdWaterSp_SetSprinklerInfo_USB(AllComData_CLI<Cmd_SetSprinklerInfo_CLI> sendData)
+		{
+			r* t1 = NativeMethods.InitSetSprinklerInfoCommand((r*)NativeMethods.OperatorNew(716u));
+			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			Cmd_SetSprinklerInfo* t3 = (Cmd_SetSprinklerInfo*)((byte*)t1 + 84);
+			NativeMethods.SetOffset(t3, sendData.cmdData.GetOffset());
+			NativeMethods.SetInfoCount(t3, sendData.cmdData.GetInfoCount());
+			for (int i = 0; i < sendData.cmdData.GetInfoCount() && i < 62; ++i)
+			{
+				byte* e = (byte*)t3 + 12 + i * 10;
+				OneSprinklerInfo_CLI info = sendData.cmdData.Info[i];
+				*e = info.No; *(ushort*)(e + 2) = info.SprTime; *(ushort*)(e + 4) = info.SprData; *(e + 6) = info.RhData; *(ushort*)(e + 8) = info.DelayTime;
+			}
+			bool ret = NativeMethods.TdWaterSp_SetSprinklerInfo_USB(t1, t2);
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		/// <summary>
+		/// The reply block carries the InfoCount the caller set on getData; the driver answers
+		/// that many entries from SetNum on.
+		/// </summary>
+		public unsafe bool MyTdWaterSp_GetSprinklerInfo_USB(AllComData_CLI<Cmd_GetSprinklerInfo_Send_CLI> sendData, AllComData_CLI<Cmd_SetSprinklerInfo_CLI> getData)
+		{
+			s* t1 = NativeMethods.InitGetSprinklerInfoCommand((s*)NativeMethods.OperatorNew(88u));
+			r* t2 = NativeMethods.InitSetSprinklerInfoCommand((r*)NativeMethods.OperatorNew(716u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			*(ushort*)((byte*)t1 + 84) = sendData.cmdData.Info.GetSetNum();
+			*(ushort*)((byte*)t1 + 86) = sendData.cmdData.Info.GetSetCount();
+			Cmd_SetSprinklerInfo* t3 = (Cmd_SetSprinklerInfo*)((byte*)t2 + 84);
+			NativeMethods.SetInfoCount(t3, getData.cmdData.GetInfoCount());
+			bool ret = NativeMethods.TdWaterSp_GetSprinklerInfo_USB(t1, t2);
+			if (ret)
+			{
+				getData.cmdData.SetOffset(NativeMethods.GetOffset(t3));
+				getData.cmdData.SetInfoCount(NativeMethods.GetInfoCount(t3));
+				for (int i = 0; i < getData.cmdData.GetInfoCount() && i < 62; ++i)
+				{
+					byte* e = (byte*)t3 + 12 + i * 10;
+					OneSprinklerInfo_CLI info = getData.cmdData.Info[i];
+					info.No = *e; info.SprTime = *(ushort*)(e + 2); info.SprData = *(ushort*)(e + 4); info.RhData = *(e + 6); info.DelayTime = *(ushort*)(e + 8);
+				}
+			}
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		public unsafe bool MyTdWaterSp_GetRecState_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<Cmd_GetRecState_CLI> getData)
+		{
+			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			u* t2 = NativeMethods.InitGetRecStateCommand((u*)NativeMethods.OperatorNew(116u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_GetRecState_USB(t1, t2);
+			if (ret)
+			{
+				Cmd_GetRecState* t3 = (Cmd_GetRecState*)((byte*)t2 + 84);
+				getData.cmdData.SetCrtTime_Clock(NativeMethods.GetRecStateField0(t3));
+				getData.cmdData.SetDiffTime(NativeMethods.GetRecStateField4(t3));
+				getData.cmdData.SetRhPos(NativeMethods.GetRecStateField8(t3));
+				getData.cmdData.SetLastTime_rh(NativeMethods.GetRecStateField12(t3));
+				getData.cmdData.SetRecInterval(NativeMethods.GetRecStateField16(t3));
+				getData.cmdData.SetSprinklerPos(NativeMethods.GetRecStateField18(t3));
+				getData.cmdData.SetCrtTime_Progress(NativeMethods.GetRecStateField20(t3));
+				getData.cmdData.SetLastTime_sprinkler(NativeMethods.GetRecStateField24(t3));
+				getData.cmdData.SetBattery_Remain(NativeMethods.GetRecStateField28(t3));
+			}
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		/// <summary>
+		/// One receive block per element of getAllData (the app passes
+		/// DefSPRALLDOWNLOADPACKET_COUNT); log entries sit at +16 with an 8-byte stride.
+		/// </summary>
+		public unsafe bool MyTdWaterSp_GetSprinklerLoggingAllData_USB(AllComData_CLI<Cmd_GetSprinklerLoggingData_Send_CLI> sendData, AllComData_CLI<Cmd_GetSprinklerLoggingData_Recv_CLI>[] getAllData)
+		{
+			v* t1 = NativeMethods.InitSprinklerLoggingSendCommand((v*)NativeMethods.OperatorNew(96u));
+			w** t2 = (w**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(w*)));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			Cmd_GetSprinklerLoggingData_Send* t3 = (Cmd_GetSprinklerLoggingData_Send*)((byte*)t1 + 84);
+			NativeMethods.SetSprinklerBasePos(t3, sendData.cmdData.GetBasePos());
+			NativeMethods.SetSprinklerStartPos(t3, sendData.cmdData.GetStartPos());
+			NativeMethods.SetSprinklerCount(t3, sendData.cmdData.GetCount());
+			NativeMethods.SetSprinklerEndTime(t3, sendData.cmdData.GetEndTime());
+			for (int i = 0; i < getAllData.Length; ++i) { t2[i] = NativeMethods.InitSprinklerLoggingRecvCommand((w*)NativeMethods.OperatorNew(580u)); }
+			bool ret = NativeMethods.TdWaterSp_GetSprinklerLoggingAllData_USB(t1, t2);
+			for (int i = 0; i < getAllData.Length; ++i)
+			{
+				Cmd_GetSprinklerLoggingData_Recv* t4 = (Cmd_GetSprinklerLoggingData_Recv*)((byte*)t2[i] + 84);
+				if (ret)
+				{
+					Cmd_GetSprinklerLoggingData_Recv_CLI d = getAllData[i].cmdData;
+					d.SetCrtTime_Clock(NativeMethods.GetSprinklerRecvField0(t4));
+					d.SetCrtTime_Progress(NativeMethods.GetSprinklerRecvField4(t4));
+					d.SetBasePos(NativeMethods.GetSprinklerRecvField8(t4));
+					d.SetStartPos(NativeMethods.GetSprinklerRecvField10(t4));
+					d.SetCount(NativeMethods.GetSprinklerRecvField12(t4));
+					for (int j = 0; j < 60; ++j) { byte* e = (byte*)t4 + 16 + j * 8; d.SetlogData(j, *(uint*)e, *(ushort*)(e + 4)); }
+				}
+				NativeMethods.OperatorDelete(t2[i]);
+			}
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		/// <summary>
+		/// One receive block per element of getAllData (the app passes
+		/// DefRHALLDOWNLOADPACKET_COUNT); samples sit at +12 with a 4-byte stride.
+		/// </summary>
+		public unsafe bool MyTdWaterSp_GetRHLoggingAllData_USB(AllComData_CLI<Cmd_GetRHLoggingData_Send_CLI> sendData, AllComData_CLI<Cmd_GetRHLoggingData_Recv_CLI>[] getAllData)
+		{
+			x* t1 = NativeMethods.InitRHLoggingSendCommand((x*)NativeMethods.OperatorNew(96u));
+			y** t2 = (y**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(y*)));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			Cmd_GetRHLoggingData_Send* t3 = (Cmd_GetRHLoggingData_Send*)((byte*)t1 + 84);
+			NativeMethods.SetRHBasePos(t3, sendData.cmdData.GetBasePos());
+			NativeMethods.SetRHStartPos(t3, sendData.cmdData.GetStartPos());
+			NativeMethods.SetRHCount(t3, sendData.cmdData.GetCount());
+			NativeMethods.SetRHEndTime(t3, sendData.cmdData.GetEndTime());
+			for (int i = 0; i < getAllData.Length; ++i) { t2[i] = NativeMethods.InitRHLoggingRecvCommand((y*)NativeMethods.OperatorNew(576u)); }
+			bool ret = NativeMethods.TdWaterSp_GetRHLoggingAllData_USB(t1, t2);
+			for (int i = 0; i < getAllData.Length; ++i)
+			{
+				Cmd_GetRHLoggingData_Recv* t4 = (Cmd_GetRHLoggingData_Recv*)((byte*)t2[i] + 84);
+				if (ret)
+				{
+					Cmd_GetRHLoggingData_Recv_CLI d = getAllData[i].cmdData;
+					d.SetLastTime(NativeMethods.GetRHRecvField0(t4));
+					d.SetRecInterval(NativeMethods.GetRHRecvField4(t4));
+					d.SetBasePos(NativeMethods.GetRHRecvField6(t4));
+					d.SetStartPos(NativeMethods.GetRHRecvField8(t4));
+					d.SetCount(NativeMethods.GetRHRecvField10(t4));
+					for (int j = 0; j < 120; ++j) { byte* e = (byte*)t4 + 12 + j * 4; d.SetlogData(j, *e, *(e + 1), *(e + 2), *(e + 3)); }
+				}
+				NativeMethods.OperatorDelete(t2[i]);
+			}
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		public unsafe bool MyTdWaterSp_SetTime_USB(AllComData_CLI<Cmd_SetTime_CLI> sendData, AllComData_CLI<Cmd_GetTime_CLI> getData)
+		{
+			o* t1 = NativeMethods.InitSetTimeCommand((o*)NativeMethods.OperatorNew(96u));
+			p* t2 = NativeMethods.InitGetTimeCommand((p*)NativeMethods.OperatorNew(96u));
+			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
+			Cmd_SetTime* t3 = (Cmd_SetTime*)((byte*)t1 + 84);
+			NativeMethods.SetTimeValue(t3, sendData.cmdData.GetSetTime());
+			NativeMethods.SetDiffTime(t3, sendData.cmdData.GetdiffTime());
+			NativeMethods.SetSmrTime(t3, sendData.cmdData.GetSmrTime());
+			bool ret = NativeMethods.TdWaterSp_SetTime_USB(t1, t2);
+			if (ret)
+			{
+				Cmd_GetTime* t4 = (Cmd_GetTime*)((byte*)t2 + 84);
+				getData.cmdData.SetGetTime(NativeMethods.GetTimeValue(t4));
+				getData.cmdData.SetDiffTime(NativeMethods.GetDiffTime(t4));
+				getData.cmdData.SetSmrTime(NativeMethods.GetSmrTime(t4));
+			}
+			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			return ret;
+		}
+
+		/// <summary>
 		/// Both branches end in ___finalize. The split only keeps the usual Dispose(bool) shape for
 		/// subclasses that override it.
 		/// </summary>
@@ -216,12 +500,12 @@ namespace WaterSpCLRDLL
 
 			public ushort[] GetFrom() { ushort[] t1 = From; return t1; }
 			/// <summary>
-			/// Reads exactly four values from the pointer, so the source must have at least four
-			/// readable elements. Only slots 0 to 3 are written.
+			/// Reads a whole table from the pointer (128 values; 64 for Rssi), so the reply carries
+			/// every reading of the route.
 			/// </summary>
 			public unsafe void SetFrom(ushort* from)
 			{
-				for (int i = 0; i < 4; ++i)
+				for (int i = 0; i < From.Length; ++i)
 				{
 					From[i] = *(from + i);
 				}
@@ -229,7 +513,7 @@ namespace WaterSpCLRDLL
 			public ushort[] GetTo() { ushort[] t1 = To; return t1; }
 			public unsafe void SetTo(ushort* to)
 			{
-				for (int i = 0; i < 4; ++i)
+				for (int i = 0; i < To.Length; ++i)
 				{
 					To[i] = *(to + i);
 				}
@@ -237,7 +521,7 @@ namespace WaterSpCLRDLL
 			public sbyte[] GetRssi() { sbyte[] t1 = Rssi; return t1; }
 			public unsafe void SetRssi(sbyte* rssi)
 			{
-				for (int i = 0; i < 4; ++i)
+				for (int i = 0; i < Rssi.Length; ++i)
 				{
 					Rssi[i] = *(rssi + i);
 				}
@@ -251,10 +535,10 @@ namespace WaterSpCLRDLL
 		/// Pairs command data of any type with the route it is sent over. Disposing it disposes
 		/// both.
 		/// </summary>
-		public class AllComData_CLI<T> : global::System.IDisposable
+		public class AllComData_CLI<T> : global::System.IDisposable where T : new()
 		{
 			~AllComData_CLI() { Dispose(false); }
-			public T cmdData;
+			public T cmdData = new T();
 			/// <summary>
 			/// Readonly and created with the container, so every instance always has a route object
 			/// to fill.
@@ -393,11 +677,9 @@ namespace WaterSpCLRDLL
 			private unsafe Cmd_SetSprinklerInfo* cmd_SetSprinklerInfo;
 			private ushort Offset;
 			private int InfoCount;
-			/// <summary>
-			/// The array starts with 62 null slots, so callers must create each entry before using
-			/// it.
-			/// </summary>
 			public OneSprinklerInfo_CLI[] Info = new OneSprinklerInfo_CLI[62];
+
+			public Cmd_SetSprinklerInfo_CLI() { for (int i = 0; i < 62; ++i) { Info[i] = new OneSprinklerInfo_CLI(); } }
 
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_SetSprinklerInfo != null) { NativeMethods.OperatorDelete(cmd_SetSprinklerInfo); cmd_SetSprinklerInfo = null; }
@@ -560,6 +842,8 @@ namespace WaterSpCLRDLL
 			private ushort Count;
 			public OneSprinklerLoggingData_CLI[] logData = new OneSprinklerLoggingData_CLI[60];
 
+			public Cmd_GetSprinklerLoggingData_Recv_CLI() { for (int i = 0; i < 60; ++i) { logData[i] = new OneSprinklerLoggingData_CLI(); } }
+
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetSprinklerLoggingData_Recv != null) { NativeMethods.OperatorDelete(cmd_GetSprinklerLoggingData_Recv); cmd_GetSprinklerLoggingData_Recv = null; }
 				// The loop bound 60 must match the array size above. Empty slots are skipped.
@@ -577,8 +861,7 @@ namespace WaterSpCLRDLL
 			public ushort GetCount() { ushort t5 = Count; return t5; }
 			public void SetCount(ushort count) { Count = count; }
 			/// <summary>
-			/// logNum must be between 0 and 59, and the slot must already hold an entry. Otherwise
-			/// an IndexOutOfRangeException or a NullReferenceException is thrown.
+			/// logNum must be between 0 and 59. Otherwise an IndexOutOfRangeException is thrown.
 			/// </summary>
 			public void SetlogData(int logNum, uint sprTime, ushort sprTimeCount) { logData[logNum].SprTime = sprTime; logData[logNum].SprTimeCount = sprTimeCount; }
 
@@ -655,6 +938,8 @@ namespace WaterSpCLRDLL
 			private ushort Count;
 			public OneRHLoggingData_CLI[] logData = new OneRHLoggingData_CLI[120];
 
+			public Cmd_GetRHLoggingData_Recv_CLI() { for (int i = 0; i < 120; ++i) { logData[i] = new OneRHLoggingData_CLI(); } }
+
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetRHLoggingData_Recv != null) { NativeMethods.OperatorDelete(cmd_GetRHLoggingData_Recv); cmd_GetRHLoggingData_Recv = null; }
 				// The loop bound 120 must match the array size above. Empty slots are skipped.
@@ -672,8 +957,7 @@ namespace WaterSpCLRDLL
 			public ushort GetCount() { ushort t5 = Count; return t5; }
 			public void SetCount(ushort count) { Count = count; }
 			/// <summary>
-			/// logNum must be between 0 and 119, and the slot must already hold an entry. Otherwise
-			/// an IndexOutOfRangeException or a NullReferenceException is thrown.
+			/// logNum must be between 0 and 119. Otherwise an IndexOutOfRangeException is thrown.
 			/// </summary>
 			public void SetlogData(int logNum, byte rhData, byte temprData, byte geoData, byte battData) { logData[logNum].RhData = rhData; logData[logNum].TemprData = temprData; logData[logNum].GeoData = geoData; logData[logNum].BattData = battData; }
 
