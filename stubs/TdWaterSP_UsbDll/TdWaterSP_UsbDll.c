@@ -302,7 +302,7 @@ uint8_t TdWaterSp_GetRecState_USB(k *send, u *recv)
 }
 
 /* Both logs are sent newest first, from position basePos (the count GetRecState reports) down,
-   while the entry is newer than endTime; then the end markers of WaterSpCLR's Def* fields. */
+   while the entry is no older than endTime; then the end markers of WaterSpCLR's Def* fields. */
 static void fillSprinkler(Unit *t, Cmd_Logging_Send *req, Cmd_GetSprinklerLoggingData_Recv *d, int first)
 {
 	int j, ended = 0, top = req->basePos < t->nspr ? req->basePos : t->nspr;
@@ -323,7 +323,7 @@ static void fillRh(Unit *t, Cmd_Logging_Send *req, Cmd_GetRHLoggingData_Recv *d,
 	for (j = 0; j < 120; j++) {
 		int i = top - 1 - (first + j);
 		OneRHLoggingData e = { 255, 255, 255, 255 };
-		if (!ended && i >= 0 && d->lastTime - (uint32_t)(t->nrh - 1 - i) * t->interval > req->endTime) { e = t->rh[i]; d->count++; }
+		if (!ended && i >= 0 && d->lastTime - (uint32_t)(t->nrh - 1 - i) * t->interval >= req->endTime) { e = t->rh[i]; d->count++; }
 		else ended = 1;
 		d->log[j] = e;
 	}
