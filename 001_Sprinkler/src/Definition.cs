@@ -12,6 +12,10 @@ namespace Sprinkler
     {
         /// <summary>アプリケーションの名称です</summary>
         public const string MyAppName = "散水レコーダ for Windows";
+        /// <summary>メッセージボックスのタイトルです（アプリケーションの名称）</summary>
+        public const string appName = MyAppName;
+        /// <summary>メッセージボックスのタイトルです（アプリケーションの名称）</summary>
+        public const string RECO_TITLE = MyAppName;
     	/// <summary>データベースファイル格納フォルダ名です</summary>
         public const string MyDataBasePath = "xmldata~system";
     	/// <summary>バックアップファイル格納フォルダ名です</summary>
@@ -112,6 +116,8 @@ namespace Sprinkler
         public const int DefMaxSendSprCount = 62;
         /// <summary>デフォルトの記録間隔（600s=10分間隔）です</summary>
         public const double DefRecInterval = 600.0;
+        /// <summary>10分間の秒数です</summary>
+        public const int TM_10MINITS = 600;
 
         /// <summary>子機の最大登録台数です</summary>
         public const int MAX_REMOTE_REGCOUNT = 60;
