@@ -5,7 +5,7 @@ using System.IO;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using WaterSpCLRDLL;
-using WaterSpCLRDLL.WaterSpCLR;
+using static WaterSpCLRDLL.WaterSpCLR;
 using Sprinkler;
 using CommonUty;
 using System.Xml.Serialization;

@@ -11,7 +11,6 @@ using System.Windows.Forms.Integration;
 
 using WaterSpCLRDLL;
 
-using CommonCtrl;
 using CommonUty;
 
 namespace Sprinkler {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using logRW;
 using System.Net.NetworkInformation;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;

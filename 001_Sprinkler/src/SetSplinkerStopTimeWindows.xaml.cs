@@ -2,25 +2,12 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using logRW;
 using System.Net.NetworkInformation;
-using ShtmlInfo;
-using headInfo;
 using Sprinkler;
 using System.Windows.Threading;
 using System.Drawing.Printing;
-using MyReceiver;
-using ErrorControl;
-using DeviceInfoControl;
 using Microsoft.Win32;
 using System.Windows.Forms;
-using MapWindow.Controls;
-using MapWindow.Main;
-using MapWindow.Map;
-using MapWindow;
-using MyGraduatedSymbol;
-using FISCA.UI.Wpf;
-using MyUtyCollection;
  
 
 namespace Sprinkler

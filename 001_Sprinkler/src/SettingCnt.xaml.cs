@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Forms;
 using System.Printing;
 using System.Security.Permissions;
-using CommonAPI;
 using CommonUty;
 
 namespace Sprinkler

@@ -197,7 +197,7 @@ namespace Sprinkler
 
                 // The visual that follows the cursor; typeView_DragOver finds it by type on this
                 // element and moves it.
-                var adorner = new DragAdorner(_dragScopeElement, 1.0, 0.8);
+                var adorner = new DragAdorner(_dragScopeElement, 1, 0.8);
                 var layer = AdornerLayer.GetAdornerLayer(_dragScopeElement);
                 layer.Add(adorner);
 
@@ -449,7 +449,7 @@ namespace Sprinkler
                 _dragScopeElement.GiveFeedback += feedbackhandler;
                 _dragScopeElement.PreviewDragOver += typeView_DragOver;
 
-                var adorner = new DragAdorner(_dragScopeElement, 1.0, 0.8);
+                var adorner = new DragAdorner(_dragScopeElement, 1, 0.8);
                 var layer = AdornerLayer.GetAdornerLayer(_dragScopeElement);
                 layer.Add(adorner);
 

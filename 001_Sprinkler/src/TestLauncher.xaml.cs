@@ -1,4 +1,3 @@
-using Sprinkler.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;

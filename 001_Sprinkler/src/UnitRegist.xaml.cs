@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Threading;
 using WaterSpCLRDLL;
-using WaterSpCLRDLL.WaterSpCLR;
 
 #endregion
 

@@ -5,12 +5,11 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using WPF.MyToolkit.Widgets;
 using System.Windows.Documents;
 using WPF.MyControls.Utilities;
 using System.Xml.Schema;
 
-namespace CommonUty {
+namespace Sprinkler {
     /// <summary>
     /// ドラッグ＆ドロップの基本クラス
     /// </summary>

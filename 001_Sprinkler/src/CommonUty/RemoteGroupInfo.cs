@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml.Schema;
 
-namespace CommonUty {
+namespace Sprinkler {
 	/// <summary>
 	/// 子機、中継器のグループIDを自動生成するクラス
 	/// </summary>
