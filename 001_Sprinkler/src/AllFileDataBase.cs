@@ -57,7 +57,7 @@ namespace Sprinkler
             {
                 // 吸い上げ1回ごとに1ファイル。名前の日時順がデータの時刻順になる
                 DateTime curtime = DateTime.Now;
-                return def.RetDownloadDirectory(remoteName) + Define.downloadfileInfo_f + "__" + curtime.ToString("yyyyMMddHHmmss") + Define.ExtXML;
+                return def.RetDownloadDirectory(remoteName) + Define.downloadfileInfo_f + "__" + curtime.ToString("yyyyMMddHHmmssfff") + Define.ExtXML;
             }
             else if (dataType == typeof(SprLogFileInfoCollection))
             {
