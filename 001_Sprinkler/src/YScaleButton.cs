@@ -5,6 +5,8 @@ using System.Windows.Controls;
 
 #endregion using
 
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+
 namespace Sprinkler
 {
     /// <summary>

@@ -224,7 +224,7 @@ namespace Sprinkler
 
         /// <summary>
         /// This flag switches channels 0 and 1 (temperature and Geo paths) together. IsCheckedDisp2
-        /// has no branch in OnPropertyChanged and is only read by DispScaleData.
+        /// (the moisture scale button) carries its value on to IsCheckedDisp3, the moisture path.
         /// </summary>
         public bool IsCheckedDisp1
         {
@@ -293,6 +293,9 @@ namespace Sprinkler
 						mv.SetMyDispDrawLine(i, (bool) e.NewValue);
 					}
 				}
+				return;
+			} else if (e.Property == IsCheckedProperty2) {
+				mv.IsCheckedDisp3 = (bool) e.NewValue;
 				return;
 			} else if (e.Property == IsCheckedProperty3) {
 				if (mv._makeGraphData != null) {
@@ -841,7 +844,7 @@ namespace Sprinkler
         {
             using (DrawingContext drawingContext = visual.RenderOpen())
             {
-				drawingContext.DrawRectangle(drawingSurfaceM.RhBackground, drawingPen, new Rect(topLeftCorner, squareSize));
+				drawingContext.DrawRectangle(this.drawingBrush, drawingPen, new Rect(topLeftCorner, squareSize));
 				// The 24×24 icon is drawn only in bands wider than 25 px. It is centred
 				// horizontally at the top of the band. Example: a band from x=100 that is 60 px
 				// wide puts the icon at x=118.
