@@ -416,6 +416,13 @@ namespace Sprinkler
 
             rtb.Render(dv);
 
+            PngBitmapEncoder png = new PngBitmapEncoder();
+            png.Frames.Add(BitmapFrame.Create(rtb));
+            using (System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Create))
+            {
+                png.Save(fs);
+            }
+
             return rtb;
         }
 

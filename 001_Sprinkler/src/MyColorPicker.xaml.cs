@@ -18,7 +18,7 @@ namespace Sprinkler
 			InitializeComponent();
 		}
 
-		public SolidColorBrush _selectSolidColorBrush = new SolidColorBrush();
+		public SolidColorBrush _selectSolidColorBrush = new SolidColorBrush(Colors.Black);
 
 		#region 依存プロパティ
 
