@@ -476,6 +476,7 @@ namespace Sprinkler {
 
                                     GetSprSettings_StartClass gF = new GetSprSettings_StartClass();
                                     gF.GetSprDataFunc(this, comDataObject._remoteName);
+                                    ((SettingCnt)this._owner).AllTimeSettings_UpdateLayout();
                                 }
 
                                 EndMesText((ComDataObject)e.Result);
