@@ -44,6 +44,8 @@ namespace Sprinkler {
 			__wkMargeList = new DataListMargeObjectCollection();
 			__wkDataList = new DataListObjectCollection();
             __wkSprDataList = new DataListObjectSprinklerCollection();
+			listView_dataList.ItemsSource = __wkDataList;
+			listView_sprdataList.ItemsSource = __wkSprDataList;
 		}
 
 		//***********************************************************************************
