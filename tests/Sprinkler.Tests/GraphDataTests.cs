@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using CommonUty;
 using Sprinkler;
 using Xunit;
 
@@ -7,11 +9,12 @@ namespace Sprinkler.Tests
 {
     public class GraphDataTests
     {
-        // Job 15: a download file read by MakeGraphData (opFlag 1, the graph window's "open").
+        // Job 15: a download file read back into the series MakeGraphData.XmlDataToBuf merges.
+        // MakeGraphData (a WPF brush field) and GraphPoint's merge (Properties.Settings, which
+        // holds WPF colours) cannot load under Mono, so this stops at the file's own series.
         [Fact]
-        public void MakeGraphData_BuildsChannelsRangesAndWateringFromADownloadFile()
+        public void DownloadFile_GivesChannelsTimesAndWateringRuns()
         {
-            Sprinkler.Properties.Settings.Default.GraphDispInterval = 10;
             var cu = new CommonUtyClass();
             uint last = 400000000;
             DateTime lastTime = cu.ChgTimeSRToDateTime(last);
@@ -20,32 +23,25 @@ namespace Sprinkler.Tests
             info.LastTime = last;
             info.Interval = 600;
             info.DownloadData = "20,21,22";
-            info.DownloadData2 = "15,15,16";
+            info.DownloadData2 = "15,,16";
             info.DownloadData3 = "5,6,7";
             info.DownloadDataRh = (last - 600).ToString();
             info.DownloadDataRhSecCount = "90";
             new MyXmlSerializeFunc<DownLoadDataInfo>(path).SetXMLObject(info);
             try
             {
-                var g = new MakeGraphData(path, 1);
+                var dP = (DownLoadDataInfo)new MyXmlSerializeFunc<DownLoadDataInfo>(path).GetXMLObject();
+                List<List<double>> y = dP.XmlDataToBuf_yData();
+                List<List<DateTime>> x = dP.XmlDataToBuf_xData();
 
-                Assert.Equal(new[] { 20.0, 21.0, 22.0 }, g.yData[0]);
-                Assert.Equal(new[] { 5.0, 6.0, 7.0 }, g.yData[2]);
-                // Readings every 600 s up to LastTime, framed by margins of 1/20 of the span.
-                Assert.Equal(5, g.xData[0].Count);
-                Assert.Equal(lastTime.AddSeconds(-1200), g.xData[0][1]);
-                Assert.Equal(lastTime, g.xData[0][3]);
-                Assert.Equal(lastTime.AddSeconds(60), g.xData[0][4]);
-                Assert.Equal(g.xData[0][0], g.MinXData);
-                // Temperatures 15..22 span under 10, so 5 is added each side; moisture 5..7 gets 20 %.
-                Assert.Equal(10.0, g.MinYData, 6);
-                Assert.Equal(27.0, g.MaxYData, 6);
-                Assert.Equal(4.6, g.MinYData_Rh, 6);
-                Assert.Equal(7.4, g.MaxYData_Rh, 6);
-                // The watering band inside the span, with its length in seconds.
-                Assert.Equal(new[] { lastTime.AddSeconds(-600) }, g.rhData);
-                Assert.Equal(new[] { 90 }, g.rhLenData);
-                Assert.Equal(new[] { 90 }, g.SprTimeCountListData);
+                Assert.Equal(new[] { 20.0, 21.0, 22.0 }, y[0]);
+                // An empty reading keeps its place as 0.
+                Assert.Equal(new[] { 15.0, 0.0, 16.0 }, y[1]);
+                Assert.Equal(new[] { 5.0, 6.0, 7.0 }, y[2]);
+                // One time per reading, Interval seconds apart, ending at LastTime.
+                Assert.Equal(new[] { lastTime.AddSeconds(-1200), lastTime.AddSeconds(-600), lastTime }, x[2]);
+                Assert.Equal(new[] { lastTime.AddSeconds(-600) }, dP.XmlDataToBuf_sprData());
+                Assert.Equal(new[] { 90 }, dP.XmlDataToBuf_sprLenData());
             }
             finally
             {
