@@ -786,7 +786,7 @@ namespace Sprinkler {
 
         private void ComStateDlg_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
 
-            e.Cancel = true;
+            e.Cancel = this._bw.IsBusy;
         }
 
         private void AddCloseButtonState(bool canFlag) {

@@ -102,13 +102,11 @@ namespace Sprinkler
             {
                 comStartLoadDlg = new ComStateDlg(this, this._remoteName, upDateRepeaterList, 
                                                     ComStateDlg.ComKindFunc.RegistRepeaterID);
-                comStartLoadDlg.Visibility = System.Windows.Visibility.Visible;
             }
             else
             {
                 comStartLoadDlg = new ComStateDlg(this, this._remoteName, upDateRepeaterList, 
                                                     ComStateDlg.ComKindFunc.RegistRepeaterWindowID);
-                comStartLoadDlg.Visibility = System.Windows.Visibility.Visible;
             }
 
             // Blocks until the communication dialog closes; this window stays open afterwards.
