@@ -1,13 +1,22 @@
+using System;
 using System.IO;
+using System.Linq;
 using Sprinkler;
 using Xunit;
+
+// These tests use both the data folder and the driver stand-in, which other classes use under
+// their own collections, so no two collections run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Sprinkler.Tests
 {
     /// <summary>
-    /// Jobs 5-7: the route tree (ConnectList) as the drag managers change it, and the route
-    /// that GetRouteInfo builds from it. Files go to Define's folder beside Sprinkler.exe.
+    /// Jobs 5 and 7: a unit registered on the driver stand-in, and the route tree (ConnectList)
+    /// as the drag managers change it. Files go to Define's folder beside Sprinkler.exe.
+    /// MyAppData (and so Add_Remote's group info, Add_RemoteXML and GetRouteInfo) reads
+    /// Application.Current, which Mono cannot load, so those steps are not reached here.
     /// </summary>
+    [Collection("Data folder")]
     public class RegistrationTests
     {
         public RegistrationTests()
@@ -15,6 +24,33 @@ namespace Sprinkler.Tests
             Define def = new Define();
             Directory.CreateDirectory(def._xmlDirPath);
             File.Delete(def.connectInfo_Xml);
+        }
+
+        [Fact]
+        public void WaitingUnitIsRegisteredAsComStateDlgsWorkerDoes()
+        {
+            string device = Path.Combine(Path.GetTempPath(), "tdwatersp-" + Guid.NewGuid() + ".txt");
+            File.WriteAllText(device, "dongle 1001 1 1 5\nunit 2004 0 0 0 -60 90\n");
+            Environment.SetEnvironmentVariable("TDWATERSP_DEVICE_FILE", device);
+            RemoteData remote = new RemoteData();
+            remote.Name = "畑1";
+            int err = 0;
+
+            // RemoteInfoCollection.Add_Remote's steps (NewRemote passes no repeater list): the
+            // dongle's route, the unit's new IDs, then its clock over dongle -> unit.
+            RemoteCom remoteCom = new RemoteCom();
+            Assert.Equal(100, remoteCom.SetRegistRoute(remote, null, ref err));
+            remote.Data.GroupID = 1; remote.Data.ChannelID = 5; remote.Data.AddrID = 3;
+            Assert.True(remoteCom.SetDeviceInfo_Com(remote.Data, ref err));
+            ComFunc_USB usb = new ComFunc_USB();
+            usb.SetRouteInfo(1, 5, 2, new byte[] { 1, 3 });
+            Assert.True(usb.SetTime(ref err));
+
+            // Add_RemoteXML then puts the unit in the route tree between its two end entries.
+            new ConnectList().Add_Remote(remote);
+            ConnectList read = (ConnectList)new MyXmlSerializeFunc<ConnectList>(new Define().connectInfo_Xml).GetXMLObject();
+            Assert.Equal(new[] { "親機", "子機" }, read[0].Connect.Select(c => c.Name));
+            Environment.SetEnvironmentVariable("TDWATERSP_DEVICE_FILE", null);
         }
 
         [Fact]
@@ -36,7 +72,7 @@ namespace Sprinkler.Tests
 
             Assert.Single(read);
             Assert.Equal("畑1", read[0].Name);
-            Assert.Equal(new[] { "親機", "中継1", "子機" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(read[0].Connect, c => c.Name)));
+            Assert.Equal(new[] { "親機", "中継1", "子機" }, read[0].Connect.Select(c => c.Name));
             Assert.Equal("畑1", read[0].Connect[1].Parent);
         }
 
@@ -60,7 +96,7 @@ namespace Sprinkler.Tests
             Assert.False(list.Remove_Repeater(list[0].Connect[3]));
 
             ConnectList read = (ConnectList)new MyXmlSerializeFunc<ConnectList>(def.connectInfo_Xml).GetXMLObject();
-            Assert.Equal(new[] { "親機", "中継2", "中継1", "子機" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(read[0].Connect, c => c.Name)));
+            Assert.Equal(new[] { "親機", "中継2", "中継1", "子機" }, read[0].Connect.Select(c => c.Name));
         }
     }
 }
