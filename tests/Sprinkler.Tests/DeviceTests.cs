@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using CommonUty;
 using WaterSpCLRDLL;
 using Xunit;
 using static WaterSpCLRDLL.WaterSpCLR;
@@ -8,7 +10,7 @@ using static WaterSpCLRDLL.WaterSpCLR;
 namespace Sprinkler.Tests
 {
 	/// <summary>
-	/// The dongle calls as ComFunc_USB makes them, through WaterSpCLR onto the driver stand-in.
+	/// The dongle calls as the program makes them, through ComFunc_USB onto the driver stand-in.
 	/// The stand-in's state is global, so every test that touches it sits in this collection.
 	/// </summary>
 	[CollectionDefinition("Driver stand-in", DisableParallelization = true)]
@@ -19,7 +21,7 @@ namespace Sprinkler.Tests
 	{
 		// Dongle: group 1, addr 1, channel 5. Units 2 (a repeater) and 3 are registered; 4 waits.
 		const string Network = "dongle 1001 1 1 5\nunit 2002 1 2 5 -50 80\nunit 2003 1 3 5 -70 90 600\nrh 40 20 30 90\nrh 50 21 31 90\nrh 60 22 32 90\nunit 2004 0 0 0 -60 90\n";
-		readonly WaterSpCLR _wdll = new WaterSpCLR();
+		int _err;
 
 		static void Device(string text)
 		{
@@ -28,107 +30,119 @@ namespace Sprinkler.Tests
 			Environment.SetEnvironmentVariable("TDWATERSP_DEVICE_FILE", path);
 		}
 
-		static AllComData_CLI<T> Route<T>(params byte[] route) where T : new()
+		public DeviceTests()
 		{
-			var data = new AllComData_CLI<T>();
-			data.SetRegistRouteInfo(1, 5, route.Length, route);
-			return data;
+			Device(Network);
 		}
 
-		Cmd_GetRecState_CLI RecState(byte unit)
+		/// <summary>A unit's radio object with its route set, as ComStateDlg and RemoteCom set it.</summary>
+		static ComFunc_USB Unit(params byte[] route)
+		{
+			var com = new ComFunc_USB();
+			com.SetRouteInfo(1, 5, route.Length, route);
+			return com;
+		}
+
+		Cmd_GetRecState_CLI RecState(ComFunc_USB com)
 		{
 			var state = new AllComData_CLI<Cmd_GetRecState_CLI>();
-			Assert.True(_wdll.MyTdWaterSp_GetRecState_USB(Route<DummyClass_CLI>(1, unit), state));
+			Assert.True(com.GetRecStateInfo(ref state, ref _err));
 			return state.cmdData;
 		}
 
 		[Fact]
 		public void DongleIdsAreSetAndReadBack()
 		{
-			Device(Network);
-			var set = new AllComData_CLI<RegistRouteInfo_CLI>();
-			set.cmdData.SetSerialID(1001); set.cmdData.SetGroupID(7); set.cmdData.SetAddrID(1); set.cmdData.SetChannelID(9);
-			Assert.True(_wdll.MyTdWaterSp_SetDongleDeviceInfo_USB(set, new AllComData_CLI<DummyClass_CLI>()));
+			var com = new ComFunc_USB();
+			Assert.True(com.SetDongleDeviceInfo(1001, 7, 1, 9, ref _err));
 
-			var get = new AllComData_CLI<RegistRouteInfo_CLI>();
-			Assert.True(_wdll.MyTdWaterSp_GetDongleDeviceInfo_USB(Route<DummyClass_CLI>(0), get));
-			Assert.Equal(new uint[] { 1001, 7, 1, 9 }, new uint[] { get.cmdData.GetSerialID(), get.cmdData.GetGroupID(), get.cmdData.GetAddrID(), get.cmdData.GetChannelID() });
+			uint serial = 0; ushort group = 0, addr = 0, channel = 0;
+			Assert.True(com.GetDongleDeviceInfo(ref serial, ref group, ref addr, ref channel, ref _err));
+			Assert.Equal(new uint[] { 1001, 7, 1, 9 }, new uint[] { serial, group, addr, channel });
 		}
 
 		[Fact]
 		public void WaitingUnitIsRegisteredBySetDeviceInfoAndThenFound()
 		{
-			Device(Network);
-			var set = Route<RegistRouteInfo_CLI>(1);
-			set.cmdData.SetGroupID(1); set.cmdData.SetChannelID(5); set.cmdData.SetAddrID(8);
-			Assert.True(_wdll.MyTdWaterSp_SetDeviceInfo_USB(set, new AllComData_CLI<DummyClass_CLI>()));
+			// ClassDataBase.Add_Remote: the route is the dongle alone; the new IDs go in the payload.
+			Assert.True(Unit(1).SetDeviceInfo(1, 5, 8, ref _err));
 
-			var get = new AllComData_CLI<DeviceInfoComData_CLI>();
-			Assert.True(_wdll.MyTdWaterSp_GetDeviceInfo_USB(Route<DummyClass_CLI>(1, 8), get));
-			Assert.Equal(2004u, get.cmdData.GetSerialID());
-			Assert.Equal(8, get.cmdData.GetAddrID());
-			Assert.Equal(5, get.cmdData.GetChannelID());
+			uint serial = 0; ushort group = 0, channel = 0, addr = 0;
+			Assert.True(Unit(1, 8).GetDeviceInfo(ref serial, ref group, ref channel, ref addr, ref _err));
+			Assert.Equal(new uint[] { 2004, 1, 5 }, new uint[] { serial, group, channel });
 		}
 
 		[Fact]
 		public void ScheduleIsUploadedAndReadBack()
 		{
-			Device(Network);
-			var send = Route<Cmd_SetSprinklerInfo_CLI>(1, 3);
-			send.cmdData.SetInfoCount(62);
-			send.cmdData.SetOffset(1000);
-			for (int i = 0; i < 62; i++)
+			// SetSprinklerInfo counts the unit's settings in the data folder, so the unit is registered there.
+			var def = new Define();
+			Directory.CreateDirectory(def._xmlDirPath);
+			var db = AllFileDataBase.GetInstance();
+			try
 			{
-				OneSprinklerInfo_CLI e = send.cmdData.Info[i];
-				e.No = (byte)(i + 1); e.SprTime = 0xffff; e.SprData = 0xffff; e.RhData = 0xff;
-			}
-			OneSprinklerInfo_CLI first = send.cmdData.Info[0];
-			first.SprTime = 480; first.SprData = 30; first.RhData = 50; first.DelayTime = 5;
-			Assert.True(_wdll.MyTdWaterSp_SetSprinklerInfo_USB(send));
+				var remote = new RemoteData { Name = "畑C" };
+				new MyXmlSerializeFunc<RemoteInfoCollection>(def.remoteInfo_Xml).SetXMLObject(new RemoteInfoCollection { remote });
+				db.ResetRemoteTimeDataBase();
+				RemoteTimeData times = db.GetOneRemoteTimeDataFileInfo("畑C");
+				TimeDataInfo first = times.AllTimeData[0];
+				first.IsChecked = true; first.TimeInfo = 4320; first.SprTimeCount = 30; first.HumidityData = 50; first.SprDelayTime = 5;
 
-			var ask = Route<Cmd_GetSprinklerInfo_Send_CLI>(1, 3);
-			ask.cmdData.Info.SetSetNum(1);
-			ask.cmdData.Info.SetSetCount(62);
-			var got = new AllComData_CLI<Cmd_SetSprinklerInfo_CLI>();
-			got.cmdData.SetInfoCount(62);
-			Assert.True(_wdll.MyTdWaterSp_GetSprinklerInfo_USB(ask, got));
-			OneSprinklerInfo_CLI back = got.cmdData.Info[0];
-			Assert.Equal(new int[] { 1, 480, 30, 50, 5 }, new int[] { back.No, back.SprTime, back.SprData, back.RhData, back.DelayTime });
-			Assert.Equal(0xffff, got.cmdData.Info[1].SprTime);
-			Assert.Equal(1000, got.cmdData.GetOffset());
+				ComFunc_USB com = Unit(1, 3);
+				Assert.True(com.SetSprinklerInfo(times, ref _err));
+				var got = new AllComData_CLI<Cmd_SetSprinklerInfo_CLI>();
+				Assert.True(com.GetSprinklerSetInfo(1, 62, ref got, ref _err));
+
+				OneSprinklerInfo_CLI back = got.cmdData.Info[0];
+				Assert.Equal(new int[] { 1, new RemoteTimeData().RetGlobalSprinklerTimeFunc(4320), 30, 50, 5 }, new int[] { back.No, back.SprTime, back.SprData, back.RhData, back.DelayTime });
+				Assert.Equal(0xffff, got.cmdData.Info[1].SprTime);
+			}
+			finally
+			{
+				Directory.Delete(def._xmlDirPath, true);
+				db.ResetRemoteTimeDataBase();
+			}
 		}
 
 		[Fact]
 		public void ClockIsSetAndEchoed()
 		{
-			Device(Network);
-			var send = Route<Cmd_SetTime_CLI>(1, 3);
-			send.cmdData.SetSetTime(400000000); send.cmdData.SetDiffTime(32400); send.cmdData.SetSmrTime(0);
-			var echo = new AllComData_CLI<Cmd_GetTime_CLI>();
-			Assert.True(_wdll.MyTdWaterSp_SetTime_USB(send, echo));
-			Assert.Equal(400000000u, echo.cmdData.GetGetTime());
-			Assert.Equal(32400u, echo.cmdData.GetDiffTime());
+			ComFunc_USB com = Unit(1, 3);
+			uint before = new CommonUtyClass().ChgDateTimeToSR(DateTime.UtcNow);
+			// True only when the unit echoes the time sent.
+			Assert.True(com.SetTime(ref _err));
 
-			Cmd_GetRecState_CLI state = RecState(3);
-			Assert.InRange(state.GetCrtTime_Clock(), 400000000u, 400000002u);
-			Assert.Equal(32400u, state.GetDiffTime());
+			Cmd_GetRecState_CLI state = RecState(com);
+			Assert.InRange(state.GetCrtTime_Clock(), before, before + 2);
+			Assert.Equal((uint)DateTimeOffset.Now.Offset.Hours * 3600, state.GetDiffTime());
+		}
+
+		[Fact]
+		public void ClockSentOverALongRouteIsAheadByTheHopDelay()
+		{
+			// Ten hops: the time is sent 9 x 0.33 s ahead, for the time it takes to arrive.
+			ComFunc_USB com = Unit(1, 2, 2, 2, 2, 2, 2, 2, 2, 3);
+			uint before = new CommonUtyClass().ChgDateTimeToSR(DateTime.UtcNow);
+			Assert.True(com.SetTime(ref _err));
+			Assert.InRange(RecState(com).GetCrtTime_Clock() - before, 2u, 4u);
 		}
 
 		[Fact]
 		public void OpenedAndClosedValveIsInTheSprinklerLog()
 		{
-			Device(Network);
-			var open = Route<Cmd_OpenBulb_CLI>(1, 3);
-			open.cmdData.SetCloseTime(300);
-			Assert.True(_wdll.MyTdWaterSp_OpenBulb_USB(open));
-			Assert.True(_wdll.MyTdWaterSp_CloseBulb_USB(Route<DummyClass_CLI>(1, 3)));
-
-			Cmd_GetRecState_CLI state = RecState(3);
+			ComFunc_USB com = Unit(1, 3);
+			Assert.True(com.OpenBulb(300, ref _err));
+			Assert.True(com.CloseBulb(ref _err));
+			Cmd_GetRecState_CLI state = RecState(com);
 			Assert.Equal(1, state.GetSprinklerPos());
-			var send = Route<Cmd_GetSprinklerLoggingData_Send_CLI>(1, 3);
+
+			// ComFunc_USB.GetSprinklerAllData cannot be JIT-compiled under Mono (its date-change
+			// check names MessageBox), so the download it makes is made through WaterSpCLR.
+			var send = new AllComData_CLI<Cmd_GetSprinklerLoggingData_Send_CLI>();
+			send.SetRegistRouteInfo(1, 5, 2, new byte[] { 1, 3 });
 			send.cmdData.SetBasePos(state.GetSprinklerPos());
 			var packets = Enumerable.Range(0, DefSPRALLDOWNLOADPACKET_COUNT).Select(i => new AllComData_CLI<Cmd_GetSprinklerLoggingData_Recv_CLI>()).ToArray();
-			Assert.True(_wdll.MyTdWaterSp_GetSprinklerLoggingAllData_USB(send, packets));
+			Assert.True(new WaterSpCLR().MyTdWaterSp_GetSprinklerLoggingAllData_USB(send, packets));
 
 			OneSprinklerLoggingData_CLI[] log = packets[0].cmdData.logData;
 			Assert.InRange(log[0].SprTime, 0u, packets[0].cmdData.GetCrtTime_Progress());
@@ -139,13 +153,11 @@ namespace Sprinkler.Tests
 		[Fact]
 		public void DeviceFileReadingsComeBackFromTheRhLogWithItsMarker()
 		{
-			Device(Network);
-			Cmd_GetRecState_CLI state = RecState(3);
+			ComFunc_USB com = Unit(1, 3);
+			Cmd_GetRecState_CLI state = RecState(com);
 			Assert.Equal(3, state.GetRhPos());
-			var send = Route<Cmd_GetRHLoggingData_Send_CLI>(1, 3);
-			send.cmdData.SetBasePos(state.GetRhPos());
-			var packets = Enumerable.Range(0, DefRHALLDOWNLOADPACKET_COUNT).Select(i => new AllComData_CLI<Cmd_GetRHLoggingData_Recv_CLI>()).ToArray();
-			Assert.True(_wdll.MyTdWaterSp_GetRHLoggingAllData_USB(send, packets));
+			var packets = Enumerable.Range(0, DefRHALLDOWNLOADPACKET_COUNT).Select(i => new AllComData_CLI<Cmd_GetRHLoggingData_Recv_CLI>()).ToList();
+			Assert.True(com.GetRhAllData(state.GetRhPos(), 0, ref packets, ref _err));
 
 			OneRHLoggingData_CLI[] log = packets[0].cmdData.logData;
 			Assert.Equal(new byte[] { 60, 50, 40, DefRHENDDATA }, log.Take(4).Select(e => e.RhData));
@@ -156,28 +168,28 @@ namespace Sprinkler.Tests
 		[Fact]
 		public void ThreeHopRouteGivesRssiOfEveryLinkBothWays()
 		{
-			Device(Network);
-			var rssi = new AllComData_CLI<RSSIInfoComData_CLI>();
-			Assert.True(_wdll.MyTdWaterSp_GetRSSIInfo_USB(Route<DummyClass_CLI>(1, 2, 3), rssi));
+			var route = new RegistRouteInfo { GroupID = 1, ChannelID = 5, HopLength = 3, DeviceRoute = new byte[] { 1, 2, 3 } };
+			ushort[] from = null, to = null; sbyte[] rssi = null; var info = new DataInfo();
+			Assert.True(new ComFunc_USB().RemoteComTest(route, ref from, ref to, ref rssi, ref info, ref _err));
 			// Outward links in order, then the return links in reverse (ConnectList.SetComTestResult).
-			Assert.Equal(new sbyte[] { -50, -70, -70, -50 }, rssi.cmdData.GetRssi().Take(4));
-			Assert.Equal(new ushort[] { 1, 2, 3, 2 }, rssi.cmdData.GetFrom().Take(4));
+			Assert.Equal(new sbyte[] { -50, -70, -70, -50 }, rssi.Take(4));
+			Assert.Equal(new ushort[] { 1, 2, 3, 2 }, from.Take(4));
 		}
 
 		[Fact]
 		public void CallWithoutDongleFailsWithTheDongleError()
 		{
 			Environment.SetEnvironmentVariable("TDWATERSP_DEVICE_FILE", null);
-			Assert.False(_wdll.MyTdWaterSp_GetDongleDeviceInfo_USB(Route<DummyClass_CLI>(0), new AllComData_CLI<RegistRouteInfo_CLI>()));
-			Assert.Equal(0xE008, _wdll.MyTdWaterSp_GetErrorState());
+			uint serial = 0; ushort group = 0, addr = 0, channel = 0;
+			Assert.False(new ComFunc_USB().GetDongleDeviceInfo(ref serial, ref group, ref addr, ref channel, ref _err));
+			Assert.Equal(0xE008, _err);
 		}
 
 		[Fact]
 		public void CommandToAUnitTheNetworkLacksFailsWithNoResponse()
 		{
-			Device(Network);
-			Assert.False(_wdll.MyTdWaterSp_CloseBulb_USB(Route<DummyClass_CLI>(1, 9)));
-			Assert.Equal(0x1003, _wdll.MyTdWaterSp_GetErrorState());
+			Assert.False(Unit(1, 9).CloseBulb(ref _err));
+			Assert.Equal(0x1003, _err);
 		}
 	}
 }
