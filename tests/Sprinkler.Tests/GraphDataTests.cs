@@ -18,7 +18,7 @@ namespace Sprinkler.Tests
             var cu = new CommonUtyClass();
             uint last = 400000000;
             DateTime lastTime = cu.ChgTimeSRToDateTime(last);
-            string path = Path.Combine(Path.GetTempPath(), "views5_graph_" + Guid.NewGuid().ToString("N") + ".xml");
+            string path = Path.Combine(Path.GetTempPath(), "graph_" + Guid.NewGuid().ToString("N") + ".xml");
             var info = new DownLoadDataInfo();
             info.LastTime = last;
             info.Interval = 600;
