@@ -340,15 +340,12 @@ namespace Sprinkler
 			// new press.
 			_mouseDownFlag2 = false;
 			// On/off only toggles when the press began in the header and the release is within 2
-			// units of it; any other release just drops the click flag.
+			// units of it; every release then drops the click flag.
 			if (_mouseClickFlag == true && IsClicked(_clickPos, e.GetPosition(this)) == true)
 			{
 				_dGridInfo.MyRemoteTimeData.AllTimeData[pNum].IsChecked = !_dGridInfo.MyRemoteTimeData.AllTimeData[pNum].IsChecked;
 			}
-			else
-			{
-				_mouseClickFlag = false;
-			}
+			_mouseClickFlag = false;
 
 			TimeSetting cnt = (TimeSetting)sender;
 			// The release is only requested while this control holds capture.
