@@ -468,6 +468,11 @@ namespace Sprinkler
 
 			Label l = RetLineTextBoxCnt(pNum);
 			l.Margin = m;
+			// 線の水分判定量を表示する
+			var data = this.DataContext as DataGridInfo;
+			if (data != null) {
+				l.Content = data.MyRemoteTimeData.AllTimeData[pNum].HumidityData.ToString("0.0");
+			}
 		}
 		/// <summary>
 		/// Valid indices are 0 to 9. Any other index returns null, and callers that set properties
