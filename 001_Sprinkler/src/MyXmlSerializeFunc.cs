@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Xml.Serialization;
 
@@ -26,7 +27,7 @@ namespace Sprinkler
             }
         }
 
-        /// <summary>XMLファイルからオブジェクトを読み込みます（ファイルがない場合はnull）</summary>
+        /// <summary>XMLファイルからオブジェクトを読み込みます（ファイルがない場合、Tとして読めない場合はnull）</summary>
         public object GetXMLObject()
         {
             if (!File.Exists(_xmlFilePath))
@@ -36,7 +37,14 @@ namespace Sprinkler
             XmlSerializer serializer = new XmlSerializer(typeof(T));
             using (FileStream fs = new FileStream(_xmlFilePath, FileMode.Open, FileAccess.Read))
             {
-                return serializer.Deserialize(fs);
+                try
+                {
+                    return serializer.Deserialize(fs);
+                }
+                catch (InvalidOperationException)
+                {
+                    return null;
+                }
             }
         }
     }

@@ -72,6 +72,14 @@ namespace Sprinkler.Tests
 		}
 
 		[Fact]
+		public void FileOfAnotherKindGivesNullSoOpeningItAsAGraphStopsQuietly()
+		{
+			Register("畑A");
+			// GraphWindow's Open reads the chosen file this way (MakeGraphData.XmlDataToBuf).
+			Assert.Null(new MyXmlSerializeFunc<DownLoadDataInfo>(_def.remoteInfo_Xml).GetXMLObject());
+		}
+
+		[Fact]
 		public void UnitTimesAreUtcSecondsSince1970()
 		{
 			var uty = new CommonUtyClass();
