@@ -54,6 +54,18 @@ namespace WaterSpCLRDLL
 			NativeMethods.SetRoute(t, route.GetGroupID(), route.GetChannelID(), route.GetHopLength(), CLRDeviceRoute);
 		}
 
+		/// <summary>
+		/// Writes the serial, group, address and channel a Set*DeviceInfo call carries into its
+		/// payload.
+		/// </summary>
+		private unsafe void SetDeviceIDs(RegistRouteInfo* t, RegistRouteInfo_CLI ids)
+		{
+			NativeMethods.SetSerialID(t, ids.GetSerialID());
+			NativeMethods.SetGroupID(t, ids.GetGroupID());
+			NativeMethods.SetAddrID(t, ids.GetAddrID());
+			NativeMethods.SetChannelID(t, ids.GetChannelID());
+		}
+
 		public unsafe bool MyTdWaterSp_GetDongleDeviceInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<RegistRouteInfo_CLI> getData)
 		{
 			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
@@ -77,11 +89,7 @@ namespace WaterSpCLRDLL
 			l* t1 = NativeMethods.InitRouteInfoCommand((l*)NativeMethods.OperatorNew(168u));
 			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			RegistRouteInfo* t3 = (RegistRouteInfo*)((byte*)t1 + 84);
-			NativeMethods.SetSerialID(t3, sendData.cmdData.GetSerialID());
-			NativeMethods.SetGroupID(t3, sendData.cmdData.GetGroupID());
-			NativeMethods.SetAddrID(t3, sendData.cmdData.GetAddrID());
-			NativeMethods.SetChannelID(t3, sendData.cmdData.GetChannelID());
+			SetDeviceIDs((RegistRouteInfo*)((byte*)t1 + 84), sendData.cmdData);
 			bool ret = NativeMethods.TdWaterSp_SetDongleDeviceInfo_USB(t1, t2);
 			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
 			return ret;
@@ -113,11 +121,7 @@ namespace WaterSpCLRDLL
 			l* t1 = NativeMethods.InitRouteInfoCommand((l*)NativeMethods.OperatorNew(168u));
 			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			RegistRouteInfo* t3 = (RegistRouteInfo*)((byte*)t1 + 84);
-			NativeMethods.SetSerialID(t3, sendData.cmdData.GetSerialID());
-			NativeMethods.SetGroupID(t3, sendData.cmdData.GetGroupID());
-			NativeMethods.SetAddrID(t3, sendData.cmdData.GetAddrID());
-			NativeMethods.SetChannelID(t3, sendData.cmdData.GetChannelID());
+			SetDeviceIDs((RegistRouteInfo*)((byte*)t1 + 84), sendData.cmdData);
 			bool ret = NativeMethods.TdWaterSp_SetDeviceInfo_USB(t1, t2);
 			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
 			return ret;
