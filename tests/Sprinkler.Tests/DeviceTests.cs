@@ -22,7 +22,8 @@ namespace Sprinkler.Tests
 		const string Network = "dongle 1001 1 1 5\nunit 2002 1 2 5 -50 80\nunit 2003 1 3 5 -70 90 600\nrh 40 20 30 90\nrh 50 21 31 90\nrh 60 22 32 90\nunit 2004 0 0 0 -60 90\n";
 		int _err;
 
-		static void Device(string text)
+		/// <summary>Points the stand-in at a fresh device file holding text.</summary>
+		internal static void Device(string text)
 		{
 			string path = Path.Combine(Path.GetTempPath(), "tdwatersp-" + Guid.NewGuid() + ".txt");
 			File.WriteAllText(path, text);

@@ -29,9 +29,7 @@ namespace Sprinkler.Tests
         [Fact]
         public void WaitingUnitIsRegisteredAsComStateDlgsWorkerDoes()
         {
-            string device = Path.Combine(Path.GetTempPath(), "tdwatersp-" + Guid.NewGuid() + ".txt");
-            File.WriteAllText(device, "dongle 1001 1 1 5\nunit 2004 0 0 0 -60 90\n");
-            Environment.SetEnvironmentVariable("TDWATERSP_DEVICE_FILE", device);
+            DeviceTests.Device("dongle 1001 1 1 5\nunit 2004 0 0 0 -60 90\n");
             RemoteData remote = new RemoteData();
             remote.Name = "畑1";
             int err = 0;
