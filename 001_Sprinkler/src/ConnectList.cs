@@ -136,7 +136,16 @@ namespace Sprinkler
                         this.ClearWirImage(sItem.Parent);//"-1","0","1","2","3"          
                         this.ClearWirImage(_cList[sRIndex].Name);//"-1","0","1","2","3"          
                     }
+                    else
+                    {
+                        IsMove = false;
+                    }
                 }
+            }
+            else
+            {
+                // An end entry never moves, so nothing is saved.
+                IsMove = false;
             }
 
             if (IsMove == true)
@@ -200,10 +209,14 @@ namespace Sprinkler
                     parentIndex = GetRepeaterIndex(((Connect_Repeater)t).Parent, ((Connect_Repeater)t).Name);     //リストビュー上の子機をみて挿入
 
                     // parentIndex is the drop target's own slot, so the new entry goes just before
-                    // it. This is skipped if the remote already lists this name.
+                    // it. This is skipped if the remote already lists this name. The entry is a new
+                    // one of the target's remote, so the source's own entry stays with its remote.
                     if (insertIndex >= 0 && IsExistConnectRepeater(((Connect_Repeater)t).Parent, ((Connect_Repeater)s).Name) == false)//存在するかチェックし挿入する
                     {
-                        _cList[insertIndex].Connect.Insert(parentIndex, ((Connect_Repeater)s));
+                        Connect_Repeater newRepeater = new Connect_Repeater();
+                        newRepeater.Name = ((Connect_Repeater)s).Name;
+                        newRepeater.Parent = ((Connect_Repeater)t).Parent;
+                        _cList[insertIndex].Connect.Insert(parentIndex, newRepeater);
                         //薄いまなので正常な値に書き直す
                         this.ClearWirImage(((Connect_Repeater)t).Parent);//"-1","0","1","2","3"
                     }
@@ -233,7 +246,7 @@ namespace Sprinkler
                     {
                         Connect_Repeater newRepeater = new Connect_Repeater();
                         newRepeater.Name = ((RepeaterData)s).Name;
-                        newRepeater.Parent = "親機";
+                        newRepeater.Parent = ((RemoteData)t).Name;
                         _cList[insertIndex].Connect.Insert(parentIndex, newRepeater);
                     }
                 }
@@ -271,6 +284,7 @@ namespace Sprinkler
                         // ConnectCheck and SetComTestResult rely on that order.
                         Connect_Repeater newRepeater = new Connect_Repeater();
                         newRepeater.Name = "親機";
+                        newRepeater.Parent = newRemote.Name;
                         _cList[_cList.Count - 1].Connect.Add(newRepeater);
 
                         Connect_Repeater newRepeater2 = new Connect_Repeater();
@@ -278,7 +292,7 @@ namespace Sprinkler
                         _cList[_cList.Count - 1].Connect.Add(newRepeater2);
 
                         // Add fired OnRegInfoChanged while Connect was still empty, so no Parent
-                        // was set there. Only this last entry gets one here.
+                        // was set there. Both end entries get theirs here, as a reload gives them.
                         int EndIndex = _cList[_cList.Count - 1].Connect.Count - 1;
                         _cList[_cList.Count - 1].Connect[EndIndex].Parent = newRemote.Name;
                     }
@@ -358,7 +372,7 @@ namespace Sprinkler
                 if (sRIndex >= 0)
                 {
                     //中継機単体になる場合、削除を拒否する
-                    if (IsRemove = ConnectCheck(sRIndex, s.Name))
+                    if (IsRemove = ConnectCheck(sRIndex, s.Name) && IsExistConnectRepeater(s.Parent, s.Name))
                     {
                         int sRptIndex = GetRepeaterIndex(s.Parent, s.Name);//該当中継機の番号を特定
                         _cList[sRIndex].Connect.RemoveAt(sRptIndex);
@@ -400,7 +414,8 @@ namespace Sprinkler
                 {
                     if (_cList[rmt].Connect[rpt].Name == s.Name)
                     {
-                        _cList[rmt].Connect.RemoveAt(rpt);
+                        // The next entry shifts into this slot, so it is looked at again.
+                        _cList[rmt].Connect.RemoveAt(rpt--);
                         this.ClearWirImage(_cList[rmt].Name);//"-1","0","1","2","3"          
                     }
                 }

@@ -290,11 +290,12 @@ namespace Sprinkler
 
             if (_myDragAndDropItem.TargetItem != null)
             {
-                // Only a repeater dropped on another repeater inside the tree is moved; every
-                // other combination leaves the connection list unchanged.
+                // Only a repeater dropped on another repeater inside the tree, other than the
+                // "親機" row, is moved; every other combination leaves the connection list unchanged.
                 if ((_myDragAndDropItem.SourceType == typeof(TreeView)) && (_myDragAndDropItem.TargetType == typeof(TreeView))
                     && (_myDragAndDropItem.SourceItemType.Equals(typeof(Connect_Repeater)))
-                    && (_myDragAndDropItem.TargetItemType.Equals(typeof(Connect_Repeater))))
+                    && (_myDragAndDropItem.TargetItemType.Equals(typeof(Connect_Repeater)))
+                    && (((Connect_Repeater)_myDragAndDropItem.TargetItem).Name != "親機"))
                 {
                     //親機以外は移動可能
                     allFileDataBase.MyConnectList.Move_Repeater((Connect_Repeater)(_myDragAndDropItem.SourceItem), (Connect_Repeater)(_myDragAndDropItem.TargetItem));

@@ -56,12 +56,18 @@ namespace Sprinkler.Tests
 			var list = new ConnectList();
 			list.Add_Remote(new RemoteData { Name = "畑1" });
 			list.Add_Remote(new RemoteData { Name = "畑2" });
+			// Two entries of one repeater side by side, as registering through it twice leaves them.
+			list.Insert_Repeater(new RepeaterData { Name = "中継1" }, new RemoteData { Name = "畑2" });
+			list.Insert_Repeater(new RepeaterData { Name = "中継1" }, new RemoteData { Name = "畑2" });
 
 			Assert.True(list.Remove_Remote("畑1"));
+			// Deleting the repeater takes it out of every route.
+			Assert.True(list.Remove_AllRepeater("中継1"));
 			Assert.True(new RemoteInfoCollection().DelRemoteDirectory("畑1"));
 
 			var read = (ConnectList)new MyXmlSerializeFunc<ConnectList>(_def.connectInfo_Xml).GetXMLObject();
 			Assert.Equal(new[] { "畑2" }, read.Select(r => r.Name));
+			Assert.Equal(new[] { "親機", "子機" }, read[0].Connect.Select(c => c.Name));
 			Assert.False(Directory.Exists(_def._xmlDirPath + "畑1"));
 			string moved = Directory.GetDirectories(_def._xmlBackUpDirPath_Del).Single();
 			Assert.Matches(@"畑1_" + DateTime.Now.ToString("yyyyMMdd") + @"\d{6}$", moved);

@@ -65,6 +65,8 @@ namespace Sprinkler.Tests
             repeater.Name = "中継1";
             // A repeater dropped on the unit's "子機" row goes in before it.
             list.Insert_Repeater(repeater, list[0].Connect[1]);
+            // Every entry names its unit, the end entries too, as the file gives them back.
+            Assert.All(list[0].Connect, c => Assert.Equal("畑1", c.Parent));
 
             ConnectList read = (ConnectList)new MyXmlSerializeFunc<ConnectList>(def.connectInfo_Xml).GetXMLObject();
 
@@ -92,9 +94,33 @@ namespace Sprinkler.Tests
             // Tree drag of 中継2 onto 中継1 (MyDragAndDropManager_TreeView); the ends never move.
             Assert.True(list.Move_Repeater(list[0].Connect[2], list[0].Connect[1]));
             Assert.False(list.Remove_Repeater(list[0].Connect[3]));
+            Assert.False(list.Move_Repeater(list[0].Connect[0], list[0].Connect[1]));
+            // A repeater the unit doesn't list removes nothing.
+            Assert.False(list.Remove_Repeater(new Connect_Repeater { Name = "中継9", Parent = "畑1" }));
 
             ConnectList read = (ConnectList)new MyXmlSerializeFunc<ConnectList>(def.connectInfo_Xml).GetXMLObject();
             Assert.Equal(new[] { "親機", "中継2", "中継1", "子機" }, read[0].Connect.Select(c => c.Name));
+        }
+
+        [Fact]
+        public void RepeaterAddedToAUnitBelongsToThatUnit()
+        {
+            ConnectList list = new ConnectList();
+            RemoteData remote1 = new RemoteData { Name = "畑1" };
+            list.Add_Remote(remote1);
+            list.Add_Remote(new RemoteData { Name = "畑2" });
+
+            // ComStateDlg's worker, registering a unit through a repeater, adds it to the unit.
+            list.Insert_Repeater(new RepeaterData { Name = "中継1" }, remote1);
+            Assert.Equal("畑1", list[0].Connect[1].Parent);
+            // An entry of 畑1 put before 畑2's "子機" is a new one of 畑2's.
+            list.Insert_Repeater(list[0].Connect[1], list[1].Connect[1]);
+            Assert.Equal(new[] { "畑1", "畑2" }, new[] { list[0].Connect[1].Parent, list[1].Connect[1].Parent });
+
+            Assert.True(list.Remove_Repeater(list[0].Connect[1]));
+            ConnectList read = (ConnectList)new MyXmlSerializeFunc<ConnectList>(new Define().connectInfo_Xml).GetXMLObject();
+            Assert.Equal(new[] { "親機", "子機" }, read[0].Connect.Select(c => c.Name));
+            Assert.Equal(new[] { "親機", "中継1", "子機" }, read[1].Connect.Select(c => c.Name));
         }
     }
 }
