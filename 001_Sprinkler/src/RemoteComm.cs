@@ -504,8 +504,8 @@ namespace Sprinkler
 
         /// <summary>
         /// Sends the current UTC time plus the local offset in whole hours, so +9:00 gives 32400
-        /// seconds and any minutes of an offset are dropped. A negative offset makes
-        /// Convert.ToUInt32 throw. Summer time is always sent as 0.
+        /// seconds and any minutes of an offset are dropped. A negative offset is sent as its
+        /// 32-bit two's complement. Summer time is always sent as 0.
         /// </summary>
         public Boolean SetTime(ref int errCode)
         {
@@ -520,7 +520,7 @@ namespace Sprinkler
             CommonUtyClass commonUty = new CommonUtyClass();
 
             sendData.cmdData.SetSetTime(commonUty.ChgDateTimeToSR(now));
-            sendData.cmdData.SetDiffTime(Convert.ToUInt32(jst.Offset.Hours) * 3600);
+            sendData.cmdData.SetDiffTime(unchecked((uint)(jst.Offset.Hours * 3600)));
             sendData.cmdData.SetSmrTime(0);
 
             UInt32 setTime = commonUty.ChgDateTimeToSR(now);
@@ -542,7 +542,7 @@ namespace Sprinkler
                         WaterSpCLR.AllComData_CLI<WaterSpCLR.Cmd_SetTime_CLI> sendData2 = new WaterSpCLR.AllComData_CLI<WaterSpCLR.Cmd_SetTime_CLI>();
                         sendData2.SetRegistRouteInfo(this._registRouteInfo.GroupID, this._registRouteInfo.ChannelID, this._registRouteInfo.HopLength, this._registRouteInfo.DeviceRoute);
                         sendData2.cmdData.SetSetTime(commonUty.ChgDateTimeToSR(now.AddDays(1.0)));
-                        sendData2.cmdData.SetDiffTime(Convert.ToUInt32(jst.Offset.Hours) * 3600);
+                        sendData2.cmdData.SetDiffTime(unchecked((uint)(jst.Offset.Hours * 3600)));
                         sendData2.cmdData.SetSmrTime(0);
                         for (int j = 0; j < 2; j++)
                         {

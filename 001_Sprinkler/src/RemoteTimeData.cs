@@ -171,8 +171,9 @@ namespace Sprinkler
       if (time >= timeValue)
       {
         // Units are 6 per minute and 8640 per day. UTC+9 gives an offset of 3240, using the offset
-        // in force now.
-        return (ushort)(time - timeValue);
+        // in force now. West of UTC the sum can pass the day's end and wraps: at UTC-5, 8000 gives
+        // 1160.
+        return (ushort)((time - timeValue) % (360*24));
       }
       else
       {
@@ -197,7 +198,8 @@ namespace Sprinkler
       //現時刻と端末時刻との加算減算
       if (time < endTime - timeValue)
       {
-        return (ushort)(time + timeValue);
+        // West of UTC the sum can fall before the day's start and wraps: at UTC-5, 1000 gives 7840.
+        return (ushort)((time + timeValue + endTime) % endTime);
       }
       else
       {
@@ -229,9 +231,9 @@ namespace Sprinkler
       //表示時刻を変換する。
 
       dt = dt.ToUniversalTime();
-      string[] tmp = dt.GetDateTimeFormats();
-      // The format list follows the current culture.
-      return tmp[116];
+      string[] tmp = dt.GetDateTimeFormats('t');
+      // The current culture's first short time format.
+      return tmp[0];
     }
 
     /// <summary>

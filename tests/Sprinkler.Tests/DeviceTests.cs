@@ -30,6 +30,19 @@ namespace Sprinkler.Tests
 			Environment.SetEnvironmentVariable("TDWATERSP_DEVICE_FILE", path);
 		}
 
+		/// <summary>Runs action with the machine's time zone set to id (a tz name).</summary>
+		internal static void InTimeZone(string id, Action action)
+		{
+			Environment.SetEnvironmentVariable("TZ", id);
+			System.Globalization.CultureInfo.CurrentCulture.ClearCachedData();
+			try { action(); }
+			finally
+			{
+				Environment.SetEnvironmentVariable("TZ", null);
+				System.Globalization.CultureInfo.CurrentCulture.ClearCachedData();
+			}
+		}
+
 		public DeviceTests()
 		{
 			Device(Network);
@@ -115,6 +128,13 @@ namespace Sprinkler.Tests
 			Cmd_GetRecState_CLI state = RecState(com);
 			Assert.InRange(state.GetCrtTime_Clock(), before, before + 2);
 			Assert.Equal((uint)DateTimeOffset.Now.Offset.Hours * 3600, state.GetDiffTime());
+
+			// West of UTC the offset goes as its 32-bit two's complement.
+			InTimeZone("America/New_York", () =>
+			{
+				Assert.True(com.SetTime(ref _err));
+				Assert.Equal(unchecked((uint)(DateTimeOffset.Now.Offset.Hours * 3600)), RecState(com).GetDiffTime());
+			});
 		}
 
 		[Fact]

@@ -72,11 +72,18 @@ namespace Sprinkler.Tests
             // A level above about 15.7 does not fit the byte the unit takes.
             Assert.Throws<OverflowException>(() => r.RetHumidityRowData(16.0));
 
-            foreach (int t in new[] { 0, 3240, 8610 })
+            // East and west of UTC, early and late in the day.
+            foreach (string zone in new[] { "Asia/Tokyo", "America/New_York" })
             {
-                ushort global = r.RetGlobalSprinklerTimeFunc(t);
-                Assert.InRange(global, 0, 8639);
-                Assert.Equal(t, r.RetLocalSprinklerTime(global));
+                DeviceTests.InTimeZone(zone, () =>
+                {
+                    foreach (int t in new[] { 0, 3240, 8610 })
+                    {
+                        ushort global = r.RetGlobalSprinklerTimeFunc(t);
+                        Assert.InRange(global, 0, 8639);
+                        Assert.Equal(t, r.RetLocalSprinklerTime(global));
+                    }
+                });
             }
         }
 
@@ -87,6 +94,7 @@ namespace Sprinkler.Tests
             var r = new RemoteTimeData();
             // 3750 units of 10 s = 10 h 25 min.
             Assert.Equal(25, r.RetTimeInfo_SelectSpan(3750, 5));
+            Assert.Equal(new DateTime(2000, 1, 1, 10, 25, 0).ToShortTimeString(), r.RetSprinklerTimeString(3750));
         }
     }
 }
