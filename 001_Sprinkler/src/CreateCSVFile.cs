@@ -36,26 +36,30 @@ namespace Sprinkler {
 				return false;
 			//
 			StreamWriter writer = new StreamWriter(filename, false,Encoding.GetEncoding(932));
-			writer.WriteLine( MakeCSVHeader() );
-			foreach (DataListMargeObject d in __wkdList) {
-                // Range mode needs both strings. Writing starts at the row equal to startStr and
-                // stops after the row equal to endStr. If startStr never matches, only the header
-                // is written; if endStr never matches, writing runs to the end.
-                if (startStr != "" && endStr != "") {
-                    if (startStr == d.TimeData) {
-                        bFlag = true;
-                    }
-                    if (bFlag) {
+			// Closed even when a write fails, so the file is never left locked.
+			try {
+				writer.WriteLine( MakeCSVHeader() );
+				foreach (DataListMargeObject d in __wkdList) {
+                    // Range mode needs both strings. Writing starts at the row equal to startStr and
+                    // stops after the row equal to endStr. If startStr never matches, only the header
+                    // is written; if endStr never matches, writing runs to the end.
+                    if (startStr != "" && endStr != "") {
+                        if (startStr == d.TimeData) {
+                            bFlag = true;
+                        }
+                        if (bFlag) {
+                            WriteLine(writer, d);
+                        }
+                        if (endStr == d.TimeData) {
+                            break;
+                        }
+                    } else {
                         WriteLine(writer, d);
                     }
-                    if (endStr == d.TimeData) {
-                        break;
-                    }
-                } else {
-                    WriteLine(writer, d);
-                }
+				}
+			} finally {
+				writer.Close();
 			}
-			writer.Close();
 			// Returns true even when no data rows were written.
 			return true;
 		}

@@ -266,6 +266,9 @@ namespace Sprinkler
             PrintDialog editprint = new PrintDialog();
             // The chosen page range is stored in _range for the print handler.
             editprint.UserPageRangeEnabled = true;
+            // A range is kept within the document's pages.
+            editprint.MinPage = 1;
+            editprint.MaxPage = (uint)documentViewer1.Document.DocumentPaginator.PageCount;
 
             if (editprint.ShowDialog() == true)
             {
@@ -288,7 +291,7 @@ namespace Sprinkler
                 return;
             }
 
-            // Any exception during printing is discarded, so a failure ends without a message.
+            // Any exception during printing ends it with a message.
             try
             {
                 //部数指定を使う場合
@@ -332,8 +335,9 @@ namespace Sprinkler
                     visulDoc.EndBatchWrite();
                 }
             }
-            catch
+            catch (System.Exception err)
             {
+                MessageBox.Show(err.Message, Define.appName, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }

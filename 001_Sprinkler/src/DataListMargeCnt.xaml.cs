@@ -271,10 +271,12 @@ namespace Sprinkler {
 			if (__wkMargeList.Count > 0) {
 				startTextBox.Content = __wkMargeList[0].TimeData;
 			}
-			// With a single row only the start is filled and the end keeps its old content, null
-			// at first, which sends graph export to the single-point branch.
+			// With a single row only the start is filled and the end is emptied, which sends graph
+			// export to the single-point branch.
 			if (__wkMargeList.Count > 1) {
 				endTextBox.Content = __wkMargeList[__wkMargeList.Count - 1].TimeData;
+			} else {
+				endTextBox.Content = null;
 			}
 		}
 

@@ -245,9 +245,10 @@ namespace Sprinkler
             // round down further, so _dispFirstTime never lies after _defstartTime.
             long lfirstTime = _defstartTime.Ticks / _timeInterval.Ticks * _timeInterval.Ticks;
 
-            lfirstTime = (long)(lfirstTime / Math.Pow(10, 7) / 1000);                            //1000で割るのはTicksでの保存を10分ごとにするため
+            // Seconds, rounded down to whole ten minutes, then back to ticks.
+            lfirstTime = (long)(lfirstTime / Math.Pow(10, 7));
             lfirstTime = lfirstTime / 600 * 600;
-            lfirstTime = (long)(lfirstTime * Math.Pow(10, 7) * 1000);
+            lfirstTime = (long)(lfirstTime * Math.Pow(10, 7));
 
             _dispFirstTime  = new DateTime(lfirstTime);
         }
@@ -262,7 +263,7 @@ namespace Sprinkler
             _time = time.ToShortDateString() + " " + time.ToLongTimeString();
             // Text is the date plus the long time in the current culture, clipped to 100 by 30.
             FormattedText ps = new FormattedText(_time,
-                CultureInfo.CurrentCulture, FlowDirection.RightToLeft, new Typeface("Verdana"), 12, Brushes.Black);
+                CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("Verdana"), 12, Brushes.Black);
 
             ps.MaxTextWidth     = DefMaxTextWidth;
             ps.MaxTextHeight    = DefMaxTextHeight;

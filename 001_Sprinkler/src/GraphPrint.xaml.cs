@@ -38,8 +38,7 @@ namespace Sprinkler
 
         /// <summary>
         /// Fits the image into 636 x 856, keeping its aspect ratio and never enlarging it. Example:
-        /// a 1272 x 636 landscape image becomes 636 x 318. A square image matches neither branch
-        /// and keeps 636 x 856.
+        /// a 1272 x 636 landscape image becomes 636 x 318. A square image is fitted as a portrait one.
         /// </summary>
         private Size GetSize(ImageSource imgSource)
         {
@@ -63,13 +62,15 @@ namespace Sprinkler
                     size.Height = imgSource.Height;
                 }
             }
-            else if (imgSource.Width < imgSource.Height)
+            else
             {
                 //Print size Portrait mode
-                if (size.Height < imgSource.Height)
+                if (size.Height < imgSource.Height || size.Width < imgSource.Width)
                 {
-                    //Shrink to fit drawing area
-                    size.Width = imgSource.Width * (GridH_Base / imgSource.Height);
+                    //Shrink to fit drawing area, by the side that needs it most
+                    double scale = System.Math.Min(GridW_Base / imgSource.Width, GridH_Base / imgSource.Height);
+                    size.Width = imgSource.Width * scale;
+                    size.Height = imgSource.Height * scale;
                 }
                 else
                 {

@@ -163,7 +163,11 @@ namespace Sprinkler
             {
                 MyXmlSerializeFunc<DownLoadDataInfo> readP = new MyXmlSerializeFunc<DownLoadDataInfo>(fileNameStr);
                 DownLoadDataInfo dP = readP.GetXMLObject() as DownLoadDataInfo;
-                _downloadDataInfoList.Add(dP);
+                // A file that can't be read adds nothing, so the list holds no null entry.
+                if (dP != null)
+                {
+                    _downloadDataInfoList.Add(dP);
+                }
             }
             else if (opFlag == 2)
             {

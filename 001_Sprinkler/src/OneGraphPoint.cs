@@ -125,6 +125,9 @@ namespace Sprinkler {
                 if ((xpoint.Ticks - ypoint.Ticks) < 0) {
                     return -1;
                 }
+                if (xpoint.Ticks == ypoint.Ticks) {
+                    return 0;
+                }
                 return 1;
             }
         }

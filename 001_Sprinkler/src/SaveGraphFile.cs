@@ -67,6 +67,7 @@ namespace Sprinkler
             }
             // Both range ends are inclusive. The scan stops at the first reading past endPos, so
             // later readings are never examined.
+            double lastPos = endPos;
             foreach (var o1 in dList)
             {
                 if (startPos <= o1.TimeData && o1.TimeData <= endPos)
@@ -75,13 +76,9 @@ namespace Sprinkler
                     li1.Add(o1.TemprGeoData);
                     li2.Add(o1.RhData);
 
-                    // The file is written only when the readings reach endPos exactly or pass it.
-                    // A range that runs past the last reading returns false without writing a
-                    // file.
-                    if (o1.TimeData == endPos)
-                    {
-                        bRet    = true;
-                    }
+                    // Any reading in the range writes the file, which ends at the last of them.
+                    lastPos = o1.TimeData;
+                    bRet    = true;
                 }
                 else if (o1.TimeData > endPos)
                 {
@@ -109,8 +106,9 @@ namespace Sprinkler
             if (bRet)
             {
                 DownLoadDataInfo info   = new DownLoadDataInfo();
-                // endPos is truncated to uint and interval to int.
-                info.LastTime   = (uint)(endPos);
+                // The times are counted back from the last reading, so LastTime is that reading's
+                // time, truncated to uint, and interval is truncated to int.
+                info.LastTime   = (uint)(lastPos);
                 info.Interval   = (int)interval;
                 info.DownloadData       = info.BufToXmlData(li0.ToArray(), 0);
                 info.DownloadData2      = info.BufToXmlData(li1.ToArray(), 0);

@@ -644,12 +644,18 @@ namespace Sprinkler
             {
                 _mouseDownFlag = false;
                 _mouseMoveFlag = false;
+                DateTime? startxData = _makeGraphData?.StartxData;
+                DateTime? endxData = _makeGraphData?.EndxData;
 
                 // AdjustMouseXPos writes the new start and end only if the range is long enough.
-                // SetXScrollData then may refuse the zoom, and in that case the method returns
-                // before redrawing.
+                // SetXScrollData then may refuse the zoom, and in that case the shown range is
+                // put back and the selection removed before returning without a redraw.
                 if (AdjustMouseXPos(_startxPosBuf, e.GetPosition(GraphScrollViewer).X) == true) {
 					if (!SetXScrollData()) {
+						_makeGraphData.StartxData = startxData.Value;
+						_makeGraphData.EndxData = endxData.Value;
+						drawingSurface.DeleteVisual(selectionSquare);
+						drawingSurface.ReleaseMouseCapture();
 						return;
 					}
 				}
@@ -662,6 +668,8 @@ namespace Sprinkler
 				}
 				DrawMyGraph();
             }
+            // Every release ends the press, so later moves without one never count as a drag.
+            _mouseDownFlag = false;
             if (_mouseDraggFlag)
             {
                 drawingSurface.DeleteVisual(selectionSquare);
@@ -1291,6 +1299,7 @@ namespace Sprinkler
 			foreach (DrawingVisual v in rhSquareList) {
 				this.drawingSurfaceM.DeleteVisual(v);
 			}
+			rhSquareList.Clear();
 			for (int i = 0; i < startList.Count; ++i) {
 				// squareSize is set before DrawSquare because DrawSquare reads it.
 				squareSize.Height = vwRect.Height;
@@ -1464,7 +1473,8 @@ namespace Sprinkler
 
             st = ScaleCalc.ConvertRectToScale(GraphScrollViewer.HorizontalOffset, this._defAllXScaleData, this.GraphScrollViewer.ViewportWidth * this._makeGraphData.gxZoomDataP);
             this._makeGraphData.StartxData = this._defstartxData.Add(new TimeSpan((long)st));
-            this._makeGraphData.EndxData = this._defendxData.Add(new TimeSpan((long)st));
+            // The end lies one viewport width of time after the start.
+            this._makeGraphData.EndxData = this._makeGraphData.StartxData.Add(new TimeSpan((long)ScaleCalc.ConvertRectToScale(GraphScrollViewer.ViewportWidth, this._defAllXScaleData, this.GraphScrollViewer.ViewportWidth * this._makeGraphData.gxZoomDataP)));
 			this._makeGraphData.HorizontalOffset = this.GraphScrollViewer.HorizontalOffset;
         }
         /// <summary>
