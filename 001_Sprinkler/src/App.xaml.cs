@@ -52,13 +52,18 @@ namespace Sprinkler
             //起動するWindowの変更
             this.SetStartUpUri(args);
 
-            // If the folder cannot be made, none of the three list resources are added, so later
-            // lookups by those keys find nothing.
+            // If the folder cannot be made, none of the three list resources are added, so the
+            // user is told why and the program ends.
             if (MakeXmlDataDirectory())
             {
                 this.SetRemoteInfoListData(def.remoteInfo_Xml);
                 this.SetRepeaterInfoListData(def.repeaterInfo_Xml);
                 this.SetParentInfoData(def.parentInfo_Xml);
+            }
+            else
+            {
+                MessageBox.Show("アプリケーションをインストールしたフォルダにアクセス権がありません。", "散水レコーダ for Windows", MessageBoxButton.OK, MessageBoxImage.Error);
+                this.Shutdown();
             }
         }
 

@@ -249,13 +249,8 @@ namespace Sprinkler
             MyAppData appData = new MyAppData();
             AllFileDataBase _myFileDataBase = AllFileDataBase.GetInstance();
 
-            //子機ＸＭＬデータベース更新処理
-            appData.MyRemoteInfoCollection.Add(remoteData);
-            // The XML is written before the folder is made. A false return therefore leaves the
-            // unit in the saved list and skips the connect-list and zone updates.
-            _myXmlData.SetXMLObject(this);        // “子機情報XMLデータベースファイル” の保存
-
             // 子機ディレクトリの作成
+            // The folder is made first, so a unit whose folder can't be made is never saved.
             if (MakeRemoteDirectory(remoteData.Name))    //'7  子機ファイル用ディレクトリ作成
             {
 
@@ -266,6 +261,10 @@ namespace Sprinkler
                 mesText = "アプリケーションをインストールしたフォルダにアクセス権がありません。";
                 return false;
             }
+
+            //子機ＸＭＬデータベース更新処理
+            appData.MyRemoteInfoCollection.Add(remoteData);
+            _myXmlData.SetXMLObject(this);        // “子機情報XMLデータベースファイル” の保存
 
 
             // The connect list is updated and the file database reset before the zone info is

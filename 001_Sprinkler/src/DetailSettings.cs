@@ -17,8 +17,10 @@ namespace Sprinkler
         private AllSprSettingsDataCollection __allSpr = new AllSprSettingsDataCollection();
 
         private bool _validData = true;
+        private int _errorCount = 0;
 
         private bool _validData_SoftWare = true;
+        private int _errorCount_SoftWare = 0;
 
         public DetailSettings()
         {
@@ -59,13 +61,15 @@ namespace Sprinkler
             if (e.Action == ValidationErrorEventAction.Added)
             {
                 // A new validation error occured
-                _validData = false;
+                _errorCount++;
             }
             else if (e.Action == ValidationErrorEventAction.Removed)
             {
                 // A validation error was fixed
-                _validData = true;
+                _errorCount--;
             }
+            // Valid only once every field's error is fixed.
+            _validData = (_errorCount == 0);
 
             SendBtn.IsEnabled = _validData;
         }
@@ -75,13 +79,15 @@ namespace Sprinkler
             if (e.Action == ValidationErrorEventAction.Added)
             {
                 // A new validation error occured
-                _validData_SoftWare = false;
+                _errorCount_SoftWare++;
             }
             else if (e.Action == ValidationErrorEventAction.Removed)
             {
                 // A validation error was fixed
-                _validData_SoftWare = true;
+                _errorCount_SoftWare--;
             }
+            // Valid only once every field's error is fixed.
+            _validData_SoftWare = (_errorCount_SoftWare == 0);
 
             SoftApplyBtn.IsEnabled = _validData_SoftWare;
         }

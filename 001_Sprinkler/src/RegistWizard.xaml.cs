@@ -166,7 +166,9 @@ namespace Sprinkler
             int errNo = 0;
             Define def = new Define();
             // 子機の登録が終了しているので、中継機の登録
-            if (IsExistParentInfo() == "")
+            // Window_Loaded has already shown the parent check's error, so it is asked again
+            // without one.
+            if (!myApp.MyParentInfoCollection.IsEqualParent(ref errNo))
             {
                 // If the device info cannot be read, the message stays empty.
                 if (rmCom.GetDeviceInfo_Com(ref errNo))

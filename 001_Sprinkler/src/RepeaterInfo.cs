@@ -73,6 +73,7 @@ namespace Sprinkler
 					else
 					{
 						MessageBox.Show(owner, def.GetErr(statusCode), Define.appName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+						retValue = false;
 					}
 				}
 				else
@@ -82,8 +83,7 @@ namespace Sprinkler
 				}
 			}
 
-			// Runs whenever the serial check passed, so the file is saved and group info rebuilt
-			// even after a failed device write, with the collection unchanged.
+			// Runs only when the serial check and the device write passed.
 			if (retValue)
 			{
 				_myXmlData.SetXMLObject(this);

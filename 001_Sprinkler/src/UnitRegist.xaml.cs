@@ -71,15 +71,17 @@ namespace Sprinkler
         private Mutex mutex = null;
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // A zero timeout means this check never blocks. When the mutex cannot be taken it is
-            // closed, the field is nulled and the window closes, so ConnectData_Closed skips the
+            // A zero timeout means this check never blocks. The mutex is named, so a registration
+            // window of another copy of the program holds the same one. When it cannot be taken it
+            // is closed, the field is nulled and the window closes, so ConnectData_Closed skips the
             // release.
-            mutex = new Mutex(false);
+            mutex = new Mutex(false, "Sprinkler_UnitRegist");
             if (!mutex.WaitOne(0, false))
             {
                 mutex.Close();
                 mutex = null;
                 Close();
+                return;
             }
 
             if (Sprinkler.Properties.Settings.Default.OnePoint_regist)
@@ -90,10 +92,11 @@ namespace Sprinkler
             }
 
             // With no base dongle registered, InitParent either hands over to the registration
-            // wizard or closes this window.
+            // wizard or closes this window; both close it.
             if (myApp.MyParentInfoCollection.Count == 0)
             {
                 InitParent();
+                return;
             }
             // Must run before the drag managers below, because it assigns the two collection
             // fields passed to the delete and communication-test managers.

@@ -115,7 +115,7 @@ namespace Sprinkler {
 		public int GetNextNewRemoteAddrID( ushort groupID ) {
 			// Only the first list in _dataInfoList is examined, because the loop returns on its
 			// first pass. It returns the lowest free address in 1–60. For example, addresses 1, 2,
-			// 3 and 5 give 4.
+			// 3 and 5 give 4. With all 60 taken it warns and returns 59.
 			int arrCount;
 			foreach ( OneGroupData item in _allGroupData )
 			{
@@ -140,6 +140,8 @@ namespace Sprinkler {
 										break;
 									}
 								}
+								// All 60 taken: on to the warning below.
+								if ( intArr[arrCount - 1] == 1 )	break;
 							}
 							return arrCount;
 						}
@@ -151,7 +153,7 @@ namespace Sprinkler {
 			//
 			System.Windows.MessageBox.Show( "登録数の最大を超えたため、これ以上、登録はできません。",
 							"散水レコーダ for Windows", MessageBoxButton.OK, MessageBoxImage.Warning );
-			// Reached only when groupID matches no known group.
+			// Reached when groupID matches no known group or every address is taken.
 			return 59;
 		}
 		#endregion
