@@ -25,7 +25,7 @@ namespace Sprinkler {
 
 			Connect_Remote	header;
 			header = item.Header as Connect_Remote;
-			string name = header.Name;
+			string name = header?.Name;
 
 
 			ItemsControl itemsControl = ItemsControl.ItemsControlFromItemContainer( item );

@@ -36,6 +36,10 @@ namespace Sprinkler
             } else {
                 dataCount = Convert.ToInt32(dataCountText.Text);
             }
+            // No readings to make, so nothing is saved.
+            if (dataCount <= 0) {
+                return;
+            }
 
             UInt32 lastTime;
             CommonUty.CommonUtyClass comUty = new CommonUty.CommonUtyClass();
@@ -103,7 +107,7 @@ namespace Sprinkler
             }
             geoData2 = geoData1;
 
-            // This only happens when datacount is 0, and nothing is saved then.
+            // The click handler never passes a count below 1, so each list holds a reading here.
             if ((rhData2.Count == 0) || (temprData2.Count == 0) || (geoData2.Count == 0)) {
                 return;
             }

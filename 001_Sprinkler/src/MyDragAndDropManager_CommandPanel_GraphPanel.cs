@@ -36,8 +36,13 @@ namespace Sprinkler
                     return;
                 }
 
-                // The graph is opened by unit name, with _owner passed for any dialogs. The source
-                // item is taken as RemoteTimeData.
+                // Only a unit's timer data opens a graph; other sources are ignored.
+                if (dataItem.SourceItem.GetType() != typeof(RemoteTimeData))
+                {
+                    return;
+                }
+
+                // The graph is opened by unit name, with _owner passed for any dialogs.
                 MySprinklerUty.GraphPanel_ClickImp(((RemoteTimeData)dataItem.SourceItem).Name, _owner);
 
 

@@ -40,6 +40,11 @@ namespace Sprinkler
                 {
                     return;
                 }
+                // Only a unit's timer data is sent; other sources are ignored.
+                if (dataItem.SourceItem.GetType() != typeof(RemoteTimeData))
+                {
+                    return;
+                }
                 MySprinklerUty.SendCom_Click((RemoteTimeData)(dataItem.SourceItem), _owner);
 
 

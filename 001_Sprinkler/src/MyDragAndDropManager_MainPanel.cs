@@ -75,6 +75,8 @@ namespace Sprinkler
             DragDrop.DoDragDrop(TypePanel,
                                     _myDragAndDropItem,
                                     DragDropEffects.Move);
+            // Empties the shared item, so no later drag sees this drop's target.
+            _myDragAndDropItem.Clear();
         }
 
 

@@ -212,6 +212,7 @@ namespace Sprinkler
                 // visual while dragging.
                 AdornerLayer.GetAdornerLayer(_dragScopeElement).Remove(adorner);
                 _dragScopeElement.PreviewDragOver -= typeView_DragOver;
+                _dragScopeElement.GiveFeedback -= feedbackhandler;
             }
 
         }
@@ -462,6 +463,7 @@ namespace Sprinkler
 
                 AdornerLayer.GetAdornerLayer(_dragScopeElement).Remove(adorner);
                 _dragScopeElement.PreviewDragOver -= typeView_DragOver;
+                _dragScopeElement.GiveFeedback -= feedbackhandler;
             }
 
         }

@@ -193,6 +193,7 @@ namespace Sprinkler {
                 // A new delegate with the same target and method compares equal, so this removes
                 // the handler added above.
                 parentPanel.PreviewDragOver -= new DragEventHandler(typeView_DragOver);
+                parentPanel.GiveFeedback -= gfe;
             }
             #endregion
         }
