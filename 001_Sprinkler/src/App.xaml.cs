@@ -63,6 +63,8 @@ namespace Sprinkler
             else
             {
                 MessageBox.Show("アプリケーションをインストールしたフォルダにアクセス権がありません。", "散水レコーダ for Windows", MessageBoxButton.OK, MessageBoxImage.Error);
+                // No window opens, since none could find its lists.
+                this.StartupUri = null;
                 this.Shutdown();
             }
         }

@@ -266,9 +266,12 @@ namespace Sprinkler
             PrintDialog editprint = new PrintDialog();
             // The chosen page range is stored in _range for the print handler.
             editprint.UserPageRangeEnabled = true;
-            // A range is kept within the document's pages.
-            editprint.MinPage = 1;
-            editprint.MaxPage = (uint)documentViewer1.Document.DocumentPaginator.PageCount;
+            // A range is kept within the document's pages. An empty list has no document.
+            if (documentViewer1.Document != null)
+            {
+                editprint.MinPage = 1;
+                editprint.MaxPage = (uint)documentViewer1.Document.DocumentPaginator.PageCount;
+            }
 
             if (editprint.ShowDialog() == true)
             {
