@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-// The driver's native records, as Module1's offset helpers read and write them (sizes: natural C
+// The driver's native records, as NativeMethods' offset helpers read and write them (sizes: natural C
 // alignment of the driver's structs). Command blocks k..y are an 84-byte RegistRouteInfo header
 // followed by their payload at +84.
 [StructLayout(LayoutKind.Sequential, Size = 84)] internal struct RegistRouteInfo { }
@@ -36,10 +36,10 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 96)] internal struct x { }
 [StructLayout(LayoutKind.Sequential, Size = 576)] internal struct y { }
 
-internal partial class Module1
+internal partial class NativeMethods
 {
-	internal unsafe static void* OperatorNew(uint size) { return Module1.@new(size); }
-	internal unsafe static void OperatorDelete(void* p) { Module1.delete(p); }
+	internal unsafe static void* OperatorNew(uint size) { return @new(size); }
+	internal unsafe static void OperatorDelete(void* p) { delete(p); }
 
 	/// <summary>
 	/// Empties the schedule block: no packed length, offset or entries, and all 62 entries unset.
@@ -51,7 +51,7 @@ internal partial class Module1
 		*(int*)((byte*)t + 8) = 0;
 		for (int i = 0; i < 62; i++)
 		{
-			Module1.InitOneSprinklerInfo((OneSprinklerInfo*)((byte*)t + 12 + i * 10));
+			InitOneSprinklerInfo((OneSprinklerInfo*)((byte*)t + 12 + i * 10));
 		}
 		return t;
 	}
@@ -68,7 +68,7 @@ internal partial class Module1
 		*(short*)((byte*)t + 12) = 0;
 		for (int i = 0; i < 60; i++)
 		{
-			Module1.InitOneSprinklerLoggingData((OneSprinklerLoggingData*)((byte*)t + 16 + i * 8));
+			InitOneSprinklerLoggingData((OneSprinklerLoggingData*)((byte*)t + 16 + i * 8));
 		}
 		return t;
 	}
@@ -85,7 +85,7 @@ internal partial class Module1
 		*(short*)((byte*)t + 10) = 0;
 		for (int i = 0; i < 120; i++)
 		{
-			Module1.InitOneRHLoggingData((OneRHLoggingData*)((byte*)t + 12 + i * 4));
+			InitOneRHLoggingData((OneRHLoggingData*)((byte*)t + 12 + i * 4));
 		}
 		return t;
 	}

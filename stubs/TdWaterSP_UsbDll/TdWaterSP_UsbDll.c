@@ -1,8 +1,8 @@
 /*
  * Stand-in for TdWaterSP_UsbDll.dll, the driver of the radio USB dongle through which the app
  * talks to its watering units. The dongle and its driver are a device's and cannot be had, so
- * this plain C library answers Module1's P/Invokes (002_WaterSpCLRDLL/src/Module1.cs) from a
- * small model: it keeps what the calls set (dongle and unit IDs, clocks, schedules, valves,
+ * this plain C library answers NativeMethods' P/Invokes (002_WaterSpCLRDLL/src/NativeMethods.cs)
+ * from a small model: it keeps what the calls set (dongle and unit IDs, clocks, schedules, valves,
  * logs) and answers from it. Build: gcc -shared -fPIC -o libTdWaterSP_UsbDll.so TdWaterSP_UsbDll.c
  *
  * The device file, named by the environment variable TDWATERSP_DEVICE_FILE, says which dongle
@@ -62,7 +62,7 @@ typedef struct { RegistRouteInfo h; Cmd_GetRHLoggingData_Recv d; } y;
 
 _Static_assert(sizeof(k) == 88 && sizeof(l) == 168 && sizeof(m) == 96 && sizeof(n) == 660 && sizeof(o) == 96
 	&& sizeof(q) == 88 && sizeof(r) == 716 && sizeof(s) == 88 && sizeof(u) == 116 && sizeof(v) == 96
-	&& sizeof(w) == 580 && sizeof(y) == 576, "block sizes as Module1 lays them out");
+	&& sizeof(w) == 580 && sizeof(y) == 576, "block sizes as NativeMethods lays them out");
 
 #define MAXUNIT 32
 #define MAXLOG 3600

@@ -1,5 +1,3 @@
-using NativeMethods = Module1;
-
 namespace WaterSpCLRDLL
 {
 	/// <summary>

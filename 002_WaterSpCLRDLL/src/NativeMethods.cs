@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	/// <summary>
 	/// Win32 Sleep, taking a delay in milliseconds.
@@ -158,8 +158,8 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static k* InitDummyRouteCommand(k* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitDummyClass((DummyClass*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitDummyClass((DummyClass*)((byte*)t + 84));
 		return t;
 	}
 
@@ -168,92 +168,92 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static l* InitRouteInfoCommand(l* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitRegistRouteInfo((RegistRouteInfo*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static m* InitDeviceInfoCommand(m* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitDeviceInfo((DeviceInfoComData*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitDeviceInfo((DeviceInfoComData*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static n* InitRSSIInfoCommand(n* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitRSSIInfo((RSSIInfoComData*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitRSSIInfo((RSSIInfoComData*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static o* InitSetTimeCommand(o* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitSetTime((Cmd_SetTime*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitSetTime((Cmd_SetTime*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static p* InitGetTimeCommand(p* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitGetTime((Cmd_GetTime*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitGetTime((Cmd_GetTime*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static q* InitOpenBulbCommand(q* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitOpenBulb((Cmd_OpenBulb*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitOpenBulb((Cmd_OpenBulb*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static r* InitSetSprinklerInfoCommand(r* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.hl((Cmd_SetSprinklerInfo*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		hl((Cmd_SetSprinklerInfo*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static s* InitGetSprinklerInfoCommand(s* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitSprinklerInfoSend((Cmd_GetSprinklerInfo_Send*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitSprinklerInfoSend((Cmd_GetSprinklerInfo_Send*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static u* InitGetRecStateCommand(u* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitGetRecState((Cmd_GetRecState*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitGetRecState((Cmd_GetRecState*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static v* InitSprinklerLoggingSendCommand(v* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitSprinklerLoggingSend((Cmd_GetSprinklerLoggingData_Send*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitSprinklerLoggingSend((Cmd_GetSprinklerLoggingData_Send*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static w* InitSprinklerLoggingRecvCommand(w* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.gz((Cmd_GetSprinklerLoggingData_Recv*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		gz((Cmd_GetSprinklerLoggingData_Recv*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static x* InitRHLoggingSendCommand(x* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.InitRHLoggingSend((Cmd_GetRHLoggingData_Send*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		InitRHLoggingSend((Cmd_GetRHLoggingData_Send*)((byte*)t + 84));
 		return t;
 	}
 
 	internal unsafe static y* InitRHLoggingRecvCommand(y* t)
 	{
-		Module1.InitRegistRouteInfo((RegistRouteInfo*)t);
-		Module1.gv((Cmd_GetRHLoggingData_Recv*)((byte*)t + 84));
+		InitRegistRouteInfo((RegistRouteInfo*)t);
+		gv((Cmd_GetRHLoggingData_Recv*)((byte*)t + 84));
 		return t;
 	}
 
@@ -263,42 +263,42 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetRoute(k* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
-		Module1.SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
+		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
 	internal unsafe static void SetRoute(l* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
-		Module1.SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
+		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
 	internal unsafe static void SetRoute(o* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
-		Module1.SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
+		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
 	internal unsafe static void SetRoute(q* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
-		Module1.SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
+		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
 	internal unsafe static void SetRoute(r* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
-		Module1.SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
+		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
 	internal unsafe static void SetRoute(s* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
-		Module1.SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
+		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
 	internal unsafe static void SetRoute(v* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
-		Module1.SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
+		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
 	internal unsafe static void SetRoute(x* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
-		Module1.SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
+		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
 	/// <summary>
@@ -555,9 +555,9 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static RSSIInfoComData* InitRSSIInfo(RSSIInfoComData* t)
 	{
-		Module1.memset((void*)t, 48, 256U);
-		Module1.memset((void*)((byte*)t + 256), 48, 256U);
-		Module1.memset((void*)((byte*)t + 512), 48, 64U);
+		memset((void*)t, 48, 256U);
+		memset((void*)((byte*)t + 256), 48, 256U);
+		memset((void*)((byte*)t + 512), 48, 64U);
 		return t;
 	}
 
@@ -654,7 +654,7 @@ internal partial class Module1
 		*(int*)((byte*)t + 12) = 0;
 		*(sbyte*)((byte*)t + 80) = 0;
 		// Fills with the value 48, not zero, so an unused hop slot holds 48.
-		Module1.memset((void*)((byte*)t + 16), 48, 64U);
+		memset((void*)((byte*)t + 16), 48, 64U);
 		return t;
 	}
 
@@ -726,12 +726,12 @@ internal partial class Module1
 	internal unsafe static byte* SerializeRHLoggingSend(Cmd_GetRHLoggingData_Send* t)
 	{
 		int num = 0;
-		byte* ptr = (byte*)Module1.@new(6U);
-		Module1.memcpy((void*)ptr, (void*)t, 2U);
+		byte* ptr = (byte*)@new(6U);
+		memcpy((void*)ptr, (void*)t, 2U);
 		num += 2;
-		Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
+		memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
 		num += 2;
-		Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
+		memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
 		num += 2;
 		return ptr;
 	}
@@ -768,12 +768,12 @@ internal partial class Module1
 	internal unsafe static byte* SerializeSprinklerLoggingSend(Cmd_GetSprinklerLoggingData_Send* t)
 	{
 		int num = 0;
-		byte* ptr = (byte*)Module1.@new(6U);
-		Module1.memcpy((void*)ptr, (void*)t, 2U);
+		byte* ptr = (byte*)@new(6U);
+		memcpy((void*)ptr, (void*)t, 2U);
 		num += 2;
-		Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
+		memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
 		num += 2;
-		Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
+		memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
 		num += 2;
 		return ptr;
 	}
@@ -817,17 +817,17 @@ internal partial class Module1
 	internal unsafe static byte* SerializeSprinklerInfoSend(Cmd_GetSprinklerInfo_Send* t)
 	{
 		int num = 0;
-		byte* ptr = (byte*)Module1.@new(4U);
-		Module1.memcpy((void*)ptr, (void*)t, 2U);
+		byte* ptr = (byte*)@new(4U);
+		memcpy((void*)ptr, (void*)t, 2U);
 		num += 2;
-		Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
+		memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
 		num += 2;
 		return ptr;
 	}
 
 	internal unsafe static Cmd_GetSprinklerInfo_Send* InitSprinklerInfoSend(Cmd_GetSprinklerInfo_Send* t)
 	{
-		Module1.InitOneSprinklerSendInfo((OneSprinklerSendInfo*)t);
+		InitOneSprinklerSendInfo((OneSprinklerSendInfo*)t);
 		return t;
 	}
 
@@ -854,27 +854,27 @@ internal partial class Module1
 		int num = 0;
 		// The per-entry wire size is fixed at 8. It is not the 10-byte in-memory stride used in
 		// the loop below.
-		int num2 = Module1.GetOneSprinklerInfoSize((OneSprinklerInfo*)((byte*)t + 12));
+		int num2 = GetOneSprinklerInfoSize((OneSprinklerInfo*)((byte*)t + 12));
 		bool flag = *(int*)((byte*)t + 8) != 0;
 		if (flag)
 		{
 			*(int*)t = *(int*)((byte*)t + 8) * num2 + 2;
-			ptr = (byte*)Module1.@new((uint)(*(int*)t));
-			Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
+			ptr = (byte*)@new((uint)(*(int*)t));
+			memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
 			num += 2;
 			for (int i = 0; i < *(int*)((byte*)t + 8); i++)
 			{
 				// Entries sit at +12 with a 10-byte stride. This must match the layout that
 				// InitOneSprinklerInfo writes (+0, +2, +4, +6, +8).
-				Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10), 1U);
+				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10), 1U);
 				num++;
-				Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 2), 2U);
+				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 2), 2U);
 				num += 2;
-				Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 4), 2U);
+				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 4), 2U);
 				num += 2;
-				Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 6), 1U);
+				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 6), 1U);
 				num++;
-				Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 8), 2U);
+				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 8), 2U);
 				num += 2;
 			}
 		}
@@ -932,12 +932,12 @@ internal partial class Module1
 	internal unsafe static byte* SerializeSetTime(Cmd_SetTime* t)
 	{
 		int num = 0;
-		byte* ptr = (byte*)Module1.@new(12U);
-		Module1.memcpy((void*)ptr, (void*)t, 4U);
+		byte* ptr = (byte*)@new(12U);
+		memcpy((void*)ptr, (void*)t, 4U);
 		num += 4;
-		Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 4U);
+		memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 4U);
 		num += 4;
-		Module1.memcpy((void*)(ptr + num), (void*)((byte*)t + 8), 4U);
+		memcpy((void*)(ptr + num), (void*)((byte*)t + 8), 4U);
 		num += 4;
 		return ptr;
 	}
