@@ -20,91 +20,91 @@ internal partial class NativeMethods
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetRHLoggingAllData_USB(x* p0, y** p1);
+	public static extern unsafe bool TdWaterSp_GetRHLoggingAllData_USB(RHLoggingSendCommand* p0, RHLoggingRecvCommand** p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetRHLoggingData_USB(x* p0, y* p1);
+	public static extern unsafe bool TdWaterSp_GetRHLoggingData_USB(RHLoggingSendCommand* p0, RHLoggingRecvCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetSprinklerLoggingAllData_USB(v* p0, w** p1);
+	public static extern unsafe bool TdWaterSp_GetSprinklerLoggingAllData_USB(SprinklerLoggingSendCommand* p0, SprinklerLoggingRecvCommand** p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetSprinklerLoggingData_USB(v* p0, w* p1);
+	public static extern unsafe bool TdWaterSp_GetSprinklerLoggingData_USB(SprinklerLoggingSendCommand* p0, SprinklerLoggingRecvCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetRecState_USB(k* p0, u* p1);
+	public static extern unsafe bool TdWaterSp_GetRecState_USB(DummyRouteCommand* p0, GetRecStateCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetSprinklerInfo_USB(s* p0, r* p1);
+	public static extern unsafe bool TdWaterSp_GetSprinklerInfo_USB(GetSprinklerInfoCommand* p0, SetSprinklerInfoCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_SetSprinklerInfo_USB(r* p0, k* p1);
+	public static extern unsafe bool TdWaterSp_SetSprinklerInfo_USB(SetSprinklerInfoCommand* p0, DummyRouteCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_CloseBulb_USB(k* p0, k* p1);
+	public static extern unsafe bool TdWaterSp_CloseBulb_USB(DummyRouteCommand* p0, DummyRouteCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_OpenBulb_USB(q* p0, k* p1);
+	public static extern unsafe bool TdWaterSp_OpenBulb_USB(OpenBulbCommand* p0, DummyRouteCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetTime_USB(k* p0, p* p1);
+	public static extern unsafe bool TdWaterSp_GetTime_USB(DummyRouteCommand* p0, GetTimeCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_SetTime_USB(o* p0, p* p1);
+	public static extern unsafe bool TdWaterSp_SetTime_USB(SetTimeCommand* p0, GetTimeCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetRSSIInfo_USB(k* p0, n* p1);
+	public static extern unsafe bool TdWaterSp_GetRSSIInfo_USB(DummyRouteCommand* p0, RSSIInfoCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_SetDeviceInfo_USB(l* p0, k* p1);
+	public static extern unsafe bool TdWaterSp_SetDeviceInfo_USB(RouteInfoCommand* p0, DummyRouteCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetDeviceInfo_USB(k* p0, m* p1);
+	public static extern unsafe bool TdWaterSp_GetDeviceInfo_USB(DummyRouteCommand* p0, DeviceInfoCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_SetDongleDeviceInfo_USB(l* p0, k* p1);
+	public static extern unsafe bool TdWaterSp_SetDongleDeviceInfo_USB(RouteInfoCommand* p0, DummyRouteCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
@@ -115,7 +115,7 @@ internal partial class NativeMethods
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetDongleDeviceInfo_USB(k* p0, l* p1);
+	public static extern unsafe bool TdWaterSp_GetDongleDeviceInfo_USB(DummyRouteCommand* p0, RouteInfoCommand* p1);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
@@ -156,7 +156,7 @@ internal partial class NativeMethods
 	/// Every command block starts with an 84-byte RegistRouteInfo header, and its payload begins at
 	/// +84. The wrappers below rely on that offset, so it must stay in step with the header layout.
 	/// </summary>
-	internal unsafe static k* InitDummyRouteCommand(k* t)
+	internal unsafe static DummyRouteCommand* InitDummyRouteCommand(DummyRouteCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitDummyClass((DummyClass*)((byte*)t + 84));
@@ -166,91 +166,91 @@ internal partial class NativeMethods
 	/// <summary>
 	/// Both halves are route headers: one at +0 and a second at +84.
 	/// </summary>
-	internal unsafe static l* InitRouteInfoCommand(l* t)
+	internal unsafe static RouteInfoCommand* InitRouteInfoCommand(RouteInfoCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitRegistRouteInfo((RegistRouteInfo*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static m* InitDeviceInfoCommand(m* t)
+	internal unsafe static DeviceInfoCommand* InitDeviceInfoCommand(DeviceInfoCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitDeviceInfo((DeviceInfoComData*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static n* InitRSSIInfoCommand(n* t)
+	internal unsafe static RSSIInfoCommand* InitRSSIInfoCommand(RSSIInfoCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitRSSIInfo((RSSIInfoComData*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static o* InitSetTimeCommand(o* t)
+	internal unsafe static SetTimeCommand* InitSetTimeCommand(SetTimeCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitSetTime((Cmd_SetTime*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static p* InitGetTimeCommand(p* t)
+	internal unsafe static GetTimeCommand* InitGetTimeCommand(GetTimeCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitGetTime((Cmd_GetTime*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static q* InitOpenBulbCommand(q* t)
+	internal unsafe static OpenBulbCommand* InitOpenBulbCommand(OpenBulbCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitOpenBulb((Cmd_OpenBulb*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static r* InitSetSprinklerInfoCommand(r* t)
+	internal unsafe static SetSprinklerInfoCommand* InitSetSprinklerInfoCommand(SetSprinklerInfoCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		hl((Cmd_SetSprinklerInfo*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static s* InitGetSprinklerInfoCommand(s* t)
+	internal unsafe static GetSprinklerInfoCommand* InitGetSprinklerInfoCommand(GetSprinklerInfoCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitSprinklerInfoSend((Cmd_GetSprinklerInfo_Send*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static u* InitGetRecStateCommand(u* t)
+	internal unsafe static GetRecStateCommand* InitGetRecStateCommand(GetRecStateCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitGetRecState((Cmd_GetRecState*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static v* InitSprinklerLoggingSendCommand(v* t)
+	internal unsafe static SprinklerLoggingSendCommand* InitSprinklerLoggingSendCommand(SprinklerLoggingSendCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitSprinklerLoggingSend((Cmd_GetSprinklerLoggingData_Send*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static w* InitSprinklerLoggingRecvCommand(w* t)
+	internal unsafe static SprinklerLoggingRecvCommand* InitSprinklerLoggingRecvCommand(SprinklerLoggingRecvCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		gz((Cmd_GetSprinklerLoggingData_Recv*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static x* InitRHLoggingSendCommand(x* t)
+	internal unsafe static RHLoggingSendCommand* InitRHLoggingSendCommand(RHLoggingSendCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		InitRHLoggingSend((Cmd_GetRHLoggingData_Send*)((byte*)t + 84));
 		return t;
 	}
 
-	internal unsafe static y* InitRHLoggingRecvCommand(y* t)
+	internal unsafe static RHLoggingRecvCommand* InitRHLoggingRecvCommand(RHLoggingRecvCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
 		gv((Cmd_GetRHLoggingData_Recv*)((byte*)t + 84));
@@ -261,42 +261,42 @@ internal partial class NativeMethods
 	/// The typed SetRoute overloads only reinterpret the block as its leading RegistRouteInfo
 	/// header, which works because of the fixed 84-byte prefix.
 	/// </summary>
-	internal unsafe static void SetRoute(k* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
+	internal unsafe static void SetRoute(DummyRouteCommand* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
 		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
-	internal unsafe static void SetRoute(l* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
+	internal unsafe static void SetRoute(RouteInfoCommand* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
 		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
-	internal unsafe static void SetRoute(o* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
+	internal unsafe static void SetRoute(SetTimeCommand* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
 		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
-	internal unsafe static void SetRoute(q* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
+	internal unsafe static void SetRoute(OpenBulbCommand* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
 		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
-	internal unsafe static void SetRoute(r* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
+	internal unsafe static void SetRoute(SetSprinklerInfoCommand* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
 		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
-	internal unsafe static void SetRoute(s* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
+	internal unsafe static void SetRoute(GetSprinklerInfoCommand* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
 		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
-	internal unsafe static void SetRoute(v* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
+	internal unsafe static void SetRoute(SprinklerLoggingSendCommand* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
 		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}
 
-	internal unsafe static void SetRoute(x* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
+	internal unsafe static void SetRoute(RHLoggingSendCommand* t, ushort groupID, ushort channelID, int hopLength, byte* deviceRoute)
 	{
 		SetRoute((RegistRouteInfo*)t, groupID, channelID, hopLength, deviceRoute);
 	}

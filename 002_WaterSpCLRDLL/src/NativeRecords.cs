@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 
 // The driver's native records, as NativeMethods' offset helpers read and write them (sizes: natural C
-// alignment of the driver's structs). Command blocks k..y are an 84-byte RegistRouteInfo header
+// alignment of the driver's structs). The *Command blocks are an 84-byte RegistRouteInfo header
 // followed by their payload at +84.
 [StructLayout(LayoutKind.Sequential, Size = 84)] internal struct RegistRouteInfo { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct DummyClass { }
@@ -21,20 +21,20 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct Cmd_GetRHLoggingData_Send { }
 [StructLayout(LayoutKind.Sequential, Size = 492)] internal struct Cmd_GetRHLoggingData_Recv { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct OneRHLoggingData { }
-[StructLayout(LayoutKind.Sequential, Size = 88)] internal struct k { }
-[StructLayout(LayoutKind.Sequential, Size = 168)] internal struct l { }
-[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct m { }
-[StructLayout(LayoutKind.Sequential, Size = 660)] internal struct n { }
-[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct o { }
-[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct p { }
-[StructLayout(LayoutKind.Sequential, Size = 88)] internal struct q { }
-[StructLayout(LayoutKind.Sequential, Size = 716)] internal struct r { }
-[StructLayout(LayoutKind.Sequential, Size = 88)] internal struct s { }
-[StructLayout(LayoutKind.Sequential, Size = 116)] internal struct u { }
-[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct v { }
-[StructLayout(LayoutKind.Sequential, Size = 580)] internal struct w { }
-[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct x { }
-[StructLayout(LayoutKind.Sequential, Size = 576)] internal struct y { }
+[StructLayout(LayoutKind.Sequential, Size = 88)] internal struct DummyRouteCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 168)] internal struct RouteInfoCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct DeviceInfoCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 660)] internal struct RSSIInfoCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct SetTimeCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct GetTimeCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 88)] internal struct OpenBulbCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 716)] internal struct SetSprinklerInfoCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 88)] internal struct GetSprinklerInfoCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 116)] internal struct GetRecStateCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct SprinklerLoggingSendCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 580)] internal struct SprinklerLoggingRecvCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 96)] internal struct RHLoggingSendCommand { }
+[StructLayout(LayoutKind.Sequential, Size = 576)] internal struct RHLoggingRecvCommand { }
 
 internal partial class NativeMethods
 {

@@ -47,22 +47,25 @@ typedef struct { uint8_t rh, tempr, geo, batt; } OneRHLoggingData;
 typedef struct { uint32_t lastTime; uint16_t recInterval, basePos, startPos, count; OneRHLoggingData log[120]; } Cmd_GetRHLoggingData_Recv;
 
 /* Command blocks: the 84-byte route header, then the payload at +84. */
-typedef struct { RegistRouteInfo h; uint32_t blank; } k;
-typedef struct { RegistRouteInfo h; RegistRouteInfo d; } l;
-typedef struct { RegistRouteInfo h; DeviceInfoComData d; } m;
-typedef struct { RegistRouteInfo h; RSSIInfoComData d; } n;
-typedef struct { RegistRouteInfo h; Cmd_Time d; } o, p;
-typedef struct { RegistRouteInfo h; uint32_t closeTime; } q;
-typedef struct { RegistRouteInfo h; Cmd_SetSprinklerInfo d; } r;
-typedef struct { RegistRouteInfo h; Cmd_GetSprinklerInfo_Send d; } s;
-typedef struct { RegistRouteInfo h; Cmd_GetRecState d; } u;
-typedef struct { RegistRouteInfo h; Cmd_Logging_Send d; } v, x;
-typedef struct { RegistRouteInfo h; Cmd_GetSprinklerLoggingData_Recv d; } w;
-typedef struct { RegistRouteInfo h; Cmd_GetRHLoggingData_Recv d; } y;
+typedef struct { RegistRouteInfo h; uint32_t blank; } DummyRouteCommand;
+typedef struct { RegistRouteInfo h; RegistRouteInfo d; } RouteInfoCommand;
+typedef struct { RegistRouteInfo h; DeviceInfoComData d; } DeviceInfoCommand;
+typedef struct { RegistRouteInfo h; RSSIInfoComData d; } RSSIInfoCommand;
+typedef struct { RegistRouteInfo h; Cmd_Time d; } SetTimeCommand, GetTimeCommand;
+typedef struct { RegistRouteInfo h; uint32_t closeTime; } OpenBulbCommand;
+typedef struct { RegistRouteInfo h; Cmd_SetSprinklerInfo d; } SetSprinklerInfoCommand;
+typedef struct { RegistRouteInfo h; Cmd_GetSprinklerInfo_Send d; } GetSprinklerInfoCommand;
+typedef struct { RegistRouteInfo h; Cmd_GetRecState d; } GetRecStateCommand;
+typedef struct { RegistRouteInfo h; Cmd_Logging_Send d; } SprinklerLoggingSendCommand, RHLoggingSendCommand;
+typedef struct { RegistRouteInfo h; Cmd_GetSprinklerLoggingData_Recv d; } SprinklerLoggingRecvCommand;
+typedef struct { RegistRouteInfo h; Cmd_GetRHLoggingData_Recv d; } RHLoggingRecvCommand;
 
-_Static_assert(sizeof(k) == 88 && sizeof(l) == 168 && sizeof(m) == 96 && sizeof(n) == 660 && sizeof(o) == 96
-	&& sizeof(q) == 88 && sizeof(r) == 716 && sizeof(s) == 88 && sizeof(u) == 116 && sizeof(v) == 96
-	&& sizeof(w) == 580 && sizeof(y) == 576, "block sizes as NativeMethods lays them out");
+_Static_assert(sizeof(DummyRouteCommand) == 88 && sizeof(RouteInfoCommand) == 168
+	&& sizeof(DeviceInfoCommand) == 96 && sizeof(RSSIInfoCommand) == 660 && sizeof(SetTimeCommand) == 96
+	&& sizeof(OpenBulbCommand) == 88 && sizeof(SetSprinklerInfoCommand) == 716
+	&& sizeof(GetSprinklerInfoCommand) == 88 && sizeof(GetRecStateCommand) == 116
+	&& sizeof(SprinklerLoggingSendCommand) == 96 && sizeof(SprinklerLoggingRecvCommand) == 580
+	&& sizeof(RHLoggingRecvCommand) == 576, "block sizes as NativeMethods lays them out");
 
 #define MAXUNIT 32
 #define MAXLOG 3600
@@ -161,7 +164,7 @@ void TdWaterSp_SetMaxSprinklerCount(int count) { maxSprinkler = count; }
 int TdWaterSp_GetMaxHopCount(void) { return maxHop; }
 void TdWaterSp_SetMaxHopCount(int count) { maxHop = count; }
 
-uint8_t TdWaterSp_GetDongleDeviceInfo_USB(k *send, l *recv)
+uint8_t TdWaterSp_GetDongleDeviceInfo_USB(DummyRouteCommand *send, RouteInfoCommand *recv)
 {
 	int ok;
 	target(NULL, &ok);
@@ -169,7 +172,7 @@ uint8_t TdWaterSp_GetDongleDeviceInfo_USB(k *send, l *recv)
 	return ok;
 }
 
-uint8_t TdWaterSp_SetDongleDeviceInfo_USB(l *send, k *recv)
+uint8_t TdWaterSp_SetDongleDeviceInfo_USB(RouteInfoCommand *send, DummyRouteCommand *recv)
 {
 	int ok;
 	target(NULL, &ok);
@@ -177,7 +180,7 @@ uint8_t TdWaterSp_SetDongleDeviceInfo_USB(l *send, k *recv)
 	return ok;
 }
 
-uint8_t TdWaterSp_GetDeviceInfo_USB(k *send, m *recv)
+uint8_t TdWaterSp_GetDeviceInfo_USB(DummyRouteCommand *send, DeviceInfoCommand *recv)
 {
 	int ok;
 	Unit *t = target(&send->h, &ok);
@@ -187,7 +190,7 @@ uint8_t TdWaterSp_GetDeviceInfo_USB(k *send, m *recv)
 
 /* Registers the unit that waits for registration (addr 0), or renews the one already holding the
    payload's IDs; the route only carries the command towards it. */
-uint8_t TdWaterSp_SetDeviceInfo_USB(l *send, k *recv)
+uint8_t TdWaterSp_SetDeviceInfo_USB(RouteInfoCommand *send, DummyRouteCommand *recv)
 {
 	int ok, i;
 	Unit *t = NULL;
@@ -202,7 +205,7 @@ uint8_t TdWaterSp_SetDeviceInfo_USB(l *send, k *recv)
 
 /* Link i runs from route[i] to route[i+1] and reads the rssi of the node it reaches. rssi[] holds
    the outward links in order, then the return links in reverse (ConnectList.SetComTestResult). */
-uint8_t TdWaterSp_GetRSSIInfo_USB(k *send, n *recv)
+uint8_t TdWaterSp_GetRSSIInfo_USB(DummyRouteCommand *send, RSSIInfoCommand *recv)
 {
 	int ok, i, links = send->h.hop - 1;
 	Unit *t = target(&send->h, &ok);
@@ -217,7 +220,7 @@ uint8_t TdWaterSp_GetRSSIInfo_USB(k *send, n *recv)
 	return 1;
 }
 
-uint8_t TdWaterSp_SetTime_USB(o *send, p *recv)
+uint8_t TdWaterSp_SetTime_USB(SetTimeCommand *send, GetTimeCommand *recv)
 {
 	int ok;
 	Unit *t = target(&send->h, &ok);
@@ -227,7 +230,7 @@ uint8_t TdWaterSp_SetTime_USB(o *send, p *recv)
 	return 1;
 }
 
-uint8_t TdWaterSp_GetTime_USB(k *send, p *recv)
+uint8_t TdWaterSp_GetTime_USB(DummyRouteCommand *send, GetTimeCommand *recv)
 {
 	int ok;
 	Unit *t = target(&send->h, &ok);
@@ -237,7 +240,7 @@ uint8_t TdWaterSp_GetTime_USB(k *send, p *recv)
 
 /* Opening logs a watering event of closeTime seconds; closing early cuts it to the seconds the
    valve was open. */
-uint8_t TdWaterSp_OpenBulb_USB(q *send, k *recv)
+uint8_t TdWaterSp_OpenBulb_USB(OpenBulbCommand *send, DummyRouteCommand *recv)
 {
 	int ok;
 	Unit *t = target(&send->h, &ok);
@@ -250,7 +253,7 @@ uint8_t TdWaterSp_OpenBulb_USB(q *send, k *recv)
 	return 1;
 }
 
-uint8_t TdWaterSp_CloseBulb_USB(k *send, k *recv)
+uint8_t TdWaterSp_CloseBulb_USB(DummyRouteCommand *send, DummyRouteCommand *recv)
 {
 	int ok;
 	Unit *t = target(&send->h, &ok);
@@ -263,7 +266,7 @@ uint8_t TdWaterSp_CloseBulb_USB(k *send, k *recv)
 	return 1;
 }
 
-uint8_t TdWaterSp_SetSprinklerInfo_USB(r *send, k *recv)
+uint8_t TdWaterSp_SetSprinklerInfo_USB(SetSprinklerInfoCommand *send, DummyRouteCommand *recv)
 {
 	int ok, i;
 	Unit *t = target(&send->h, &ok);
@@ -275,7 +278,7 @@ uint8_t TdWaterSp_SetSprinklerInfo_USB(r *send, k *recv)
 
 /* Answers setCount entries from entry number setNum (1-based), no more than the reply block's
    InfoCount. */
-uint8_t TdWaterSp_GetSprinklerInfo_USB(s *send, r *recv)
+uint8_t TdWaterSp_GetSprinklerInfo_USB(GetSprinklerInfoCommand *send, SetSprinklerInfoCommand *recv)
 {
 	int ok, i, first = send->d.setNum - 1, count = send->d.setCount;
 	Unit *t = target(&send->h, &ok);
@@ -288,7 +291,7 @@ uint8_t TdWaterSp_GetSprinklerInfo_USB(s *send, r *recv)
 	return 1;
 }
 
-uint8_t TdWaterSp_GetRecState_USB(k *send, u *recv)
+uint8_t TdWaterSp_GetRecState_USB(DummyRouteCommand *send, GetRecStateCommand *recv)
 {
 	int ok;
 	Unit *t = target(&send->h, &ok);
@@ -329,7 +332,7 @@ static void fillRh(Unit *t, Cmd_Logging_Send *req, Cmd_GetRHLoggingData_Recv *d,
 	}
 }
 
-uint8_t TdWaterSp_GetSprinklerLoggingData_USB(v *send, w *recv)
+uint8_t TdWaterSp_GetSprinklerLoggingData_USB(SprinklerLoggingSendCommand *send, SprinklerLoggingRecvCommand *recv)
 {
 	int ok;
 	Unit *t = target(&send->h, &ok);
@@ -337,7 +340,7 @@ uint8_t TdWaterSp_GetSprinklerLoggingData_USB(v *send, w *recv)
 	return ok;
 }
 
-uint8_t TdWaterSp_GetSprinklerLoggingAllData_USB(v *send, w **recv)
+uint8_t TdWaterSp_GetSprinklerLoggingAllData_USB(SprinklerLoggingSendCommand *send, SprinklerLoggingRecvCommand **recv)
 {
 	int ok, i;
 	Unit *t = target(&send->h, &ok);
@@ -345,7 +348,7 @@ uint8_t TdWaterSp_GetSprinklerLoggingAllData_USB(v *send, w **recv)
 	return ok;
 }
 
-uint8_t TdWaterSp_GetRHLoggingData_USB(x *send, y *recv)
+uint8_t TdWaterSp_GetRHLoggingData_USB(RHLoggingSendCommand *send, RHLoggingRecvCommand *recv)
 {
 	int ok;
 	Unit *t = target(&send->h, &ok);
@@ -353,7 +356,7 @@ uint8_t TdWaterSp_GetRHLoggingData_USB(x *send, y *recv)
 	return ok;
 }
 
-uint8_t TdWaterSp_GetRHLoggingAllData_USB(x *send, y **recv)
+uint8_t TdWaterSp_GetRHLoggingAllData_USB(RHLoggingSendCommand *send, RHLoggingRecvCommand **recv)
 {
 	int ok, i;
 	Unit *t = target(&send->h, &ok);

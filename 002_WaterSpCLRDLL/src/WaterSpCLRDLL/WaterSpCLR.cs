@@ -66,8 +66,8 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_GetDongleDeviceInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<RegistRouteInfo_CLI> getData)
 		{
-			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
-			l* t2 = NativeMethods.InitRouteInfoCommand((l*)NativeMethods.OperatorNew(168u));
+			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			RouteInfoCommand* t2 = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			bool ret = NativeMethods.TdWaterSp_GetDongleDeviceInfo_USB(t1, t2);
 			if (ret)
@@ -84,8 +84,8 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_SetDongleDeviceInfo_USB(AllComData_CLI<RegistRouteInfo_CLI> sendData, AllComData_CLI<DummyClass_CLI> getData)
 		{
-			l* t1 = NativeMethods.InitRouteInfoCommand((l*)NativeMethods.OperatorNew(168u));
-			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			RouteInfoCommand* t1 = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
+			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			SetDeviceIDs((RegistRouteInfo*)((byte*)t1 + 84), sendData.cmdData);
 			bool ret = NativeMethods.TdWaterSp_SetDongleDeviceInfo_USB(t1, t2);
@@ -95,8 +95,8 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_GetDeviceInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<DeviceInfoComData_CLI> getData)
 		{
-			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
-			m* t2 = NativeMethods.InitDeviceInfoCommand((m*)NativeMethods.OperatorNew(96u));
+			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			DeviceInfoCommand* t2 = NativeMethods.InitDeviceInfoCommand((DeviceInfoCommand*)NativeMethods.OperatorNew(96u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			bool ret = NativeMethods.TdWaterSp_GetDeviceInfo_USB(t1, t2);
 			if (ret)
@@ -116,8 +116,8 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_SetDeviceInfo_USB(AllComData_CLI<RegistRouteInfo_CLI> sendData, AllComData_CLI<DummyClass_CLI> getData)
 		{
-			l* t1 = NativeMethods.InitRouteInfoCommand((l*)NativeMethods.OperatorNew(168u));
-			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			RouteInfoCommand* t1 = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
+			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			SetDeviceIDs((RegistRouteInfo*)((byte*)t1 + 84), sendData.cmdData);
 			bool ret = NativeMethods.TdWaterSp_SetDeviceInfo_USB(t1, t2);
@@ -127,8 +127,8 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_GetRSSIInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<RSSIInfoComData_CLI> getData)
 		{
-			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
-			n* t2 = NativeMethods.InitRSSIInfoCommand((n*)NativeMethods.OperatorNew(660u));
+			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			RSSIInfoCommand* t2 = NativeMethods.InitRSSIInfoCommand((RSSIInfoCommand*)NativeMethods.OperatorNew(660u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			bool ret = NativeMethods.TdWaterSp_GetRSSIInfo_USB(t1, t2);
 			if (ret)
@@ -144,8 +144,8 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_CloseBulb_USB(AllComData_CLI<DummyClass_CLI> sendData)
 		{
-			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
-			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			bool ret = NativeMethods.TdWaterSp_CloseBulb_USB(t1, t2);
 			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
@@ -154,8 +154,8 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_OpenBulb_USB(AllComData_CLI<Cmd_OpenBulb_CLI> sendData)
 		{
-			q* t1 = NativeMethods.InitOpenBulbCommand((q*)NativeMethods.OperatorNew(88u));
-			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			OpenBulbCommand* t1 = NativeMethods.InitOpenBulbCommand((OpenBulbCommand*)NativeMethods.OperatorNew(88u));
+			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			NativeMethods.SetCloseTime((Cmd_OpenBulb*)((byte*)t1 + 84), sendData.cmdData.GetCloseTime());
 			bool ret = NativeMethods.TdWaterSp_OpenBulb_USB(t1, t2);
@@ -169,8 +169,8 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_SetSprinklerInfo_USB(AllComData_CLI<Cmd_SetSprinklerInfo_CLI> sendData)
 		{
-			r* t1 = NativeMethods.InitSetSprinklerInfoCommand((r*)NativeMethods.OperatorNew(716u));
-			k* t2 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
+			SetSprinklerInfoCommand* t1 = NativeMethods.InitSetSprinklerInfoCommand((SetSprinklerInfoCommand*)NativeMethods.OperatorNew(716u));
+			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			Cmd_SetSprinklerInfo* t3 = (Cmd_SetSprinklerInfo*)((byte*)t1 + 84);
 			NativeMethods.SetOffset(t3, sendData.cmdData.GetOffset());
@@ -192,8 +192,8 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_GetSprinklerInfo_USB(AllComData_CLI<Cmd_GetSprinklerInfo_Send_CLI> sendData, AllComData_CLI<Cmd_SetSprinklerInfo_CLI> getData)
 		{
-			s* t1 = NativeMethods.InitGetSprinklerInfoCommand((s*)NativeMethods.OperatorNew(88u));
-			r* t2 = NativeMethods.InitSetSprinklerInfoCommand((r*)NativeMethods.OperatorNew(716u));
+			GetSprinklerInfoCommand* t1 = NativeMethods.InitGetSprinklerInfoCommand((GetSprinklerInfoCommand*)NativeMethods.OperatorNew(88u));
+			SetSprinklerInfoCommand* t2 = NativeMethods.InitSetSprinklerInfoCommand((SetSprinklerInfoCommand*)NativeMethods.OperatorNew(716u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			*(ushort*)((byte*)t1 + 84) = sendData.cmdData.Info.GetSetNum();
 			*(ushort*)((byte*)t1 + 86) = sendData.cmdData.Info.GetSetCount();
@@ -217,8 +217,8 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_GetRecState_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<Cmd_GetRecState_CLI> getData)
 		{
-			k* t1 = NativeMethods.InitDummyRouteCommand((k*)NativeMethods.OperatorNew(88u));
-			u* t2 = NativeMethods.InitGetRecStateCommand((u*)NativeMethods.OperatorNew(116u));
+			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			GetRecStateCommand* t2 = NativeMethods.InitGetRecStateCommand((GetRecStateCommand*)NativeMethods.OperatorNew(116u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			bool ret = NativeMethods.TdWaterSp_GetRecState_USB(t1, t2);
 			if (ret)
@@ -244,15 +244,15 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_GetSprinklerLoggingAllData_USB(AllComData_CLI<Cmd_GetSprinklerLoggingData_Send_CLI> sendData, AllComData_CLI<Cmd_GetSprinklerLoggingData_Recv_CLI>[] getAllData)
 		{
-			v* t1 = NativeMethods.InitSprinklerLoggingSendCommand((v*)NativeMethods.OperatorNew(96u));
-			w** t2 = (w**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(w*)));
+			SprinklerLoggingSendCommand* t1 = NativeMethods.InitSprinklerLoggingSendCommand((SprinklerLoggingSendCommand*)NativeMethods.OperatorNew(96u));
+			SprinklerLoggingRecvCommand** t2 = (SprinklerLoggingRecvCommand**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(SprinklerLoggingRecvCommand*)));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			Cmd_GetSprinklerLoggingData_Send* t3 = (Cmd_GetSprinklerLoggingData_Send*)((byte*)t1 + 84);
 			NativeMethods.SetSprinklerBasePos(t3, sendData.cmdData.GetBasePos());
 			NativeMethods.SetSprinklerStartPos(t3, sendData.cmdData.GetStartPos());
 			NativeMethods.SetSprinklerCount(t3, sendData.cmdData.GetCount());
 			NativeMethods.SetSprinklerEndTime(t3, sendData.cmdData.GetEndTime());
-			for (int i = 0; i < getAllData.Length; ++i) { t2[i] = NativeMethods.InitSprinklerLoggingRecvCommand((w*)NativeMethods.OperatorNew(580u)); }
+			for (int i = 0; i < getAllData.Length; ++i) { t2[i] = NativeMethods.InitSprinklerLoggingRecvCommand((SprinklerLoggingRecvCommand*)NativeMethods.OperatorNew(580u)); }
 			bool ret = NativeMethods.TdWaterSp_GetSprinklerLoggingAllData_USB(t1, t2);
 			for (int i = 0; i < getAllData.Length; ++i)
 			{
@@ -279,15 +279,15 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_GetRHLoggingAllData_USB(AllComData_CLI<Cmd_GetRHLoggingData_Send_CLI> sendData, AllComData_CLI<Cmd_GetRHLoggingData_Recv_CLI>[] getAllData)
 		{
-			x* t1 = NativeMethods.InitRHLoggingSendCommand((x*)NativeMethods.OperatorNew(96u));
-			y** t2 = (y**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(y*)));
+			RHLoggingSendCommand* t1 = NativeMethods.InitRHLoggingSendCommand((RHLoggingSendCommand*)NativeMethods.OperatorNew(96u));
+			RHLoggingRecvCommand** t2 = (RHLoggingRecvCommand**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(RHLoggingRecvCommand*)));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			Cmd_GetRHLoggingData_Send* t3 = (Cmd_GetRHLoggingData_Send*)((byte*)t1 + 84);
 			NativeMethods.SetRHBasePos(t3, sendData.cmdData.GetBasePos());
 			NativeMethods.SetRHStartPos(t3, sendData.cmdData.GetStartPos());
 			NativeMethods.SetRHCount(t3, sendData.cmdData.GetCount());
 			NativeMethods.SetRHEndTime(t3, sendData.cmdData.GetEndTime());
-			for (int i = 0; i < getAllData.Length; ++i) { t2[i] = NativeMethods.InitRHLoggingRecvCommand((y*)NativeMethods.OperatorNew(576u)); }
+			for (int i = 0; i < getAllData.Length; ++i) { t2[i] = NativeMethods.InitRHLoggingRecvCommand((RHLoggingRecvCommand*)NativeMethods.OperatorNew(576u)); }
 			bool ret = NativeMethods.TdWaterSp_GetRHLoggingAllData_USB(t1, t2);
 			for (int i = 0; i < getAllData.Length; ++i)
 			{
@@ -310,8 +310,8 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_SetTime_USB(AllComData_CLI<Cmd_SetTime_CLI> sendData, AllComData_CLI<Cmd_GetTime_CLI> getData)
 		{
-			o* t1 = NativeMethods.InitSetTimeCommand((o*)NativeMethods.OperatorNew(96u));
-			p* t2 = NativeMethods.InitGetTimeCommand((p*)NativeMethods.OperatorNew(96u));
+			SetTimeCommand* t1 = NativeMethods.InitSetTimeCommand((SetTimeCommand*)NativeMethods.OperatorNew(96u));
+			GetTimeCommand* t2 = NativeMethods.InitGetTimeCommand((GetTimeCommand*)NativeMethods.OperatorNew(96u));
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			Cmd_SetTime* t3 = (Cmd_SetTime*)((byte*)t1 + 84);
 			NativeMethods.SetTimeValue(t3, sendData.cmdData.GetSetTime());
