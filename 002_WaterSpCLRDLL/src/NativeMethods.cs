@@ -211,7 +211,7 @@ internal partial class NativeMethods
 	internal unsafe static SetSprinklerInfoCommand* InitSetSprinklerInfoCommand(SetSprinklerInfoCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
-		hl((Cmd_SetSprinklerInfo*)((byte*)t + 84));
+		InitSetSprinklerInfo((Cmd_SetSprinklerInfo*)((byte*)t + 84));
 		return t;
 	}
 
@@ -239,7 +239,7 @@ internal partial class NativeMethods
 	internal unsafe static SprinklerLoggingRecvCommand* InitSprinklerLoggingRecvCommand(SprinklerLoggingRecvCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
-		gz((Cmd_GetSprinklerLoggingData_Recv*)((byte*)t + 84));
+		InitSprinklerLoggingRecv((Cmd_GetSprinklerLoggingData_Recv*)((byte*)t + 84));
 		return t;
 	}
 
@@ -253,7 +253,7 @@ internal partial class NativeMethods
 	internal unsafe static RHLoggingRecvCommand* InitRHLoggingRecvCommand(RHLoggingRecvCommand* t)
 	{
 		InitRegistRouteInfo((RegistRouteInfo*)t);
-		gv((Cmd_GetRHLoggingData_Recv*)((byte*)t + 84));
+		InitRHLoggingRecv((Cmd_GetRHLoggingData_Recv*)((byte*)t + 84));
 		return t;
 	}
 
@@ -326,31 +326,31 @@ internal partial class NativeMethods
 		*(int*)((byte*)t + 8) = unchecked((int)endTime);
 	}
 
-	internal unsafe static ushort GetRHRecvField10(Cmd_GetRHLoggingData_Recv* t)
+	internal unsafe static ushort GetRHCount(Cmd_GetRHLoggingData_Recv* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 10);
 		return result;
 	}
 
-	internal unsafe static ushort GetRHRecvField8(Cmd_GetRHLoggingData_Recv* t)
+	internal unsafe static ushort GetRHStartPos(Cmd_GetRHLoggingData_Recv* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 8);
 		return result;
 	}
 
-	internal unsafe static ushort GetRHRecvField6(Cmd_GetRHLoggingData_Recv* t)
+	internal unsafe static ushort GetRHBasePos(Cmd_GetRHLoggingData_Recv* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 6);
 		return result;
 	}
 
-	internal unsafe static ushort GetRHRecvField4(Cmd_GetRHLoggingData_Recv* t)
+	internal unsafe static ushort GetRHRecInterval(Cmd_GetRHLoggingData_Recv* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 4);
 		return result;
 	}
 
-	internal unsafe static uint GetRHRecvField0(Cmd_GetRHLoggingData_Recv* t)
+	internal unsafe static uint GetRHLastTime(Cmd_GetRHLoggingData_Recv* t)
 	{
 		uint result = (uint)(*(int*)t);
 		return result;
@@ -382,31 +382,31 @@ internal partial class NativeMethods
 		*(int*)((byte*)t + 8) = unchecked((int)endTime);
 	}
 
-	internal unsafe static ushort GetSprinklerRecvField12(Cmd_GetSprinklerLoggingData_Recv* t)
+	internal unsafe static ushort GetSprinklerCount(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 12);
 		return result;
 	}
 
-	internal unsafe static ushort GetSprinklerRecvField10(Cmd_GetSprinklerLoggingData_Recv* t)
+	internal unsafe static ushort GetSprinklerStartPos(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 10);
 		return result;
 	}
 
-	internal unsafe static ushort GetSprinklerRecvField8(Cmd_GetSprinklerLoggingData_Recv* t)
+	internal unsafe static ushort GetSprinklerBasePos(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 8);
 		return result;
 	}
 
-	internal unsafe static uint GetSprinklerRecvField4(Cmd_GetSprinklerLoggingData_Recv* t)
+	internal unsafe static uint GetSprinklerCrtTime_Progress(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
 		uint result = (uint)(*(int*)((byte*)t + 4));
 		return result;
 	}
 
-	internal unsafe static uint GetSprinklerRecvField0(Cmd_GetSprinklerLoggingData_Recv* t)
+	internal unsafe static uint GetSprinklerCrtTime_Clock(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
 		uint result = (uint)(*(int*)t);
 		return result;
@@ -427,55 +427,55 @@ internal partial class NativeMethods
 		*(ushort*)t = basePos;
 	}
 
-	internal unsafe static byte GetRecStateField28(Cmd_GetRecState* t)
+	internal unsafe static byte GetRecStateBattery_Remain(Cmd_GetRecState* t)
 	{
 		byte result = *((byte*)t + 28);
 		return result;
 	}
 
-	internal unsafe static uint GetRecStateField24(Cmd_GetRecState* t)
+	internal unsafe static uint GetRecStateLastTime_sprinkler(Cmd_GetRecState* t)
 	{
 		uint result = (uint)(*(int*)((byte*)t + 24));
 		return result;
 	}
 
-	internal unsafe static uint GetRecStateField20(Cmd_GetRecState* t)
+	internal unsafe static uint GetRecStateCrtTime_Progress(Cmd_GetRecState* t)
 	{
 		uint result = (uint)(*(int*)((byte*)t + 20));
 		return result;
 	}
 
-	internal unsafe static ushort GetRecStateField18(Cmd_GetRecState* t)
+	internal unsafe static ushort GetRecStateSprinklerPos(Cmd_GetRecState* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 18);
 		return result;
 	}
 
-	internal unsafe static ushort GetRecStateField16(Cmd_GetRecState* t)
+	internal unsafe static ushort GetRecStateRecInterval(Cmd_GetRecState* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 16);
 		return result;
 	}
 
-	internal unsafe static uint GetRecStateField12(Cmd_GetRecState* t)
+	internal unsafe static uint GetRecStateLastTime_rh(Cmd_GetRecState* t)
 	{
 		uint result = (uint)(*(int*)((byte*)t + 12));
 		return result;
 	}
 
-	internal unsafe static ushort GetRecStateField8(Cmd_GetRecState* t)
+	internal unsafe static ushort GetRecStateRhPos(Cmd_GetRecState* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 8);
 		return result;
 	}
 
-	internal unsafe static uint GetRecStateField4(Cmd_GetRecState* t)
+	internal unsafe static uint GetRecStateDiffTime(Cmd_GetRecState* t)
 	{
 		uint result = (uint)(*(int*)((byte*)t + 4));
 		return result;
 	}
 
-	internal unsafe static uint GetRecStateField0(Cmd_GetRecState* t)
+	internal unsafe static uint GetRecStateCrtTime_Clock(Cmd_GetRecState* t)
 	{
 		uint result = (uint)(*(int*)t);
 		return result;
@@ -564,19 +564,19 @@ internal partial class NativeMethods
 	/// <summary>
 	/// The 64 bytes at +512 are read as signed values.
 	/// </summary>
-	internal unsafe static sbyte* GetRSSIBytes(RSSIInfoComData* t)
+	internal unsafe static sbyte* GetRSSI(RSSIInfoComData* t)
 	{
 		sbyte* result = (sbyte*)((byte*)t + 512);
 		return result;
 	}
 
-	internal unsafe static ushort* GetRSSISecondTable(RSSIInfoComData* t)
+	internal unsafe static ushort* GetRSSITo(RSSIInfoComData* t)
 	{
 		ushort* result = (ushort*)((byte*)t + 256);
 		return result;
 	}
 
-	internal unsafe static ushort* GetRSSIFirstTable(RSSIInfoComData* t)
+	internal unsafe static ushort* GetRSSIFrom(RSSIInfoComData* t)
 	{
 		ushort* result = (ushort*)t;
 		return result;
@@ -594,19 +594,19 @@ internal partial class NativeMethods
 		return t;
 	}
 
-	internal unsafe static ushort GetDeviceInfoField8(DeviceInfoComData* t)
+	internal unsafe static ushort GetDeviceInfoChannelID(DeviceInfoComData* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 8);
 		return result;
 	}
 
-	internal unsafe static ushort GetDeviceInfoField6(DeviceInfoComData* t)
+	internal unsafe static ushort GetDeviceInfoAddrID(DeviceInfoComData* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 6);
 		return result;
 	}
 
-	internal unsafe static ushort GetDeviceInfoField4(DeviceInfoComData* t)
+	internal unsafe static ushort GetDeviceInfoGroupID(DeviceInfoComData* t)
 	{
 		ushort result = *(ushort*)((byte*)t + 4);
 		return result;

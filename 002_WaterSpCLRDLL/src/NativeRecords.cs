@@ -44,7 +44,7 @@ internal partial class NativeMethods
 	/// <summary>
 	/// Empties the schedule block: no packed length, offset or entries, and all 62 entries unset.
 	/// </summary>
-	internal unsafe static Cmd_SetSprinklerInfo* hl(Cmd_SetSprinklerInfo* t)
+	internal unsafe static Cmd_SetSprinklerInfo* InitSetSprinklerInfo(Cmd_SetSprinklerInfo* t)
 	{
 		*(int*)t = 0;
 		*(short*)((byte*)t + 4) = 0;
@@ -59,7 +59,7 @@ internal partial class NativeMethods
 	/// <summary>
 	/// Empties the sprinkler log reply: clocks, positions and count, and its 60 entries.
 	/// </summary>
-	internal unsafe static Cmd_GetSprinklerLoggingData_Recv* gz(Cmd_GetSprinklerLoggingData_Recv* t)
+	internal unsafe static Cmd_GetSprinklerLoggingData_Recv* InitSprinklerLoggingRecv(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
 		*(int*)t = 0;
 		*(int*)((byte*)t + 4) = 0;
@@ -76,7 +76,7 @@ internal partial class NativeMethods
 	/// <summary>
 	/// Empties the RH log reply: last time, interval, positions and count, and its 120 entries.
 	/// </summary>
-	internal unsafe static Cmd_GetRHLoggingData_Recv* gv(Cmd_GetRHLoggingData_Recv* t)
+	internal unsafe static Cmd_GetRHLoggingData_Recv* InitRHLoggingRecv(Cmd_GetRHLoggingData_Recv* t)
 	{
 		*(int*)t = 0;
 		*(short*)((byte*)t + 4) = 0;

@@ -103,9 +103,9 @@ namespace WaterSpCLRDLL
 			{
 				DeviceInfoComData* t3 = (DeviceInfoComData*)((byte*)t2 + 84);
 				getData.cmdData.SetSerialID(*(uint*)t3);
-				getData.cmdData.SetGroupID(NativeMethods.GetDeviceInfoField4(t3));
-				getData.cmdData.SetAddrID(NativeMethods.GetDeviceInfoField6(t3));
-				getData.cmdData.SetChannelID(NativeMethods.GetDeviceInfoField8(t3));
+				getData.cmdData.SetGroupID(NativeMethods.GetDeviceInfoGroupID(t3));
+				getData.cmdData.SetAddrID(NativeMethods.GetDeviceInfoAddrID(t3));
+				getData.cmdData.SetChannelID(NativeMethods.GetDeviceInfoChannelID(t3));
 			}
 			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
 			return ret;
@@ -134,9 +134,9 @@ namespace WaterSpCLRDLL
 			if (ret)
 			{
 				RSSIInfoComData* t3 = (RSSIInfoComData*)((byte*)t2 + 84);
-				getData.cmdData.SetFrom(NativeMethods.GetRSSIFirstTable(t3));
-				getData.cmdData.SetTo(NativeMethods.GetRSSISecondTable(t3));
-				getData.cmdData.SetRssi(NativeMethods.GetRSSIBytes(t3));
+				getData.cmdData.SetFrom(NativeMethods.GetRSSIFrom(t3));
+				getData.cmdData.SetTo(NativeMethods.GetRSSITo(t3));
+				getData.cmdData.SetRssi(NativeMethods.GetRSSI(t3));
 			}
 			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
 			return ret;
@@ -224,15 +224,15 @@ namespace WaterSpCLRDLL
 			if (ret)
 			{
 				Cmd_GetRecState* t3 = (Cmd_GetRecState*)((byte*)t2 + 84);
-				getData.cmdData.SetCrtTime_Clock(NativeMethods.GetRecStateField0(t3));
-				getData.cmdData.SetDiffTime(NativeMethods.GetRecStateField4(t3));
-				getData.cmdData.SetRhPos(NativeMethods.GetRecStateField8(t3));
-				getData.cmdData.SetLastTime_rh(NativeMethods.GetRecStateField12(t3));
-				getData.cmdData.SetRecInterval(NativeMethods.GetRecStateField16(t3));
-				getData.cmdData.SetSprinklerPos(NativeMethods.GetRecStateField18(t3));
-				getData.cmdData.SetCrtTime_Progress(NativeMethods.GetRecStateField20(t3));
-				getData.cmdData.SetLastTime_sprinkler(NativeMethods.GetRecStateField24(t3));
-				getData.cmdData.SetBattery_Remain(NativeMethods.GetRecStateField28(t3));
+				getData.cmdData.SetCrtTime_Clock(NativeMethods.GetRecStateCrtTime_Clock(t3));
+				getData.cmdData.SetDiffTime(NativeMethods.GetRecStateDiffTime(t3));
+				getData.cmdData.SetRhPos(NativeMethods.GetRecStateRhPos(t3));
+				getData.cmdData.SetLastTime_rh(NativeMethods.GetRecStateLastTime_rh(t3));
+				getData.cmdData.SetRecInterval(NativeMethods.GetRecStateRecInterval(t3));
+				getData.cmdData.SetSprinklerPos(NativeMethods.GetRecStateSprinklerPos(t3));
+				getData.cmdData.SetCrtTime_Progress(NativeMethods.GetRecStateCrtTime_Progress(t3));
+				getData.cmdData.SetLastTime_sprinkler(NativeMethods.GetRecStateLastTime_sprinkler(t3));
+				getData.cmdData.SetBattery_Remain(NativeMethods.GetRecStateBattery_Remain(t3));
 			}
 			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
 			return ret;
@@ -260,11 +260,11 @@ namespace WaterSpCLRDLL
 				if (ret)
 				{
 					Cmd_GetSprinklerLoggingData_Recv_CLI d = getAllData[i].cmdData;
-					d.SetCrtTime_Clock(NativeMethods.GetSprinklerRecvField0(t4));
-					d.SetCrtTime_Progress(NativeMethods.GetSprinklerRecvField4(t4));
-					d.SetBasePos(NativeMethods.GetSprinklerRecvField8(t4));
-					d.SetStartPos(NativeMethods.GetSprinklerRecvField10(t4));
-					d.SetCount(NativeMethods.GetSprinklerRecvField12(t4));
+					d.SetCrtTime_Clock(NativeMethods.GetSprinklerCrtTime_Clock(t4));
+					d.SetCrtTime_Progress(NativeMethods.GetSprinklerCrtTime_Progress(t4));
+					d.SetBasePos(NativeMethods.GetSprinklerBasePos(t4));
+					d.SetStartPos(NativeMethods.GetSprinklerStartPos(t4));
+					d.SetCount(NativeMethods.GetSprinklerCount(t4));
 					for (int j = 0; j < 60; ++j) { byte* e = (byte*)t4 + 16 + j * 8; d.SetlogData(j, *(uint*)e, *(ushort*)(e + 4)); }
 				}
 				NativeMethods.OperatorDelete(t2[i]);
@@ -295,11 +295,11 @@ namespace WaterSpCLRDLL
 				if (ret)
 				{
 					Cmd_GetRHLoggingData_Recv_CLI d = getAllData[i].cmdData;
-					d.SetLastTime(NativeMethods.GetRHRecvField0(t4));
-					d.SetRecInterval(NativeMethods.GetRHRecvField4(t4));
-					d.SetBasePos(NativeMethods.GetRHRecvField6(t4));
-					d.SetStartPos(NativeMethods.GetRHRecvField8(t4));
-					d.SetCount(NativeMethods.GetRHRecvField10(t4));
+					d.SetLastTime(NativeMethods.GetRHLastTime(t4));
+					d.SetRecInterval(NativeMethods.GetRHRecInterval(t4));
+					d.SetBasePos(NativeMethods.GetRHBasePos(t4));
+					d.SetStartPos(NativeMethods.GetRHStartPos(t4));
+					d.SetCount(NativeMethods.GetRHCount(t4));
 					for (int j = 0; j < 120; ++j) { byte* e = (byte*)t4 + 12 + j * 4; d.SetlogData(j, *e, *(e + 1), *(e + 2), *(e + 3)); }
 				}
 				NativeMethods.OperatorDelete(t2[i]);
