@@ -328,32 +328,27 @@ internal partial class NativeMethods
 
 	internal unsafe static ushort GetRHCount(Cmd_GetRHLoggingData_Recv* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 10);
-		return result;
+		return *(ushort*)((byte*)t + 10);
 	}
 
 	internal unsafe static ushort GetRHStartPos(Cmd_GetRHLoggingData_Recv* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 8);
-		return result;
+		return *(ushort*)((byte*)t + 8);
 	}
 
 	internal unsafe static ushort GetRHBasePos(Cmd_GetRHLoggingData_Recv* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 6);
-		return result;
+		return *(ushort*)((byte*)t + 6);
 	}
 
 	internal unsafe static ushort GetRHRecInterval(Cmd_GetRHLoggingData_Recv* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 4);
-		return result;
+		return *(ushort*)((byte*)t + 4);
 	}
 
 	internal unsafe static uint GetRHLastTime(Cmd_GetRHLoggingData_Recv* t)
 	{
-		uint result = (uint)(*(int*)t);
-		return result;
+		return *(uint*)t;
 	}
 
 	/// <summary>
@@ -384,32 +379,27 @@ internal partial class NativeMethods
 
 	internal unsafe static ushort GetSprinklerCount(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 12);
-		return result;
+		return *(ushort*)((byte*)t + 12);
 	}
 
 	internal unsafe static ushort GetSprinklerStartPos(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 10);
-		return result;
+		return *(ushort*)((byte*)t + 10);
 	}
 
 	internal unsafe static ushort GetSprinklerBasePos(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 8);
-		return result;
+		return *(ushort*)((byte*)t + 8);
 	}
 
 	internal unsafe static uint GetSprinklerCrtTime_Progress(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
-		uint result = (uint)(*(int*)((byte*)t + 4));
-		return result;
+		return *(uint*)((byte*)t + 4);
 	}
 
 	internal unsafe static uint GetSprinklerCrtTime_Clock(Cmd_GetSprinklerLoggingData_Recv* t)
 	{
-		uint result = (uint)(*(int*)t);
-		return result;
+		return *(uint*)t;
 	}
 
 	internal unsafe static void SetSprinklerCount(Cmd_GetSprinklerLoggingData_Send* t, ushort count)
@@ -429,68 +419,57 @@ internal partial class NativeMethods
 
 	internal unsafe static byte GetRecStateBattery_Remain(Cmd_GetRecState* t)
 	{
-		byte result = *((byte*)t + 28);
-		return result;
+		return *((byte*)t + 28);
 	}
 
 	internal unsafe static uint GetRecStateLastTime_sprinkler(Cmd_GetRecState* t)
 	{
-		uint result = (uint)(*(int*)((byte*)t + 24));
-		return result;
+		return *(uint*)((byte*)t + 24);
 	}
 
 	internal unsafe static uint GetRecStateCrtTime_Progress(Cmd_GetRecState* t)
 	{
-		uint result = (uint)(*(int*)((byte*)t + 20));
-		return result;
+		return *(uint*)((byte*)t + 20);
 	}
 
 	internal unsafe static ushort GetRecStateSprinklerPos(Cmd_GetRecState* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 18);
-		return result;
+		return *(ushort*)((byte*)t + 18);
 	}
 
 	internal unsafe static ushort GetRecStateRecInterval(Cmd_GetRecState* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 16);
-		return result;
+		return *(ushort*)((byte*)t + 16);
 	}
 
 	internal unsafe static uint GetRecStateLastTime_rh(Cmd_GetRecState* t)
 	{
-		uint result = (uint)(*(int*)((byte*)t + 12));
-		return result;
+		return *(uint*)((byte*)t + 12);
 	}
 
 	internal unsafe static ushort GetRecStateRhPos(Cmd_GetRecState* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 8);
-		return result;
+		return *(ushort*)((byte*)t + 8);
 	}
 
 	internal unsafe static uint GetRecStateDiffTime(Cmd_GetRecState* t)
 	{
-		uint result = (uint)(*(int*)((byte*)t + 4));
-		return result;
+		return *(uint*)((byte*)t + 4);
 	}
 
 	internal unsafe static uint GetRecStateCrtTime_Clock(Cmd_GetRecState* t)
 	{
-		uint result = (uint)(*(int*)t);
-		return result;
+		return *(uint*)t;
 	}
 
 	internal unsafe static int GetInfoCount(Cmd_SetSprinklerInfo* t)
 	{
-		int result = *(int*)((byte*)t + 8);
-		return result;
+		return *(int*)((byte*)t + 8);
 	}
 
 	internal unsafe static ushort GetOffset(Cmd_SetSprinklerInfo* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 4);
-		return result;
+		return *(ushort*)((byte*)t + 4);
 	}
 
 	internal unsafe static void SetOffset(Cmd_SetSprinklerInfo* t, ushort offset)
@@ -518,20 +497,17 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static uint GetSmrTime(Cmd_GetTime* t)
 	{
-		uint result = unchecked((uint)(*(int*)((byte*)t + 8)));
-		return result;
+		return *(uint*)((byte*)t + 8);
 	}
 
 	internal unsafe static uint GetDiffTime(Cmd_GetTime* t)
 	{
-		uint result = unchecked((uint)(*(int*)((byte*)t + 4)));
-		return result;
+		return *(uint*)((byte*)t + 4);
 	}
 
 	internal unsafe static uint GetTimeValue(Cmd_GetTime* t)
 	{
-		uint result = unchecked((uint)(*(int*)t));
-		return result;
+		return *(uint*)t;
 	}
 
 	internal unsafe static void SetSmrTime(Cmd_SetTime* t, uint smrTime)
@@ -555,9 +531,9 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static RSSIInfoComData* InitRSSIInfo(RSSIInfoComData* t)
 	{
-		memset((void*)t, 48, 256U);
-		memset((void*)((byte*)t + 256), 48, 256U);
-		memset((void*)((byte*)t + 512), 48, 64U);
+		memset(t, 48, 256U);
+		memset((byte*)t + 256, 48, 256U);
+		memset((byte*)t + 512, 48, 64U);
 		return t;
 	}
 
@@ -566,20 +542,17 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static sbyte* GetRSSI(RSSIInfoComData* t)
 	{
-		sbyte* result = (sbyte*)((byte*)t + 512);
-		return result;
+		return (sbyte*)((byte*)t + 512);
 	}
 
 	internal unsafe static ushort* GetRSSITo(RSSIInfoComData* t)
 	{
-		ushort* result = (ushort*)((byte*)t + 256);
-		return result;
+		return (ushort*)((byte*)t + 256);
 	}
 
 	internal unsafe static ushort* GetRSSIFrom(RSSIInfoComData* t)
 	{
-		ushort* result = (ushort*)t;
-		return result;
+		return (ushort*)t;
 	}
 
 	/// <summary>
@@ -596,20 +569,17 @@ internal partial class NativeMethods
 
 	internal unsafe static ushort GetDeviceInfoChannelID(DeviceInfoComData* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 8);
-		return result;
+		return *(ushort*)((byte*)t + 8);
 	}
 
 	internal unsafe static ushort GetDeviceInfoAddrID(DeviceInfoComData* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 6);
-		return result;
+		return *(ushort*)((byte*)t + 6);
 	}
 
 	internal unsafe static ushort GetDeviceInfoGroupID(DeviceInfoComData* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 4);
-		return result;
+		return *(ushort*)((byte*)t + 4);
 	}
 
 	/// <summary>
@@ -654,32 +624,28 @@ internal partial class NativeMethods
 		*(int*)((byte*)t + 12) = 0;
 		*(sbyte*)((byte*)t + 80) = 0;
 		// Fills with the value 48, not zero, so an unused hop slot holds 48.
-		memset((void*)((byte*)t + 16), 48, 64U);
+		memset((byte*)t + 16, 48, 64U);
 		return t;
 	}
 
 	internal unsafe static ushort GetChannelID(RegistRouteInfo* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 8);
-		return result;
+		return *(ushort*)((byte*)t + 8);
 	}
 
 	internal unsafe static ushort GetAddrID(RegistRouteInfo* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 6);
-		return result;
+		return *(ushort*)((byte*)t + 6);
 	}
 
 	internal unsafe static ushort GetGroupID(RegistRouteInfo* t)
 	{
-		ushort result = *(ushort*)((byte*)t + 4);
-		return result;
+		return *(ushort*)((byte*)t + 4);
 	}
 
 	internal unsafe static uint GetSerialID(RegistRouteInfo* t)
 	{
-		uint result = (uint)(*(int*)t);
-		return result;
+		return *(uint*)t;
 	}
 
 	/// <summary>
@@ -687,8 +653,7 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static ushort GetDummySize(DummyClass* t)
 	{
-		ushort result = checked((ushort)8);
-		return result;
+		return 8;
 	}
 
 	/// <summary>
@@ -715,8 +680,7 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static byte GetRHLoggingSendSize(Cmd_GetRHLoggingData_Send* t)
 	{
-		byte result = checked((byte)10);
-		return result;
+		return 10;
 	}
 
 	/// <summary>
@@ -725,14 +689,14 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static byte* SerializeRHLoggingSend(Cmd_GetRHLoggingData_Send* t)
 	{
-		int num = 0;
+		int pos = 0;
 		byte* ptr = (byte*)@new(6U);
-		memcpy((void*)ptr, (void*)t, 2U);
-		num += 2;
-		memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
-		num += 2;
-		memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
-		num += 2;
+		memcpy(ptr, t, 2U);
+		pos += 2;
+		memcpy(ptr + pos, (byte*)t + 2, 2U);
+		pos += 2;
+		memcpy(ptr + pos, (byte*)t + 4, 2U);
+		pos += 2;
 		return ptr;
 	}
 
@@ -757,8 +721,7 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static ushort GetSprinklerLoggingSendSize(Cmd_GetSprinklerLoggingData_Send* t)
 	{
-		ushort result = checked((ushort)10);
-		return result;
+		return 10;
 	}
 
 	/// <summary>
@@ -767,14 +730,14 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static byte* SerializeSprinklerLoggingSend(Cmd_GetSprinklerLoggingData_Send* t)
 	{
-		int num = 0;
+		int pos = 0;
 		byte* ptr = (byte*)@new(6U);
-		memcpy((void*)ptr, (void*)t, 2U);
-		num += 2;
-		memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
-		num += 2;
-		memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
-		num += 2;
+		memcpy(ptr, t, 2U);
+		pos += 2;
+		memcpy(ptr + pos, (byte*)t + 2, 2U);
+		pos += 2;
+		memcpy(ptr + pos, (byte*)t + 4, 2U);
+		pos += 2;
 		return ptr;
 	}
 
@@ -807,8 +770,7 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static ushort GetSprinklerInfoSendSize(Cmd_GetSprinklerInfo_Send* t)
 	{
-		ushort result = checked((ushort)8);
-		return result;
+		return 8;
 	}
 
 	/// <summary>
@@ -816,12 +778,12 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static byte* SerializeSprinklerInfoSend(Cmd_GetSprinklerInfo_Send* t)
 	{
-		int num = 0;
+		int pos = 0;
 		byte* ptr = (byte*)@new(4U);
-		memcpy((void*)ptr, (void*)t, 2U);
-		num += 2;
-		memcpy((void*)(ptr + num), (void*)((byte*)t + 2), 2U);
-		num += 2;
+		memcpy(ptr, t, 2U);
+		pos += 2;
+		memcpy(ptr + pos, (byte*)t + 2, 2U);
+		pos += 2;
 		return ptr;
 	}
 
@@ -844,48 +806,44 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static ushort GetSetSprinklerInfoSize(Cmd_SetSprinklerInfo* t)
 	{
-		ushort result = unchecked((ushort)(*(int*)t + 4));
-		return result;
+		return unchecked((ushort)(*(int*)t + 4));
 	}
 
 	internal unsafe static byte* SerializeSetSprinklerInfo(Cmd_SetSprinklerInfo* t)
 	{
 		byte* ptr = null;
-		int num = 0;
+		int pos = 0;
 		// The per-entry wire size is fixed at 8. It is not the 10-byte in-memory stride used in
 		// the loop below.
-		int num2 = GetOneSprinklerInfoSize((OneSprinklerInfo*)((byte*)t + 12));
-		bool flag = *(int*)((byte*)t + 8) != 0;
-		if (flag)
+		int entrySize = GetOneSprinklerInfoSize((OneSprinklerInfo*)((byte*)t + 12));
+		if (*(int*)((byte*)t + 8) != 0)
 		{
-			*(int*)t = *(int*)((byte*)t + 8) * num2 + 2;
+			*(int*)t = *(int*)((byte*)t + 8) * entrySize + 2;
 			ptr = (byte*)@new((uint)(*(int*)t));
-			memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 2U);
-			num += 2;
+			memcpy(ptr + pos, (byte*)t + 4, 2U);
+			pos += 2;
 			for (int i = 0; i < *(int*)((byte*)t + 8); i++)
 			{
 				// Entries sit at +12 with a 10-byte stride. This must match the layout that
 				// InitOneSprinklerInfo writes (+0, +2, +4, +6, +8).
-				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10), 1U);
-				num++;
-				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 2), 2U);
-				num += 2;
-				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 4), 2U);
-				num += 2;
-				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 6), 1U);
-				num++;
-				memcpy((void*)(ptr + num), (void*)((byte*)t + 12 + i * 10 + 8), 2U);
-				num += 2;
+				memcpy(ptr + pos, (byte*)t + 12 + i * 10, 1U);
+				pos++;
+				memcpy(ptr + pos, (byte*)t + 12 + i * 10 + 2, 2U);
+				pos += 2;
+				memcpy(ptr + pos, (byte*)t + 12 + i * 10 + 4, 2U);
+				pos += 2;
+				memcpy(ptr + pos, (byte*)t + 12 + i * 10 + 6, 1U);
+				pos++;
+				memcpy(ptr + pos, (byte*)t + 12 + i * 10 + 8, 2U);
+				pos += 2;
 			}
 		}
-		byte* result = ptr;
-		return result;
+		return ptr;
 	}
 
 	internal unsafe static int GetOneSprinklerInfoSize(OneSprinklerInfo* t)
 	{
-		int result = 8;
-		return result;
+		return 8;
 	}
 
 	/// <summary>
@@ -921,8 +879,7 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static ushort GetSetTimeSize(Cmd_SetTime* t)
 	{
-		ushort result = checked((ushort)16);
-		return result;
+		return 16;
 	}
 
 	/// <summary>
@@ -931,14 +888,14 @@ internal partial class NativeMethods
 	/// </summary>
 	internal unsafe static byte* SerializeSetTime(Cmd_SetTime* t)
 	{
-		int num = 0;
+		int pos = 0;
 		byte* ptr = (byte*)@new(12U);
-		memcpy((void*)ptr, (void*)t, 4U);
-		num += 4;
-		memcpy((void*)(ptr + num), (void*)((byte*)t + 4), 4U);
-		num += 4;
-		memcpy((void*)(ptr + num), (void*)((byte*)t + 8), 4U);
-		num += 4;
+		memcpy(ptr, t, 4U);
+		pos += 4;
+		memcpy(ptr + pos, (byte*)t + 4, 4U);
+		pos += 4;
+		memcpy(ptr + pos, (byte*)t + 8, 4U);
+		pos += 4;
 		return ptr;
 	}
 
