@@ -20,7 +20,7 @@ namespace WaterSpCLRDLL
 		/// writes 64 into the static DefMAXHOP_COUNT, which overwrites any value a caller assigned
 		/// earlier.
 		/// </summary>
-		public unsafe WaterSpCLR() { byte* t1 = (byte*)NativeMethods.OperatorNew(64u); CLRDeviceRoute = t1; DefMAXHOP_COUNT = 64; }
+		public unsafe WaterSpCLR() { CLRDeviceRoute = (byte*)NativeMethods.OperatorNew(64u); DefMAXHOP_COUNT = 64; }
 		private void __dtor() { ___finalize(); }
 		/// <summary>
 		/// The pointer is set to null after the delete, so a second Dispose, or the finalizer
@@ -32,14 +32,14 @@ namespace WaterSpCLRDLL
 		/// No instance data is passed to the native call, so the limit is not tied to this object.
 		/// </summary>
 		public void MyTdWaterSp_SetMyMaxHopCount(int count) { NativeMethods.TdWaterSp_SetMaxHopCount(count); }
-		public int MyTdWaterSp_GetMyMaxHopCount() { int t1 = NativeMethods.TdWaterSp_GetMaxHopCount(); return t1; }
+		public int MyTdWaterSp_GetMyMaxHopCount() { return NativeMethods.TdWaterSp_GetMaxHopCount(); }
 
 		public void MyTdWaterSp_SetMyMaxSprinklerCount(int count) { NativeMethods.TdWaterSp_SetMaxSprinklerCount(count); }
-		public int MyTdWaterSp_GetMyMaxSprinklerCount() { int t1 = NativeMethods.TdWaterSp_GetMaxSprinklerCount(); return t1; }
+		public int MyTdWaterSp_GetMyMaxSprinklerCount() { return NativeMethods.TdWaterSp_GetMaxSprinklerCount(); }
 		/// <summary>
 		/// The native result is cast to int. Callers compare it as a plain int.
 		/// </summary>
-		public int MyTdWaterSp_GetErrorState() { int t1 = (int)NativeMethods.TdWaterSp_GetErrorState(); return t1; }
+		public int MyTdWaterSp_GetErrorState() { return (int)NativeMethods.TdWaterSp_GetErrorState(); }
 
 		/// <summary>
 		/// Copies the route into the 64-byte native buffer and writes it, with group, channel and
@@ -407,7 +407,7 @@ namespace WaterSpCLRDLL
 			/// Only the reference is dropped. The garbage collector reclaims the array itself,
 			/// since no native memory is held here.
 			/// </summary>
-			private void ___finalize() { if (DeviceRoute != null) { DeviceRoute = null; DeviceRoute = null; } }
+			private void ___finalize() { if (DeviceRoute != null) { DeviceRoute = null; } }
 
 			public void SetRegistRouteInfo(ushort groupID, ushort channelID, int hopLength, byte[] deviceRoute)
 			{
@@ -425,17 +425,17 @@ namespace WaterSpCLRDLL
 				}
 			}
 
-			public uint GetSerialID() { uint t1 = SerialID; return t1; }
+			public uint GetSerialID() { return SerialID; }
 			public void SetSerialID(uint serialID) { SerialID = serialID; }
-			public ushort GetGroupID() { ushort t1 = GroupID; return t1; }
+			public ushort GetGroupID() { return GroupID; }
 			public void SetGroupID(ushort groupID) { GroupID = groupID; }
-			public ushort GetAddrID() { ushort t1 = AddrID; return t1; }
+			public ushort GetAddrID() { return AddrID; }
 			public void SetAddrID(ushort addrID) { AddrID = addrID; }
-			public ushort GetChannelID() { ushort t1 = ChannelID; return t1; }
+			public ushort GetChannelID() { return ChannelID; }
 			public void SetChannelID(ushort channelID) { ChannelID = channelID; }
-			public ushort GetDeviceID() { ushort t1 = DeviceID; return t1; }
+			public ushort GetDeviceID() { return DeviceID; }
 			public void SetDeviceID(ushort deviceID) { DeviceID = deviceID; }
-			public int GetHopLength() { int t1 = HopLength; return t1; }
+			public int GetHopLength() { return HopLength; }
 			/// <summary>
 			/// This changes only the count. The route bytes are left as they were.
 			/// </summary>
@@ -444,8 +444,8 @@ namespace WaterSpCLRDLL
 			/// The internal array is returned, not a copy, so writes by the caller change the
 			/// stored route.
 			/// </summary>
-			public byte[] GetDeviceRoute() { byte[] t1 = DeviceRoute; return t1; }
-			public bool GetUniqueStat() { bool t1 = unique_stat; return t1; }
+			public byte[] GetDeviceRoute() { return DeviceRoute; }
+			public bool GetUniqueStat() { return unique_stat; }
 			public void SetUniqueStat(bool stat) { unique_stat = stat; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -471,13 +471,13 @@ namespace WaterSpCLRDLL
 			/// </summary>
 			private void ___finalize() { }
 
-			public uint GetSerialID() { uint t1 = SerialID; return t1; }
+			public uint GetSerialID() { return SerialID; }
 			public void SetSerialID(uint serialID) { SerialID = serialID; }
-			public ushort GetGroupID() { ushort t1 = GroupID; return t1; }
+			public ushort GetGroupID() { return GroupID; }
 			public void SetGroupID(ushort groupID) { GroupID = groupID; }
-			public ushort GetAddrID() { ushort t1 = AddrID; return t1; }
+			public ushort GetAddrID() { return AddrID; }
 			public void SetAddrID(ushort addrID) { AddrID = addrID; }
-			public ushort GetChannelID() { ushort t1 = ChannelID; return t1; }
+			public ushort GetChannelID() { return ChannelID; }
 			public void SetChannelID(ushort channelID) { ChannelID = channelID; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -496,11 +496,11 @@ namespace WaterSpCLRDLL
 
 			public RSSIInfoComData_CLI() { From = new ushort[128]; To = new ushort[128]; Rssi = new sbyte[64]; }
 			private void __dtor() { ___finalize(); }
-			private void ___finalize() { if (From != null) { From = null; From = null; }
-				if (To != null) { To = null; To = null; }
-				if (Rssi != null) { Rssi = null; Rssi = null; } }
+			private void ___finalize() { if (From != null) { From = null; }
+				if (To != null) { To = null; }
+				if (Rssi != null) { Rssi = null; } }
 
-			public ushort[] GetFrom() { ushort[] t1 = From; return t1; }
+			public ushort[] GetFrom() { return From; }
 			/// <summary>
 			/// Reads a whole table from the pointer (128 values; 64 for Rssi), so the reply carries
 			/// every reading of the route.
@@ -512,7 +512,7 @@ namespace WaterSpCLRDLL
 					From[i] = *(from + i);
 				}
 			}
-			public ushort[] GetTo() { ushort[] t1 = To; return t1; }
+			public ushort[] GetTo() { return To; }
 			public unsafe void SetTo(ushort* to)
 			{
 				for (int i = 0; i < To.Length; ++i)
@@ -520,7 +520,7 @@ namespace WaterSpCLRDLL
 					To[i] = *(to + i);
 				}
 			}
-			public sbyte[] GetRssi() { sbyte[] t1 = Rssi; return t1; }
+			public sbyte[] GetRssi() { return Rssi; }
 			public unsafe void SetRssi(sbyte* rssi)
 			{
 				for (int i = 0; i < Rssi.Length; ++i)
@@ -552,9 +552,9 @@ namespace WaterSpCLRDLL
 			{
 				// cmdData is disposed only if it implements IDisposable. A null value or a plain
 				// value type is skipped.
-				var __dtor = this.cmdData as global::System.IDisposable;
-				if (__dtor != null)
-					__dtor.Dispose();
+				var disposable = this.cmdData as global::System.IDisposable;
+				if (disposable != null)
+					disposable.Dispose();
 			}
 
 			public void SetRegistRouteInfo(ushort groupID, ushort channelID, int hopLength, byte[] deviceRoute) { rRoute_CLI.SetRegistRouteInfo(groupID, channelID, hopLength, deviceRoute); }
@@ -589,14 +589,14 @@ namespace WaterSpCLRDLL
 			/// Returns a native pointer to the encoded command. Its length is given by
 			/// GetAllSendSize, so the two calls must refer to the same record.
 			/// </summary>
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeSetTime(cmd_SetTime); return t1; }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetSetTimeSize(cmd_SetTime); return t1; }
+			public unsafe byte* MemberToArray() { return NativeMethods.SerializeSetTime(cmd_SetTime); }
+			public unsafe ushort GetAllSendSize() { return NativeMethods.GetSetTimeSize(cmd_SetTime); }
 
-			public uint GetSetTime() { uint t2 = SetTime; return t2; }
+			public uint GetSetTime() { return SetTime; }
 			public void SetSetTime(uint setTime) { SetTime = setTime; }
-			public uint GetdiffTime() { uint t3 = DiffTime; return t3; }
+			public uint GetdiffTime() { return DiffTime; }
 			public void SetDiffTime(uint diffTime) { DiffTime = diffTime; }
-			public uint GetSmrTime() { uint t4 = SmrTime; return t4; }
+			public uint GetSmrTime() { return SmrTime; }
 			public void SetSmrTime(uint smrTime) { SmrTime = smrTime; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -613,11 +613,11 @@ namespace WaterSpCLRDLL
 
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetTime != null) { NativeMethods.OperatorDelete(cmd_GetTime); cmd_GetTime = null; } }
-			public uint GetGetTime() { uint t1 = GetTime; return t1; }
+			public uint GetGetTime() { return GetTime; }
 			public void SetGetTime(uint getTime) { GetTime = getTime; }
-			public uint GetDiffTime() { uint t2 = DiffTime; return t2; }
+			public uint GetDiffTime() { return DiffTime; }
 			public void SetDiffTime(uint diffTime) { DiffTime = diffTime; }
-			public uint GetSmrTime() { uint t3 = SmrTime; return t3; }
+			public uint GetSmrTime() { return SmrTime; }
 			public void SetSmrTime(uint smrTime) { SmrTime = smrTime; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -635,7 +635,7 @@ namespace WaterSpCLRDLL
 
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_OpenBulb != null) { NativeMethods.OperatorDelete(cmd_OpenBulb); cmd_OpenBulb = null; } }
-			public uint GetCloseTime() { uint t1 = CloseTime; return t1; }
+			public uint GetCloseTime() { return CloseTime; }
 			public void SetCloseTime(uint closeTime) { CloseTime = closeTime; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -663,7 +663,7 @@ namespace WaterSpCLRDLL
 			/// The size is computed by the native side from the native entry, not from the managed
 			/// fields.
 			/// </summary>
-			public unsafe int getSize() {int t1 = NativeMethods.GetOneSprinklerInfoSize(oneSprinklerInfo); return t1; }
+			public unsafe int getSize() { return NativeMethods.GetOneSprinklerInfoSize(oneSprinklerInfo); }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
 			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
@@ -687,14 +687,14 @@ namespace WaterSpCLRDLL
 			private unsafe void ___finalize() { if (cmd_SetSprinklerInfo != null) { NativeMethods.OperatorDelete(cmd_SetSprinklerInfo); cmd_SetSprinklerInfo = null; }
 				// The loop bound 62 must match the array size above. Null slots fail the as-cast
 				// and are skipped.
-				if (Info != null) { for (int i=0; i < 62; ++i) { global::System.IDisposable __dtor = this.Info[i] as global::System.IDisposable; if (__dtor != null) __dtor.Dispose(); }
-				Info = null; Info = null; } }
+				if (Info != null) { for (int i=0; i < 62; ++i) { global::System.IDisposable disposable = this.Info[i] as global::System.IDisposable; if (disposable != null) disposable.Dispose(); }
+				Info = null; } }
 
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeSetSprinklerInfo(cmd_SetSprinklerInfo); return t1; }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetSetSprinklerInfoSize(cmd_SetSprinklerInfo); return t1; }
-			public ushort GetOffset() { ushort t1 = Offset; return t1; }
+			public unsafe byte* MemberToArray() { return NativeMethods.SerializeSetSprinklerInfo(cmd_SetSprinklerInfo); }
+			public unsafe ushort GetAllSendSize() { return NativeMethods.GetSetSprinklerInfoSize(cmd_SetSprinklerInfo); }
+			public ushort GetOffset() { return Offset; }
 			public void SetOffset(ushort offset) { Offset = offset; }
-			public int GetInfoCount() { int t1 = InfoCount; return t1; }
+			public int GetInfoCount() { return InfoCount; }
 			public void SetInfoCount(int infoCount) { InfoCount = infoCount; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -710,9 +710,9 @@ namespace WaterSpCLRDLL
 
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (oneSprinklerSendInfo != null) { NativeMethods.OperatorDelete(oneSprinklerSendInfo); oneSprinklerSendInfo = null; } }
-			public ushort GetSetNum() { ushort t1 = SetNum; return t1; }
+			public ushort GetSetNum() { return SetNum; }
 			public void SetSetNum(ushort setNum) { SetNum = setNum; }
-			public ushort GetSetCount() { ushort t1 = SetCount; return t1; }
+			public ushort GetSetCount() { return SetCount; }
 			public void SetSetCount(ushort setCount) { SetCount = setCount; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -733,10 +733,10 @@ namespace WaterSpCLRDLL
 			private unsafe void ___finalize() { if (cmd_GetSprinklerInfo_Send != null) { NativeMethods.OperatorDelete(cmd_GetSprinklerInfo_Send); cmd_GetSprinklerInfo_Send = null; }
 				// Info is disposed before the reference is dropped, so a second Dispose sees null
 				// and does nothing.
-				if (Info != null) { global::System.IDisposable __dtor = this.Info as global::System.IDisposable; if (__dtor != null) __dtor.Dispose();Info = null; } }
+				if (Info != null) { global::System.IDisposable disposable = this.Info as global::System.IDisposable; if (disposable != null) disposable.Dispose();Info = null; } }
 
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeSprinklerInfoSend(cmd_GetSprinklerInfo_Send); return t1; }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetSprinklerInfoSendSize(cmd_GetSprinklerInfo_Send); return t1; }
+			public unsafe byte* MemberToArray() { return NativeMethods.SerializeSprinklerInfoSend(cmd_GetSprinklerInfo_Send); }
+			public unsafe ushort GetAllSendSize() { return NativeMethods.GetSprinklerInfoSendSize(cmd_GetSprinklerInfo_Send); }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
 			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
@@ -762,23 +762,23 @@ namespace WaterSpCLRDLL
 
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetRecState != null) { NativeMethods.OperatorDelete(cmd_GetRecState); cmd_GetRecState = null; } }
-			public uint GetCrtTime_Clock() { uint t1 = CrtTime_Clock; return t1; }
+			public uint GetCrtTime_Clock() { return CrtTime_Clock; }
 			public void SetCrtTime_Clock(uint crtTime_Clock) { CrtTime_Clock = crtTime_Clock; }
-			public uint GetDiffTime() { uint t2 = DiffTime; return t2; }
+			public uint GetDiffTime() { return DiffTime; }
 			public void SetDiffTime(uint diffTime) { DiffTime = diffTime; }
-			public ushort GetRhPos() { ushort t3 = RhPos; return t3; }
+			public ushort GetRhPos() { return RhPos; }
 			public void SetRhPos(ushort rhPos) { RhPos = rhPos; }
-			public uint GetLastTime_rh() { uint t4 = LastTime_rh; return t4; }
+			public uint GetLastTime_rh() { return LastTime_rh; }
 			public void SetLastTime_rh(uint lastTime_rh) { LastTime_rh = lastTime_rh; }
-			public ushort GetRecInterval() { ushort t5 = RecInterval; return t5; }
+			public ushort GetRecInterval() { return RecInterval; }
 			public void SetRecInterval(ushort recInterval) { RecInterval = recInterval; }
-			public ushort GetSprinklerPos() { ushort t6 = SprinklerPos; return t6; }
+			public ushort GetSprinklerPos() { return SprinklerPos; }
 			public void SetSprinklerPos(ushort sprinklerPos) { SprinklerPos = sprinklerPos; }
-			public uint GetCrtTime_Progress() { uint t7 = CrtTime_Progress; return t7; }
+			public uint GetCrtTime_Progress() { return CrtTime_Progress; }
 			public void SetCrtTime_Progress(uint crtTime_Progress) { CrtTime_Progress = crtTime_Progress; }
-			public uint GetLastTime_sprinkler() { uint t8 = LastTime_sprinkler; return t8; }
+			public uint GetLastTime_sprinkler() { return LastTime_sprinkler; }
 			public void SetLastTime_sprinkler(uint lastTime_sprinkler) { LastTime_sprinkler = lastTime_sprinkler; }
-			public byte GetBattery_Remain() { byte t9 = Battery_Remain; return t9; }
+			public byte GetBattery_Remain() { return Battery_Remain; }
 			public void SetBattery_Remain(byte battery_remain) { Battery_Remain = battery_remain; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -801,15 +801,15 @@ namespace WaterSpCLRDLL
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetSprinklerLoggingData_Send != null) { NativeMethods.OperatorDelete(cmd_GetSprinklerLoggingData_Send); cmd_GetSprinklerLoggingData_Send = null; } }
 
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeSprinklerLoggingSend(cmd_GetSprinklerLoggingData_Send); return t1; }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetSprinklerLoggingSendSize(cmd_GetSprinklerLoggingData_Send); return t1; }
-			public ushort GetBasePos() { ushort t1 = BasePos; return t1; }
+			public unsafe byte* MemberToArray() { return NativeMethods.SerializeSprinklerLoggingSend(cmd_GetSprinklerLoggingData_Send); }
+			public unsafe ushort GetAllSendSize() { return NativeMethods.GetSprinklerLoggingSendSize(cmd_GetSprinklerLoggingData_Send); }
+			public ushort GetBasePos() { return BasePos; }
 			public void SetBasePos(ushort basePos) { BasePos = basePos; }
-			public ushort GetStartPos() { ushort t1 = StartPos; return t1; }
+			public ushort GetStartPos() { return StartPos; }
 			public void SetStartPos(ushort startPos) { StartPos = startPos; }
-			public ushort GetCount() { ushort t1 = Count; return t1; }
+			public ushort GetCount() { return Count; }
 			public void SetCount(ushort count) { Count = count; }
-			public uint GetEndTime() { uint t2 = EndTime; return t2; }
+			public uint GetEndTime() { return EndTime; }
 			public void SetEndTime(uint endTime) { EndTime = endTime; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -849,18 +849,18 @@ namespace WaterSpCLRDLL
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetSprinklerLoggingData_Recv != null) { NativeMethods.OperatorDelete(cmd_GetSprinklerLoggingData_Recv); cmd_GetSprinklerLoggingData_Recv = null; }
 				// The loop bound 60 must match the array size above. Empty slots are skipped.
-				if (logData != null) { for (int i=0; i < 60; ++i) { global::System.IDisposable __dtor = this.logData[i] as global::System.IDisposable; if (__dtor != null) __dtor.Dispose(); }
-				logData = null; logData = null; } }
+				if (logData != null) { for (int i=0; i < 60; ++i) { global::System.IDisposable disposable = this.logData[i] as global::System.IDisposable; if (disposable != null) disposable.Dispose(); }
+				logData = null; } }
 
-			public uint GetCrtTime_Clock() { uint t1 = CrtTime_Clock; return t1; }
+			public uint GetCrtTime_Clock() { return CrtTime_Clock; }
 			public void SetCrtTime_Clock(uint crtTime_Clock) { CrtTime_Clock = crtTime_Clock; }
-			public uint GetCrtTime_Progress() { uint t2 = CrtTime_Progress; return t2; }
+			public uint GetCrtTime_Progress() { return CrtTime_Progress; }
 			public void SetCrtTime_Progress(uint crtTime_Progress) { CrtTime_Progress = crtTime_Progress; }
-			public ushort GetBasePos() { ushort t3 = BasePos; return t3; }
+			public ushort GetBasePos() { return BasePos; }
 			public void SetBasePos(ushort basePos) { BasePos = basePos; }
-			public ushort GetStartPos() { ushort t4 = StartPos; return t4; }
+			public ushort GetStartPos() { return StartPos; }
 			public void SetStartPos(ushort startPos) { StartPos = startPos; }
-			public ushort GetCount() { ushort t5 = Count; return t5; }
+			public ushort GetCount() { return Count; }
 			public void SetCount(ushort count) { Count = count; }
 			/// <summary>
 			/// logNum must be between 0 and 59. Otherwise an IndexOutOfRangeException is thrown.
@@ -886,19 +886,19 @@ namespace WaterSpCLRDLL
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetRHLoggingData_Send != null) { NativeMethods.OperatorDelete(cmd_GetRHLoggingData_Send); cmd_GetRHLoggingData_Send = null; } }
 
-			public unsafe byte* MemberToArray() { byte* t1 = NativeMethods.SerializeRHLoggingSend(cmd_GetRHLoggingData_Send); return t1; }
+			public unsafe byte* MemberToArray() { return NativeMethods.SerializeRHLoggingSend(cmd_GetRHLoggingData_Send); }
 			/// <summary>
 			/// The send size is returned as a byte, unlike the ushort used by the other commands,
 			/// so callers receive values from 0 to 255 only.
 			/// </summary>
-			public unsafe byte GetAllSendSize() { byte t1 = NativeMethods.GetRHLoggingSendSize(cmd_GetRHLoggingData_Send); return t1; }
-			public ushort GetBasePos() { ushort t1 = BasePos; return t1; }
+			public unsafe byte GetAllSendSize() { return NativeMethods.GetRHLoggingSendSize(cmd_GetRHLoggingData_Send); }
+			public ushort GetBasePos() { return BasePos; }
 			public void SetBasePos(ushort basePos) { BasePos = basePos; }
-			public ushort GetStartPos() { ushort t1 = StartPos; return t1; }
+			public ushort GetStartPos() { return StartPos; }
 			public void SetStartPos(ushort startPos) { StartPos = startPos; }
-			public ushort GetCount() { ushort t1 = Count; return t1; }
+			public ushort GetCount() { return Count; }
 			public void SetCount(ushort count) { Count = count; }
-			public uint GetEndTime() { uint t2 = EndTime; return t2; }
+			public uint GetEndTime() { return EndTime; }
 			public void SetEndTime(uint endTime) { EndTime = endTime; }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
@@ -945,18 +945,18 @@ namespace WaterSpCLRDLL
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (cmd_GetRHLoggingData_Recv != null) { NativeMethods.OperatorDelete(cmd_GetRHLoggingData_Recv); cmd_GetRHLoggingData_Recv = null; }
 				// The loop bound 120 must match the array size above. Empty slots are skipped.
-				if (logData != null) { for (int i=0; i < 120; ++i) { global::System.IDisposable __dtor = this.logData[i] as global::System.IDisposable; if (__dtor != null) __dtor.Dispose(); }
-				logData = null; logData = null; } }
+				if (logData != null) { for (int i=0; i < 120; ++i) { global::System.IDisposable disposable = this.logData[i] as global::System.IDisposable; if (disposable != null) disposable.Dispose(); }
+				logData = null; } }
 
-			public uint GetLastTime() { uint t1 = LastTime; return t1; }
+			public uint GetLastTime() { return LastTime; }
 			public void SetLastTime(uint lastTime) { LastTime = lastTime; }
-			public ushort GetRecInterval() { ushort t2 = RecInterval; return t2; }
+			public ushort GetRecInterval() { return RecInterval; }
 			public void SetRecInterval(ushort recInterval) { RecInterval = recInterval; }
-			public ushort GetBasePos() { ushort t3 = BasePos; return t3; }
+			public ushort GetBasePos() { return BasePos; }
 			public void SetBasePos(ushort basePos) { BasePos = basePos; }
-			public ushort GetStartPos() { ushort t4 = StartPos; return t4; }
+			public ushort GetStartPos() { return StartPos; }
 			public void SetStartPos(ushort startPos) { StartPos = startPos; }
-			public ushort GetCount() { ushort t5 = Count; return t5; }
+			public ushort GetCount() { return Count; }
 			public void SetCount(ushort count) { Count = count; }
 			/// <summary>
 			/// logNum must be between 0 and 119. Otherwise an IndexOutOfRangeException is thrown.
@@ -975,7 +975,7 @@ namespace WaterSpCLRDLL
 
 			private void __dtor() { ___finalize(); }
 			private unsafe void ___finalize() { if (dummyClass != null) { NativeMethods.OperatorDelete(dummyClass); dummyClass = null; } }
-			public unsafe ushort GetAllSendSize() { ushort t1 = NativeMethods.GetDummySize(dummyClass); return t1; }
+			public unsafe ushort GetAllSendSize() { return NativeMethods.GetDummySize(dummyClass); }
 
 			protected virtual void Dispose(bool disposing) { if (disposing) { __dtor(); } else { ___finalize(); } }
 			public void Dispose() { Dispose(true); global::System.GC.SuppressFinalize(this); }
