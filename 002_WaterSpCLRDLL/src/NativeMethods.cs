@@ -9,7 +9,7 @@ internal partial class NativeMethods
 	[global::System.Runtime.InteropServices.DllImport("kernel32.dll", ExactSpelling = true, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void Sleep(uint p0);
+	public static extern void Sleep(uint milliseconds);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
@@ -20,102 +20,102 @@ internal partial class NativeMethods
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetRHLoggingAllData_USB(RHLoggingSendCommand* p0, RHLoggingRecvCommand** p1);
+	public static extern unsafe bool TdWaterSp_GetRHLoggingAllData_USB(RHLoggingSendCommand* send, RHLoggingRecvCommand** recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetRHLoggingData_USB(RHLoggingSendCommand* p0, RHLoggingRecvCommand* p1);
+	public static extern unsafe bool TdWaterSp_GetRHLoggingData_USB(RHLoggingSendCommand* send, RHLoggingRecvCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetSprinklerLoggingAllData_USB(SprinklerLoggingSendCommand* p0, SprinklerLoggingRecvCommand** p1);
+	public static extern unsafe bool TdWaterSp_GetSprinklerLoggingAllData_USB(SprinklerLoggingSendCommand* send, SprinklerLoggingRecvCommand** recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetSprinklerLoggingData_USB(SprinklerLoggingSendCommand* p0, SprinklerLoggingRecvCommand* p1);
+	public static extern unsafe bool TdWaterSp_GetSprinklerLoggingData_USB(SprinklerLoggingSendCommand* send, SprinklerLoggingRecvCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetRecState_USB(DummyRouteCommand* p0, GetRecStateCommand* p1);
+	public static extern unsafe bool TdWaterSp_GetRecState_USB(DummyRouteCommand* send, GetRecStateCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetSprinklerInfo_USB(GetSprinklerInfoCommand* p0, SetSprinklerInfoCommand* p1);
+	public static extern unsafe bool TdWaterSp_GetSprinklerInfo_USB(GetSprinklerInfoCommand* send, SetSprinklerInfoCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_SetSprinklerInfo_USB(SetSprinklerInfoCommand* p0, DummyRouteCommand* p1);
+	public static extern unsafe bool TdWaterSp_SetSprinklerInfo_USB(SetSprinklerInfoCommand* send, DummyRouteCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_CloseBulb_USB(DummyRouteCommand* p0, DummyRouteCommand* p1);
+	public static extern unsafe bool TdWaterSp_CloseBulb_USB(DummyRouteCommand* send, DummyRouteCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_OpenBulb_USB(OpenBulbCommand* p0, DummyRouteCommand* p1);
+	public static extern unsafe bool TdWaterSp_OpenBulb_USB(OpenBulbCommand* send, DummyRouteCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetTime_USB(DummyRouteCommand* p0, GetTimeCommand* p1);
+	public static extern unsafe bool TdWaterSp_GetTime_USB(DummyRouteCommand* send, GetTimeCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_SetTime_USB(SetTimeCommand* p0, GetTimeCommand* p1);
+	public static extern unsafe bool TdWaterSp_SetTime_USB(SetTimeCommand* send, GetTimeCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetRSSIInfo_USB(DummyRouteCommand* p0, RSSIInfoCommand* p1);
+	public static extern unsafe bool TdWaterSp_GetRSSIInfo_USB(DummyRouteCommand* send, RSSIInfoCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_SetDeviceInfo_USB(RouteInfoCommand* p0, DummyRouteCommand* p1);
+	public static extern unsafe bool TdWaterSp_SetDeviceInfo_USB(RouteInfoCommand* send, DummyRouteCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetDeviceInfo_USB(DummyRouteCommand* p0, DeviceInfoCommand* p1);
+	public static extern unsafe bool TdWaterSp_GetDeviceInfo_USB(DummyRouteCommand* send, DeviceInfoCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_SetDongleDeviceInfo_USB(RouteInfoCommand* p0, DummyRouteCommand* p1);
+	public static extern unsafe bool TdWaterSp_SetDongleDeviceInfo_USB(RouteInfoCommand* send, DummyRouteCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* memset(void* p0, int p1, uint p2);
+	public static extern unsafe void* memset(void* dest, int value, uint count);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool TdWaterSp_GetDongleDeviceInfo_USB(DummyRouteCommand* p0, RouteInfoCommand* p1);
+	public static extern unsafe bool TdWaterSp_GetDongleDeviceInfo_USB(DummyRouteCommand* send, RouteInfoCommand* recv);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
@@ -125,7 +125,7 @@ internal partial class NativeMethods
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void TdWaterSp_SetMaxSprinklerCount(int p0);
+	public static extern void TdWaterSp_SetMaxSprinklerCount(int count);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
@@ -135,22 +135,22 @@ internal partial class NativeMethods
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void TdWaterSp_SetMaxHopCount(int p0);
+	public static extern void TdWaterSp_SetMaxHopCount(int count);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* memcpy(void* p0, void* p1, uint p2);
+	public static extern unsafe void* memcpy(void* dest, void* src, uint count);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void delete(void* p0);
+	public static extern unsafe void delete(void* p);
 
 	[global::System.Runtime.InteropServices.DllImport("TdWaterSP_UsbDll.dll", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* @new(uint p0);
+	public static extern unsafe void* @new(uint size);
 
 	/// <summary>
 	/// Every command block starts with an 84-byte RegistRouteInfo header, and its payload begins at

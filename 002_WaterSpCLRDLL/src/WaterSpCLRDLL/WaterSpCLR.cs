@@ -315,7 +315,7 @@ namespace WaterSpCLRDLL
 			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
 			Cmd_SetTime* t3 = (Cmd_SetTime*)((byte*)t1 + 84);
 			NativeMethods.SetTimeValue(t3, sendData.cmdData.GetSetTime());
-			NativeMethods.SetDiffTime(t3, sendData.cmdData.GetdiffTime());
+			NativeMethods.SetDiffTime(t3, sendData.cmdData.GetDiffTime());
 			NativeMethods.SetSmrTime(t3, sendData.cmdData.GetSmrTime());
 			bool ret = NativeMethods.TdWaterSp_SetTime_USB(t1, t2);
 			if (ret)
@@ -594,7 +594,7 @@ namespace WaterSpCLRDLL
 
 			public uint GetSetTime() { return SetTime; }
 			public void SetSetTime(uint setTime) { SetTime = setTime; }
-			public uint GetdiffTime() { return DiffTime; }
+			public uint GetDiffTime() { return DiffTime; }
 			public void SetDiffTime(uint diffTime) { DiffTime = diffTime; }
 			public uint GetSmrTime() { return SmrTime; }
 			public void SetSmrTime(uint smrTime) { SmrTime = smrTime; }
