@@ -66,48 +66,48 @@ namespace WaterSpCLRDLL
 
 		public unsafe bool MyTdWaterSp_GetDongleDeviceInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<RegistRouteInfo_CLI> getData)
 		{
-			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			RouteInfoCommand* t2 = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			bool ret = NativeMethods.TdWaterSp_GetDongleDeviceInfo_USB(t1, t2);
+			DummyRouteCommand* sendBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			RouteInfoCommand* recvBlock = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_GetDongleDeviceInfo_USB(sendBlock, recvBlock);
 			if (ret)
 			{
-				RegistRouteInfo* t3 = (RegistRouteInfo*)((byte*)t2 + 84);
-				getData.cmdData.SetSerialID(NativeMethods.GetSerialID(t3));
-				getData.cmdData.SetGroupID(NativeMethods.GetGroupID(t3));
-				getData.cmdData.SetAddrID(NativeMethods.GetAddrID(t3));
-				getData.cmdData.SetChannelID(NativeMethods.GetChannelID(t3));
+				RegistRouteInfo* reply = (RegistRouteInfo*)((byte*)recvBlock + 84);
+				getData.cmdData.SetSerialID(NativeMethods.GetSerialID(reply));
+				getData.cmdData.SetGroupID(NativeMethods.GetGroupID(reply));
+				getData.cmdData.SetAddrID(NativeMethods.GetAddrID(reply));
+				getData.cmdData.SetChannelID(NativeMethods.GetChannelID(reply));
 			}
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
 		public unsafe bool MyTdWaterSp_SetDongleDeviceInfo_USB(AllComData_CLI<RegistRouteInfo_CLI> sendData, AllComData_CLI<DummyClass_CLI> getData)
 		{
-			RouteInfoCommand* t1 = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
-			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			SetDeviceIDs((RegistRouteInfo*)((byte*)t1 + 84), sendData.cmdData);
-			bool ret = NativeMethods.TdWaterSp_SetDongleDeviceInfo_USB(t1, t2);
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			RouteInfoCommand* sendBlock = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
+			DummyRouteCommand* recvBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			SetDeviceIDs((RegistRouteInfo*)((byte*)sendBlock + 84), sendData.cmdData);
+			bool ret = NativeMethods.TdWaterSp_SetDongleDeviceInfo_USB(sendBlock, recvBlock);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
 		public unsafe bool MyTdWaterSp_GetDeviceInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<DeviceInfoComData_CLI> getData)
 		{
-			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			DeviceInfoCommand* t2 = NativeMethods.InitDeviceInfoCommand((DeviceInfoCommand*)NativeMethods.OperatorNew(96u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			bool ret = NativeMethods.TdWaterSp_GetDeviceInfo_USB(t1, t2);
+			DummyRouteCommand* sendBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			DeviceInfoCommand* recvBlock = NativeMethods.InitDeviceInfoCommand((DeviceInfoCommand*)NativeMethods.OperatorNew(96u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_GetDeviceInfo_USB(sendBlock, recvBlock);
 			if (ret)
 			{
-				DeviceInfoComData* t3 = (DeviceInfoComData*)((byte*)t2 + 84);
-				getData.cmdData.SetSerialID(*(uint*)t3);
-				getData.cmdData.SetGroupID(NativeMethods.GetDeviceInfoGroupID(t3));
-				getData.cmdData.SetAddrID(NativeMethods.GetDeviceInfoAddrID(t3));
-				getData.cmdData.SetChannelID(NativeMethods.GetDeviceInfoChannelID(t3));
+				DeviceInfoComData* reply = (DeviceInfoComData*)((byte*)recvBlock + 84);
+				getData.cmdData.SetSerialID(*(uint*)reply);
+				getData.cmdData.SetGroupID(NativeMethods.GetDeviceInfoGroupID(reply));
+				getData.cmdData.SetAddrID(NativeMethods.GetDeviceInfoAddrID(reply));
+				getData.cmdData.SetChannelID(NativeMethods.GetDeviceInfoChannelID(reply));
 			}
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
@@ -116,50 +116,50 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_SetDeviceInfo_USB(AllComData_CLI<RegistRouteInfo_CLI> sendData, AllComData_CLI<DummyClass_CLI> getData)
 		{
-			RouteInfoCommand* t1 = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
-			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			SetDeviceIDs((RegistRouteInfo*)((byte*)t1 + 84), sendData.cmdData);
-			bool ret = NativeMethods.TdWaterSp_SetDeviceInfo_USB(t1, t2);
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			RouteInfoCommand* sendBlock = NativeMethods.InitRouteInfoCommand((RouteInfoCommand*)NativeMethods.OperatorNew(168u));
+			DummyRouteCommand* recvBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			SetDeviceIDs((RegistRouteInfo*)((byte*)sendBlock + 84), sendData.cmdData);
+			bool ret = NativeMethods.TdWaterSp_SetDeviceInfo_USB(sendBlock, recvBlock);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
 		public unsafe bool MyTdWaterSp_GetRSSIInfo_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<RSSIInfoComData_CLI> getData)
 		{
-			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			RSSIInfoCommand* t2 = NativeMethods.InitRSSIInfoCommand((RSSIInfoCommand*)NativeMethods.OperatorNew(660u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			bool ret = NativeMethods.TdWaterSp_GetRSSIInfo_USB(t1, t2);
+			DummyRouteCommand* sendBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			RSSIInfoCommand* recvBlock = NativeMethods.InitRSSIInfoCommand((RSSIInfoCommand*)NativeMethods.OperatorNew(660u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_GetRSSIInfo_USB(sendBlock, recvBlock);
 			if (ret)
 			{
-				RSSIInfoComData* t3 = (RSSIInfoComData*)((byte*)t2 + 84);
-				getData.cmdData.SetFrom(NativeMethods.GetRSSIFrom(t3));
-				getData.cmdData.SetTo(NativeMethods.GetRSSITo(t3));
-				getData.cmdData.SetRssi(NativeMethods.GetRSSI(t3));
+				RSSIInfoComData* reply = (RSSIInfoComData*)((byte*)recvBlock + 84);
+				getData.cmdData.SetFrom(NativeMethods.GetRSSIFrom(reply));
+				getData.cmdData.SetTo(NativeMethods.GetRSSITo(reply));
+				getData.cmdData.SetRssi(NativeMethods.GetRSSI(reply));
 			}
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
 		public unsafe bool MyTdWaterSp_CloseBulb_USB(AllComData_CLI<DummyClass_CLI> sendData)
 		{
-			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			bool ret = NativeMethods.TdWaterSp_CloseBulb_USB(t1, t2);
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			DummyRouteCommand* sendBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			DummyRouteCommand* recvBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_CloseBulb_USB(sendBlock, recvBlock);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
 		public unsafe bool MyTdWaterSp_OpenBulb_USB(AllComData_CLI<Cmd_OpenBulb_CLI> sendData)
 		{
-			OpenBulbCommand* t1 = NativeMethods.InitOpenBulbCommand((OpenBulbCommand*)NativeMethods.OperatorNew(88u));
-			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			NativeMethods.SetCloseTime((Cmd_OpenBulb*)((byte*)t1 + 84), sendData.cmdData.GetCloseTime());
-			bool ret = NativeMethods.TdWaterSp_OpenBulb_USB(t1, t2);
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			OpenBulbCommand* sendBlock = NativeMethods.InitOpenBulbCommand((OpenBulbCommand*)NativeMethods.OperatorNew(88u));
+			DummyRouteCommand* recvBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			NativeMethods.SetCloseTime((Cmd_OpenBulb*)((byte*)sendBlock + 84), sendData.cmdData.GetCloseTime());
+			bool ret = NativeMethods.TdWaterSp_OpenBulb_USB(sendBlock, recvBlock);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
@@ -169,20 +169,20 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_SetSprinklerInfo_USB(AllComData_CLI<Cmd_SetSprinklerInfo_CLI> sendData)
 		{
-			SetSprinklerInfoCommand* t1 = NativeMethods.InitSetSprinklerInfoCommand((SetSprinklerInfoCommand*)NativeMethods.OperatorNew(716u));
-			DummyRouteCommand* t2 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			Cmd_SetSprinklerInfo* t3 = (Cmd_SetSprinklerInfo*)((byte*)t1 + 84);
-			NativeMethods.SetOffset(t3, sendData.cmdData.GetOffset());
-			NativeMethods.SetInfoCount(t3, sendData.cmdData.GetInfoCount());
+			SetSprinklerInfoCommand* sendBlock = NativeMethods.InitSetSprinklerInfoCommand((SetSprinklerInfoCommand*)NativeMethods.OperatorNew(716u));
+			DummyRouteCommand* recvBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			Cmd_SetSprinklerInfo* request = (Cmd_SetSprinklerInfo*)((byte*)sendBlock + 84);
+			NativeMethods.SetOffset(request, sendData.cmdData.GetOffset());
+			NativeMethods.SetInfoCount(request, sendData.cmdData.GetInfoCount());
 			for (int i = 0; i < sendData.cmdData.GetInfoCount() && i < 62; ++i)
 			{
-				byte* e = (byte*)t3 + 12 + i * 10;
+				byte* e = (byte*)request + 12 + i * 10;
 				OneSprinklerInfo_CLI info = sendData.cmdData.Info[i];
 				*e = info.No; *(ushort*)(e + 2) = info.SprTime; *(ushort*)(e + 4) = info.SprData; *(e + 6) = info.RhData; *(ushort*)(e + 8) = info.DelayTime;
 			}
-			bool ret = NativeMethods.TdWaterSp_SetSprinklerInfo_USB(t1, t2);
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			bool ret = NativeMethods.TdWaterSp_SetSprinklerInfo_USB(sendBlock, recvBlock);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
@@ -192,49 +192,49 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_GetSprinklerInfo_USB(AllComData_CLI<Cmd_GetSprinklerInfo_Send_CLI> sendData, AllComData_CLI<Cmd_SetSprinklerInfo_CLI> getData)
 		{
-			GetSprinklerInfoCommand* t1 = NativeMethods.InitGetSprinklerInfoCommand((GetSprinklerInfoCommand*)NativeMethods.OperatorNew(88u));
-			SetSprinklerInfoCommand* t2 = NativeMethods.InitSetSprinklerInfoCommand((SetSprinklerInfoCommand*)NativeMethods.OperatorNew(716u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			*(ushort*)((byte*)t1 + 84) = sendData.cmdData.Info.GetSetNum();
-			*(ushort*)((byte*)t1 + 86) = sendData.cmdData.Info.GetSetCount();
-			Cmd_SetSprinklerInfo* t3 = (Cmd_SetSprinklerInfo*)((byte*)t2 + 84);
-			NativeMethods.SetInfoCount(t3, getData.cmdData.GetInfoCount());
-			bool ret = NativeMethods.TdWaterSp_GetSprinklerInfo_USB(t1, t2);
+			GetSprinklerInfoCommand* sendBlock = NativeMethods.InitGetSprinklerInfoCommand((GetSprinklerInfoCommand*)NativeMethods.OperatorNew(88u));
+			SetSprinklerInfoCommand* recvBlock = NativeMethods.InitSetSprinklerInfoCommand((SetSprinklerInfoCommand*)NativeMethods.OperatorNew(716u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			*(ushort*)((byte*)sendBlock + 84) = sendData.cmdData.Info.GetSetNum();
+			*(ushort*)((byte*)sendBlock + 86) = sendData.cmdData.Info.GetSetCount();
+			Cmd_SetSprinklerInfo* reply = (Cmd_SetSprinklerInfo*)((byte*)recvBlock + 84);
+			NativeMethods.SetInfoCount(reply, getData.cmdData.GetInfoCount());
+			bool ret = NativeMethods.TdWaterSp_GetSprinklerInfo_USB(sendBlock, recvBlock);
 			if (ret)
 			{
-				getData.cmdData.SetOffset(NativeMethods.GetOffset(t3));
-				getData.cmdData.SetInfoCount(NativeMethods.GetInfoCount(t3));
+				getData.cmdData.SetOffset(NativeMethods.GetOffset(reply));
+				getData.cmdData.SetInfoCount(NativeMethods.GetInfoCount(reply));
 				for (int i = 0; i < getData.cmdData.GetInfoCount() && i < 62; ++i)
 				{
-					byte* e = (byte*)t3 + 12 + i * 10;
+					byte* e = (byte*)reply + 12 + i * 10;
 					OneSprinklerInfo_CLI info = getData.cmdData.Info[i];
 					info.No = *e; info.SprTime = *(ushort*)(e + 2); info.SprData = *(ushort*)(e + 4); info.RhData = *(e + 6); info.DelayTime = *(ushort*)(e + 8);
 				}
 			}
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
 		public unsafe bool MyTdWaterSp_GetRecState_USB(AllComData_CLI<DummyClass_CLI> sendData, AllComData_CLI<Cmd_GetRecState_CLI> getData)
 		{
-			DummyRouteCommand* t1 = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
-			GetRecStateCommand* t2 = NativeMethods.InitGetRecStateCommand((GetRecStateCommand*)NativeMethods.OperatorNew(116u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			bool ret = NativeMethods.TdWaterSp_GetRecState_USB(t1, t2);
+			DummyRouteCommand* sendBlock = NativeMethods.InitDummyRouteCommand((DummyRouteCommand*)NativeMethods.OperatorNew(88u));
+			GetRecStateCommand* recvBlock = NativeMethods.InitGetRecStateCommand((GetRecStateCommand*)NativeMethods.OperatorNew(116u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			bool ret = NativeMethods.TdWaterSp_GetRecState_USB(sendBlock, recvBlock);
 			if (ret)
 			{
-				Cmd_GetRecState* t3 = (Cmd_GetRecState*)((byte*)t2 + 84);
-				getData.cmdData.SetCrtTime_Clock(NativeMethods.GetRecStateCrtTime_Clock(t3));
-				getData.cmdData.SetDiffTime(NativeMethods.GetRecStateDiffTime(t3));
-				getData.cmdData.SetRhPos(NativeMethods.GetRecStateRhPos(t3));
-				getData.cmdData.SetLastTime_rh(NativeMethods.GetRecStateLastTime_rh(t3));
-				getData.cmdData.SetRecInterval(NativeMethods.GetRecStateRecInterval(t3));
-				getData.cmdData.SetSprinklerPos(NativeMethods.GetRecStateSprinklerPos(t3));
-				getData.cmdData.SetCrtTime_Progress(NativeMethods.GetRecStateCrtTime_Progress(t3));
-				getData.cmdData.SetLastTime_sprinkler(NativeMethods.GetRecStateLastTime_sprinkler(t3));
-				getData.cmdData.SetBattery_Remain(NativeMethods.GetRecStateBattery_Remain(t3));
+				Cmd_GetRecState* reply = (Cmd_GetRecState*)((byte*)recvBlock + 84);
+				getData.cmdData.SetCrtTime_Clock(NativeMethods.GetRecStateCrtTime_Clock(reply));
+				getData.cmdData.SetDiffTime(NativeMethods.GetRecStateDiffTime(reply));
+				getData.cmdData.SetRhPos(NativeMethods.GetRecStateRhPos(reply));
+				getData.cmdData.SetLastTime_rh(NativeMethods.GetRecStateLastTime_rh(reply));
+				getData.cmdData.SetRecInterval(NativeMethods.GetRecStateRecInterval(reply));
+				getData.cmdData.SetSprinklerPos(NativeMethods.GetRecStateSprinklerPos(reply));
+				getData.cmdData.SetCrtTime_Progress(NativeMethods.GetRecStateCrtTime_Progress(reply));
+				getData.cmdData.SetLastTime_sprinkler(NativeMethods.GetRecStateLastTime_sprinkler(reply));
+				getData.cmdData.SetBattery_Remain(NativeMethods.GetRecStateBattery_Remain(reply));
 			}
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
@@ -244,32 +244,32 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_GetSprinklerLoggingAllData_USB(AllComData_CLI<Cmd_GetSprinklerLoggingData_Send_CLI> sendData, AllComData_CLI<Cmd_GetSprinklerLoggingData_Recv_CLI>[] getAllData)
 		{
-			SprinklerLoggingSendCommand* t1 = NativeMethods.InitSprinklerLoggingSendCommand((SprinklerLoggingSendCommand*)NativeMethods.OperatorNew(96u));
-			SprinklerLoggingRecvCommand** t2 = (SprinklerLoggingRecvCommand**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(SprinklerLoggingRecvCommand*)));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			Cmd_GetSprinklerLoggingData_Send* t3 = (Cmd_GetSprinklerLoggingData_Send*)((byte*)t1 + 84);
-			NativeMethods.SetSprinklerBasePos(t3, sendData.cmdData.GetBasePos());
-			NativeMethods.SetSprinklerStartPos(t3, sendData.cmdData.GetStartPos());
-			NativeMethods.SetSprinklerCount(t3, sendData.cmdData.GetCount());
-			NativeMethods.SetSprinklerEndTime(t3, sendData.cmdData.GetEndTime());
-			for (int i = 0; i < getAllData.Length; ++i) { t2[i] = NativeMethods.InitSprinklerLoggingRecvCommand((SprinklerLoggingRecvCommand*)NativeMethods.OperatorNew(580u)); }
-			bool ret = NativeMethods.TdWaterSp_GetSprinklerLoggingAllData_USB(t1, t2);
+			SprinklerLoggingSendCommand* sendBlock = NativeMethods.InitSprinklerLoggingSendCommand((SprinklerLoggingSendCommand*)NativeMethods.OperatorNew(96u));
+			SprinklerLoggingRecvCommand** recvBlocks = (SprinklerLoggingRecvCommand**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(SprinklerLoggingRecvCommand*)));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			Cmd_GetSprinklerLoggingData_Send* request = (Cmd_GetSprinklerLoggingData_Send*)((byte*)sendBlock + 84);
+			NativeMethods.SetSprinklerBasePos(request, sendData.cmdData.GetBasePos());
+			NativeMethods.SetSprinklerStartPos(request, sendData.cmdData.GetStartPos());
+			NativeMethods.SetSprinklerCount(request, sendData.cmdData.GetCount());
+			NativeMethods.SetSprinklerEndTime(request, sendData.cmdData.GetEndTime());
+			for (int i = 0; i < getAllData.Length; ++i) { recvBlocks[i] = NativeMethods.InitSprinklerLoggingRecvCommand((SprinklerLoggingRecvCommand*)NativeMethods.OperatorNew(580u)); }
+			bool ret = NativeMethods.TdWaterSp_GetSprinklerLoggingAllData_USB(sendBlock, recvBlocks);
 			for (int i = 0; i < getAllData.Length; ++i)
 			{
-				Cmd_GetSprinklerLoggingData_Recv* t4 = (Cmd_GetSprinklerLoggingData_Recv*)((byte*)t2[i] + 84);
+				Cmd_GetSprinklerLoggingData_Recv* reply = (Cmd_GetSprinklerLoggingData_Recv*)((byte*)recvBlocks[i] + 84);
 				if (ret)
 				{
 					Cmd_GetSprinklerLoggingData_Recv_CLI d = getAllData[i].cmdData;
-					d.SetCrtTime_Clock(NativeMethods.GetSprinklerCrtTime_Clock(t4));
-					d.SetCrtTime_Progress(NativeMethods.GetSprinklerCrtTime_Progress(t4));
-					d.SetBasePos(NativeMethods.GetSprinklerBasePos(t4));
-					d.SetStartPos(NativeMethods.GetSprinklerStartPos(t4));
-					d.SetCount(NativeMethods.GetSprinklerCount(t4));
-					for (int j = 0; j < 60; ++j) { byte* e = (byte*)t4 + 16 + j * 8; d.SetlogData(j, *(uint*)e, *(ushort*)(e + 4)); }
+					d.SetCrtTime_Clock(NativeMethods.GetSprinklerCrtTime_Clock(reply));
+					d.SetCrtTime_Progress(NativeMethods.GetSprinklerCrtTime_Progress(reply));
+					d.SetBasePos(NativeMethods.GetSprinklerBasePos(reply));
+					d.SetStartPos(NativeMethods.GetSprinklerStartPos(reply));
+					d.SetCount(NativeMethods.GetSprinklerCount(reply));
+					for (int j = 0; j < 60; ++j) { byte* e = (byte*)reply + 16 + j * 8; d.SetlogData(j, *(uint*)e, *(ushort*)(e + 4)); }
 				}
-				NativeMethods.OperatorDelete(t2[i]);
+				NativeMethods.OperatorDelete(recvBlocks[i]);
 			}
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlocks);
 			return ret;
 		}
 
@@ -279,53 +279,53 @@ namespace WaterSpCLRDLL
 		/// </summary>
 		public unsafe bool MyTdWaterSp_GetRHLoggingAllData_USB(AllComData_CLI<Cmd_GetRHLoggingData_Send_CLI> sendData, AllComData_CLI<Cmd_GetRHLoggingData_Recv_CLI>[] getAllData)
 		{
-			RHLoggingSendCommand* t1 = NativeMethods.InitRHLoggingSendCommand((RHLoggingSendCommand*)NativeMethods.OperatorNew(96u));
-			RHLoggingRecvCommand** t2 = (RHLoggingRecvCommand**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(RHLoggingRecvCommand*)));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			Cmd_GetRHLoggingData_Send* t3 = (Cmd_GetRHLoggingData_Send*)((byte*)t1 + 84);
-			NativeMethods.SetRHBasePos(t3, sendData.cmdData.GetBasePos());
-			NativeMethods.SetRHStartPos(t3, sendData.cmdData.GetStartPos());
-			NativeMethods.SetRHCount(t3, sendData.cmdData.GetCount());
-			NativeMethods.SetRHEndTime(t3, sendData.cmdData.GetEndTime());
-			for (int i = 0; i < getAllData.Length; ++i) { t2[i] = NativeMethods.InitRHLoggingRecvCommand((RHLoggingRecvCommand*)NativeMethods.OperatorNew(576u)); }
-			bool ret = NativeMethods.TdWaterSp_GetRHLoggingAllData_USB(t1, t2);
+			RHLoggingSendCommand* sendBlock = NativeMethods.InitRHLoggingSendCommand((RHLoggingSendCommand*)NativeMethods.OperatorNew(96u));
+			RHLoggingRecvCommand** recvBlocks = (RHLoggingRecvCommand**)NativeMethods.OperatorNew((uint)(getAllData.Length * sizeof(RHLoggingRecvCommand*)));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			Cmd_GetRHLoggingData_Send* request = (Cmd_GetRHLoggingData_Send*)((byte*)sendBlock + 84);
+			NativeMethods.SetRHBasePos(request, sendData.cmdData.GetBasePos());
+			NativeMethods.SetRHStartPos(request, sendData.cmdData.GetStartPos());
+			NativeMethods.SetRHCount(request, sendData.cmdData.GetCount());
+			NativeMethods.SetRHEndTime(request, sendData.cmdData.GetEndTime());
+			for (int i = 0; i < getAllData.Length; ++i) { recvBlocks[i] = NativeMethods.InitRHLoggingRecvCommand((RHLoggingRecvCommand*)NativeMethods.OperatorNew(576u)); }
+			bool ret = NativeMethods.TdWaterSp_GetRHLoggingAllData_USB(sendBlock, recvBlocks);
 			for (int i = 0; i < getAllData.Length; ++i)
 			{
-				Cmd_GetRHLoggingData_Recv* t4 = (Cmd_GetRHLoggingData_Recv*)((byte*)t2[i] + 84);
+				Cmd_GetRHLoggingData_Recv* reply = (Cmd_GetRHLoggingData_Recv*)((byte*)recvBlocks[i] + 84);
 				if (ret)
 				{
 					Cmd_GetRHLoggingData_Recv_CLI d = getAllData[i].cmdData;
-					d.SetLastTime(NativeMethods.GetRHLastTime(t4));
-					d.SetRecInterval(NativeMethods.GetRHRecInterval(t4));
-					d.SetBasePos(NativeMethods.GetRHBasePos(t4));
-					d.SetStartPos(NativeMethods.GetRHStartPos(t4));
-					d.SetCount(NativeMethods.GetRHCount(t4));
-					for (int j = 0; j < 120; ++j) { byte* e = (byte*)t4 + 12 + j * 4; d.SetlogData(j, *e, *(e + 1), *(e + 2), *(e + 3)); }
+					d.SetLastTime(NativeMethods.GetRHLastTime(reply));
+					d.SetRecInterval(NativeMethods.GetRHRecInterval(reply));
+					d.SetBasePos(NativeMethods.GetRHBasePos(reply));
+					d.SetStartPos(NativeMethods.GetRHStartPos(reply));
+					d.SetCount(NativeMethods.GetRHCount(reply));
+					for (int j = 0; j < 120; ++j) { byte* e = (byte*)reply + 12 + j * 4; d.SetlogData(j, *e, *(e + 1), *(e + 2), *(e + 3)); }
 				}
-				NativeMethods.OperatorDelete(t2[i]);
+				NativeMethods.OperatorDelete(recvBlocks[i]);
 			}
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlocks);
 			return ret;
 		}
 
 		public unsafe bool MyTdWaterSp_SetTime_USB(AllComData_CLI<Cmd_SetTime_CLI> sendData, AllComData_CLI<Cmd_GetTime_CLI> getData)
 		{
-			SetTimeCommand* t1 = NativeMethods.InitSetTimeCommand((SetTimeCommand*)NativeMethods.OperatorNew(96u));
-			GetTimeCommand* t2 = NativeMethods.InitGetTimeCommand((GetTimeCommand*)NativeMethods.OperatorNew(96u));
-			SetRoute((RegistRouteInfo*)t1, sendData.rRoute_CLI);
-			Cmd_SetTime* t3 = (Cmd_SetTime*)((byte*)t1 + 84);
-			NativeMethods.SetTimeValue(t3, sendData.cmdData.GetSetTime());
-			NativeMethods.SetDiffTime(t3, sendData.cmdData.GetDiffTime());
-			NativeMethods.SetSmrTime(t3, sendData.cmdData.GetSmrTime());
-			bool ret = NativeMethods.TdWaterSp_SetTime_USB(t1, t2);
+			SetTimeCommand* sendBlock = NativeMethods.InitSetTimeCommand((SetTimeCommand*)NativeMethods.OperatorNew(96u));
+			GetTimeCommand* recvBlock = NativeMethods.InitGetTimeCommand((GetTimeCommand*)NativeMethods.OperatorNew(96u));
+			SetRoute((RegistRouteInfo*)sendBlock, sendData.rRoute_CLI);
+			Cmd_SetTime* request = (Cmd_SetTime*)((byte*)sendBlock + 84);
+			NativeMethods.SetTimeValue(request, sendData.cmdData.GetSetTime());
+			NativeMethods.SetDiffTime(request, sendData.cmdData.GetDiffTime());
+			NativeMethods.SetSmrTime(request, sendData.cmdData.GetSmrTime());
+			bool ret = NativeMethods.TdWaterSp_SetTime_USB(sendBlock, recvBlock);
 			if (ret)
 			{
-				Cmd_GetTime* t4 = (Cmd_GetTime*)((byte*)t2 + 84);
-				getData.cmdData.SetGetTime(NativeMethods.GetTimeValue(t4));
-				getData.cmdData.SetDiffTime(NativeMethods.GetDiffTime(t4));
-				getData.cmdData.SetSmrTime(NativeMethods.GetSmrTime(t4));
+				Cmd_GetTime* reply = (Cmd_GetTime*)((byte*)recvBlock + 84);
+				getData.cmdData.SetGetTime(NativeMethods.GetTimeValue(reply));
+				getData.cmdData.SetDiffTime(NativeMethods.GetDiffTime(reply));
+				getData.cmdData.SetSmrTime(NativeMethods.GetSmrTime(reply));
 			}
-			NativeMethods.OperatorDelete(t1); NativeMethods.OperatorDelete(t2);
+			NativeMethods.OperatorDelete(sendBlock); NativeMethods.OperatorDelete(recvBlock);
 			return ret;
 		}
 
