@@ -109,15 +109,15 @@ namespace Sprinkler
         /// <summary>電池残量の警告を出す値です</summary>
         public const byte BAT_WARNING_LIMIT = 100;
         /// <summary>電池の交換を促す値です</summary>
-        public const byte BAT_CHNAGE_LIMIT = 89;
+        public const byte BAT_CHANGE_LIMIT = 89;
 
         // 散水レコーダ
-        /// <summary>吸い上げ記録間隔です</summary>
+        /// <summary>一度に送受信する水やり設定の最大数です</summary>
         public const int DefMaxSendSprCount = 62;
         /// <summary>デフォルトの記録間隔（600s=10分間隔）です</summary>
         public const double DefRecInterval = 600.0;
         /// <summary>10分間の秒数です</summary>
-        public const int TM_10MINITS = 600;
+        public const int TM_10MINUTES = 600;
 
         /// <summary>子機の最大登録台数です</summary>
         public const int MAX_REMOTE_REGCOUNT = 60;
@@ -216,9 +216,9 @@ namespace Sprinkler
 
         /// <summary>フォントの指定です</summary>
         public const string FONT_MEIRYO = "メイリオ";
-        /// <summary>詳細設定の水やり開閉85タンを一緒に表すキーワードです</summary>
+        /// <summary>詳細設定の水やり開閉ボタンを一緒に表すキーワードです</summary>
         public const string DETAILSETTINGS_COLUMN_SPR = "水やり";
-        /// <summary>詳細設定の水やり開閉85タンを一緒に表すキーワードです</summary>
+        /// <summary>詳細設定の水やり開閉ボタンを一緒に表すキーワードです</summary>
         public const string DETAILSETTINGS_COLUMN_SPRSET = "水やり設定";
 
         // メッセージ
@@ -249,7 +249,7 @@ namespace Sprinkler
 
         // 通信
         /// <summary>吸い上げ開始を促す際に表示させるメッセージです</summary>
-        public const string DOWNLOADRECDATA_COMFIRMMES =
+        public const string DOWNLOADRECDATA_CONFIRMMES =
             "データを吸い上げます。 よろしいですか？";
         /// <summary>吸い上げ実施中に表示させるメッセージです</summary>
         public const string DOWNLOADRECDATA_MES =
@@ -273,7 +273,7 @@ namespace Sprinkler
             "パソコンに中継機が接続されています。\n無線通信をするためには親機をパソコンに接続してください。";
 
         /// <summary>時刻の設定の際に表示させるメッセージです</summary>
-        public const string SETIMTE_MES =
+        public const string SETTIME_MES =
             "選択されている子機にパソコンの時刻を再設定します。\r\n" +
             "パソコンの時間を確認をしてください。\n\n" +
             "注意 ！！\n" +
@@ -296,7 +296,7 @@ namespace Sprinkler
             "まだデータを吸い上げていない場合にはデータを吸い上げ後、\n" +
             "再度設定をしてください。";
         /// <summary>通信中にリセットされた場合のメッセージです</summary>
-        public const string MES_SETTIMETODOWONLOAD =
+        public const string MES_SETTIMETODOWNLOAD =
             "子機の時刻を設定しました。\nもう一度、吸い上げをしてください。";
         // 定義値以上の表示がかのうかチェック
         /// <summary>水やり時間の最大値を超えた場合に表示するメッセージです</summary>
@@ -343,7 +343,7 @@ namespace Sprinkler
         public const string ERROR_DONGLE_COM =
             "親機がパソコンに接続されていません。";
         /// <summary>接続されているワイヤレスドングルが親機として既存で登録されている場合のエラーメッセージです</summary>
-        public const string ERROR_DUPPANRET =
+        public const string ERROR_DUPPARENT =
             "このワイヤレスドングルは既にこのシステムに親機として登録されています。";
         /// <summary>接続されている中継機が子機として既存で登録されている場合のエラーメッセージです</summary>
         public const string ERROR_DUPSERIALID_REPEATER =
@@ -430,7 +430,7 @@ namespace Sprinkler
             "削除に失敗しました。";
 
         /// <summary>子機登録画面にて登録出来る子機数を超えた場合にエラー表示させるメッセージです。</summary>
-        public const string ERRPR_OVER_MAXGROUP =
+        public const string ERROR_OVER_MAXGROUP =
             "登録数の最大を超えたため、これ以上、登録はできません。";
 
         /// <summary>子機登録終了画面にて子機の登録後登録完了した際のメッセージです。</summary>
@@ -467,7 +467,7 @@ namespace Sprinkler
         public const string REGIST_REMOTE_WAIT =
             "子機からの応答を待っています。。。";
         /// <summary>かんたん登録設定を終了する際に確認をするためのメッセージです。</summary>
-        public const string REGIST_WIZARD_END_CONFORM =
+        public const string REGIST_WIZARD_END_CONFIRM =
             "子機・中継機は登録画面から手動で登録することもできます。\n\n" +
             "登録を終了しても、よろしいですか？";
         /// <summary>子機登録をしようとしたが、もし応答がない場合の格納でしょと判断するためのメッセージです。</summary>
@@ -504,7 +504,7 @@ namespace Sprinkler
             "今、接続されているワイヤレスドングルを中継機として登録します。";
 
         /// <summary>登録済みの親機と同一の親機としてシステムに子機登録する際のメッセージです。</summary>
-        public const string REGIST_EXIST_PANRET_SERIALIDMES =
+        public const string REGIST_EXIST_PARENT_SERIALIDMES =
             "新しい子機を登録する場合は、[次へ]ボタンをクリックしてください。";
 
         /// <summary>既に登録済みの中継機を繋いだ状態で子機登録をしようとした際に中継機を利用しているかを判断して使っていない場合に子機の登録を促すメッセージです。</summary>
@@ -558,7 +558,7 @@ namespace Sprinkler
         public const string REGIST_NAME_ERROR =
             "子機名または中継機名には空白または次の文字は使えません。\n\t \\ / : * ? \" < > |"; 
 
-        /// <summary>登録名の文字数（フルパス）がおろせんされる違反の名称を使用した際のエラーメッセージです。</summary>
+        /// <summary>登録名の文字数（フルパス）が違反の名称を使用した際のエラーメッセージです。</summary>
         public const string REGIST_NAME_LEN_FPERROR =
             "登録名またはアプリケーションのインストールフォルダの\nパス名が長すぎます。\n\n登録名を短く変更してください。";
 
@@ -570,7 +570,7 @@ namespace Sprinkler
         public const string GRAPH_XZOOM_ERROR =
             "X軸方向にはこれ以上拡大はできません。";
 
-        /// <summary>グラフのズーム操作でおろせんＸ、Ｙ軸方向にズームしようとした際に限界値を超えた場合のエラーメッセージです。</summary>
+        /// <summary>グラフのズーム操作でＸ、Ｙ軸方向にズームしようとした際に限界値を超えた場合のエラーメッセージです。</summary>
         public const string GRAPH_ZOOM_ERROR =
             "これ以上拡大はできません。";
 
@@ -591,11 +591,11 @@ namespace Sprinkler
             "水やり設定画面の高さ設定";
         public const string REGIST_WIZARD_DISPLAY =
             "かんたん登録設定画面の表示設定";
-        public const string MAIN_DISPALY_LIST =
+        public const string MAIN_DISPLAY_LIST =
             "水やり設定画面付属の子機一覧画面";
         public const string MAIN_DISPLAY_RHSTRING =
             "水分判定線の説明表示設定";
-        public const string HELP_MAIN_DISPALY =
+        public const string HELP_MAIN_DISPLAY =
             "水やり設定説明画面の表示設定";
         public const string HELP_GRAPH_DISPLAY =
             "グラフ説明画面の表示設定";
@@ -624,7 +624,7 @@ namespace Sprinkler
         public const string MAX_OVERDAY_LIMITMES =
             "1000日以上には設定できません。";
 
-        public const string WARING_OVERDAY_LIMITES =
+        public const string WARNING_OVERDAY_LIMITMES =
             "表示させるデータが多くなるとアプリケーション\nの動作が遅くなる場合があります。\n\nよろしいですか？";
 
         // かんたん設定
@@ -694,18 +694,18 @@ namespace Sprinkler
         /// <summary>今すぐ水やりのパス(CHMファイルからの相対パス)です。</summary>
         public const string NOWSPR_HTM = "/html/020_operation_list/020_settings/020_watering_now.html";
         /// <summary>水やり設定送信のパス(CHMファイルからの相対パス)です。</summary>
-        public const string SETSRPSETTINGS_HTM = "/html/020_operation_list/020_settings/010_condition_settings.html#send";
+        public const string SETSPRSETTINGS_HTM = "/html/020_operation_list/020_settings/010_condition_settings.html#send";
         /// <summary>詳細設定のパス(CHMファイルからの相対パス)です。</summary>
         public const string DETAIL_SETTINGS_HTM = "/html/020_operation_list/040_detail_settings/index.html";
         /// <summary>水やり設定追加のパス(CHMファイルからの相対パス)です。</summary>
         public const string DETAIL_SETTINGS_SPRCOUNT_HTM = "/html/020_operation_list/040_detail_settings/010_watering_add.html";
         /// <summary>ソフトウェアのよくある質問のパス(CHMファイルからの相対パス)です。</summary>
-        public const string INIT_SETTING_SUPORT_HTM = "/html/030_faq/020_soft.html";
+        public const string INIT_SETTING_SUPPORT_HTM = "/html/030_faq/020_soft.html";
         
 
         // ウィンドウのTITLE
         /// <summary>容量9以降。未使用ですが、スプラッシュ画面の指定文字列です。</summary>
-        public const string STARTLAUNCHAR_W = "StartLauncher";
+        public const string STARTLAUNCHER_W = "StartLauncher";
         /// <summary>水やり設定画面を表わすキーワードです。</summary>
         public const string SETTINGCNT_W = "水やり設定";
         /// <summary>登録画面を表わすキーワードです。</summary>

@@ -411,13 +411,13 @@ namespace Sprinkler
         public static TimeSpan Make10minTimeSpan(double tm)
         {
 
-            // Above one unit, tm is floored to a whole multiple of Define.TM_10MINITS seconds and
+            // Above one unit, tm is floored to a whole multiple of Define.TM_10MINUTES seconds and
             // scaled by 10^7, since a TimeSpan tick is 100 ns. A value equal to the unit takes the
             // else branch.
-            if (tm > Define.TM_10MINITS)
+            if (tm > Define.TM_10MINUTES)
             {
                 /* 終了時刻 */
-                long wckDate = (long)(tm / Define.TM_10MINITS) * Define.TM_10MINITS;
+                long wckDate = (long)(tm / Define.TM_10MINUTES) * Define.TM_10MINUTES;
                 wckDate = (long)(wckDate * Math.Pow(10, 7));
                 return new TimeSpan(wckDate);
 
