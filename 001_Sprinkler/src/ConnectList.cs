@@ -169,10 +169,10 @@ namespace Sprinkler
             //tItem:ドロップ先の子機のID情報
 
             //リストビュー上で親機を移動する
-            int sInndex = GetRemoteIndex(sItem.Name);
+            int sIndex = GetRemoteIndex(sItem.Name);
 
             // Appends only when no remote of this name exists. The list is saved either way.
-            if (sInndex == -1)//存在するかチェックし挿入する
+            if (sIndex == -1)//存在するかチェックし挿入する
             {
                 _cList.Add(sItem);
             }
@@ -196,8 +196,8 @@ namespace Sprinkler
             bool IsMove = true;
             //sItem:移動する中継機のID情報
             //tItem:ドロップ先の中継機のID情報
-            int parentIndex = -1;
-            int insertIndex = -1;
+            int repeaterIndex = -1;
+            int remoteIndex = -1;
 
             if (s != null && t != null)
             {
@@ -205,49 +205,49 @@ namespace Sprinkler
                 // nothing is inserted, but the list is still saved.
                 if (s.GetType().Equals(typeof(Connect_Repeater)) && t.GetType().Equals(typeof(Connect_Repeater)))
                 {
-                    insertIndex = GetRemoteIndex(((Connect_Repeater)t).Parent);                 //リストビュー上の親機をみて挿入
-                    parentIndex = GetRepeaterIndex(((Connect_Repeater)t).Parent, ((Connect_Repeater)t).Name);     //リストビュー上の子機をみて挿入
+                    remoteIndex = GetRemoteIndex(((Connect_Repeater)t).Parent);                 //リストビュー上の親機をみて挿入
+                    repeaterIndex = GetRepeaterIndex(((Connect_Repeater)t).Parent, ((Connect_Repeater)t).Name);     //リストビュー上の子機をみて挿入
 
-                    // parentIndex is the drop target's own slot, so the new entry goes just before
+                    // repeaterIndex is the drop target's own slot, so the new entry goes just before
                     // it. This is skipped if the remote already lists this name. The entry is a new
                     // one of the target's remote, so the source's own entry stays with its remote.
-                    if (insertIndex >= 0 && IsExistConnectRepeater(((Connect_Repeater)t).Parent, ((Connect_Repeater)s).Name) == false)//存在するかチェックし挿入する
+                    if (remoteIndex >= 0 && IsExistConnectRepeater(((Connect_Repeater)t).Parent, ((Connect_Repeater)s).Name) == false)//存在するかチェックし挿入する
                     {
                         Connect_Repeater newRepeater = new Connect_Repeater();
                         newRepeater.Name = ((Connect_Repeater)s).Name;
                         newRepeater.Parent = ((Connect_Repeater)t).Parent;
-                        _cList[insertIndex].Connect.Insert(parentIndex, newRepeater);
-                        //薄いまなので正常な値に書き直す
+                        _cList[remoteIndex].Connect.Insert(repeaterIndex, newRepeater);
+                        //薄いままなので正常な値に書き直す
                         this.ClearWirImage(((Connect_Repeater)t).Parent);//"-1","0","1","2","3"
                     }
                 }
                 else if (s.GetType().Equals(typeof(RepeaterData)) && t.GetType().Equals(typeof(Connect_Repeater)))
                 {
-                    insertIndex = GetRemoteIndex(((Connect_Repeater)t).Parent);                 //リストビュー上の親機をみて挿入
-                    parentIndex = GetRepeaterIndex(((Connect_Repeater)t).Parent, ((Connect_Repeater)t).Name);     //リストビュー上の子機をみて挿入
-                    if (insertIndex >= 0 && IsExistConnectRepeater(((Connect_Repeater)t).Parent, ((RepeaterData)s).Name) == false)//存在するかチェックし挿入する
+                    remoteIndex = GetRemoteIndex(((Connect_Repeater)t).Parent);                 //リストビュー上の親機をみて挿入
+                    repeaterIndex = GetRepeaterIndex(((Connect_Repeater)t).Parent, ((Connect_Repeater)t).Name);     //リストビュー上の子機をみて挿入
+                    if (remoteIndex >= 0 && IsExistConnectRepeater(((Connect_Repeater)t).Parent, ((RepeaterData)s).Name) == false)//存在するかチェックし挿入する
                     {
                         Connect_Repeater newRepeater = new Connect_Repeater();
                         newRepeater.Name = ((RepeaterData)s).Name;
                         newRepeater.Parent = ((Connect_Repeater)t).Parent;
-                        _cList[insertIndex].Connect.Insert(parentIndex, newRepeater);
-                        //薄いまなので正常な値に書き直す
+                        _cList[remoteIndex].Connect.Insert(repeaterIndex, newRepeater);
+                        //薄いままなので正常な値に書き直す
                         this.ClearWirImage(((Connect_Repeater)t).Parent);//"-1","0","1","2","3"
                     }
                 }
                 else if (s.GetType().Equals(typeof(RepeaterData)) && t.GetType().Equals(typeof(RemoteData)))
                 {
-                    insertIndex = GetRemoteIndex(((RemoteData)t).Name);                 //リストビュー上の親機をみて挿入
+                    remoteIndex = GetRemoteIndex(((RemoteData)t).Name);                 //リストビュー上の親機をみて挿入
                     // GetRepeaterIndex returns the last slot when the name is absent, so a
                     // repeater dropped on a remote goes just before the final entry. No duplicate
                     // check is made in this branch.
-                    parentIndex = GetRepeaterIndex(((RemoteData)t).Name, ((RepeaterData)s).Name);     //リストビュー上の子機をみて挿入
-                    if (insertIndex >= 0)
+                    repeaterIndex = GetRepeaterIndex(((RemoteData)t).Name, ((RepeaterData)s).Name);     //リストビュー上の子機をみて挿入
+                    if (remoteIndex >= 0)
                     {
                         Connect_Repeater newRepeater = new Connect_Repeater();
                         newRepeater.Name = ((RepeaterData)s).Name;
                         newRepeater.Parent = ((RemoteData)t).Name;
-                        _cList[insertIndex].Connect.Insert(parentIndex, newRepeater);
+                        _cList[remoteIndex].Connect.Insert(repeaterIndex, newRepeater);
                     }
                 }
             }
@@ -459,7 +459,7 @@ namespace Sprinkler
         /// </summary>
         /// <param name="rmtIndex">親機番号</param>
         /// <param name="rptIndex">子機番号</param>
-        public void Connect_Remote(int rmtIndex, int rptIndex)
+        public void Connect_Remove(int rmtIndex, int rptIndex)
         {
             // Like Connect_Insert, this does not save and makes no range check.
             _cList[rmtIndex].Connect.RemoveAt(rptIndex);
@@ -471,14 +471,14 @@ namespace Sprinkler
             // rssi holds 2×(hopLength−1) readings: outward links in order, then return links in
             // reverse. Each link shows the weaker of its two readings.
             int sRIndex = GetRemoteIndex(remoteName);                   //リモートのインデックス
-            int sRptIndex = 0;                                          //子機のインデックス
+            int linkCount = 0;                                          //リンクの数
 
             // An unknown name falls back to the first remote, so results land there. An empty list
             // throws.
             if (sRIndex == -1) sRIndex = 0;//見つからない場合は0番地にしておく
 
             // hopLength counts nodes, and links are one fewer. hopLength 0 or 1 draws no links.
-            sRptIndex = hopLength - 1;//ビューの中にも親機があるので-1する
+            linkCount = hopLength - 1;//ビューの中にも親機があるので-1する
 
             //_cList[sRIndex].Connect[0]                       //親機
             //     [1]                                         //子機１
@@ -487,18 +487,18 @@ namespace Sprinkler
             //     [length-1]                                  //子機最大
 
             _cList[sRIndex].Connect[0].Wir_Image = "-1";          //親機の子機アンテナレベルを非表示=-1
-            for (int n = 0; n < sRptIndex; n++)
+            for (int n = 0; n < linkCount; n++)
             {
                 int iRssi;
                 // With hopLength 3, link 0 pairs rssi[0] with rssi[3] and link 1 pairs rssi[1]
                 // with rssi[2]. The lower value wins.
-                if (Convert.ToInt32(rssi[n]) < Convert.ToInt32(rssi[(sRptIndex * 2) - n - 1]))
+                if (rssi[n] < rssi[(linkCount * 2) - n - 1])
                 {
-                    iRssi = Convert.ToInt32(rssi[n]);
+                    iRssi = rssi[n];
                 }
                 else
                 {
-                    iRssi = Convert.ToInt32(rssi[(sRptIndex * 2) - n - 1]);
+                    iRssi = rssi[(linkCount * 2) - n - 1];
                 }
 
                 // Link n is shown on entry n+1, so Connect needs at least hopLength entries.

@@ -30,12 +30,12 @@ namespace Sprinkler {
 
         public bool CreateText(string filename) {
 
-			bool		bFlag = false;
+			bool		inRange = false;
 			//
 			if( MySprinklerUty.IsMySystemDataBaseDirectory( filename ) )
 				return false;
 			//
-			StreamWriter writer = new StreamWriter(filename, false,Encoding.GetEncoding(932));
+			StreamWriter writer = new StreamWriter(filename, false,Encoding.GetEncoding(Define.CSV_ENCODEDATA));
 			// Closed even when a write fails, so the file is never left locked.
 			try {
 				writer.WriteLine( MakeCSVHeader() );
@@ -45,9 +45,9 @@ namespace Sprinkler {
                     // is written; if endStr never matches, writing runs to the end.
                     if (startStr != "" && endStr != "") {
                         if (startStr == d.TimeData) {
-                            bFlag = true;
+                            inRange = true;
                         }
-                        if (bFlag) {
+                        if (inRange) {
                             WriteLine(writer, d);
                         }
                         if (endStr == d.TimeData) {
@@ -95,10 +95,10 @@ namespace Sprinkler {
 			return strHead;
 		}
 		string CreateOneBlock( DataListMargeObject d ) {
-			string	strHead = "";
+			string	strLine = "";
 			if( _id == 0 ) {
 				if( d.SprFlag == false ) {
-					strHead 	
+					strLine 	
 						= d.TimeData                     + ","  //日付、時刻
 						+ d.TemprData.ToString()         + ","  //気温　
 						+ d.TemprGeoData.ToString()      + ","  //地温　
@@ -107,14 +107,14 @@ namespace Sprinkler {
 				else {
 					// The four commas put the count in the fifth column under the watering-time
 					// header, leaving three columns empty.
-					strHead 
+					strLine 
 						= d.TimeData + ",,,,"                       //日付、時刻+４カンマ
 						+ d.SprinklerTimeCount.ToString();          //水やり時間
 				}
 			}
 			else if( _id == 1 ) {
 				if( d.SprFlag == false ) {	
-					strHead 	
+					strLine 	
 						= d.TimeData                     + ","  //日付、時刻
 						+ d.TemprData.ToString()         + ","  //気温　
 						+ d.TemprGeoData.ToString()      + ","  //地温　
@@ -123,13 +123,13 @@ namespace Sprinkler {
 			}
 			else {
 				if( d.SprFlag == true ) {
-					strHead 
+					strLine 
 						= d.TimeData + ","                          //日付、時刻+カンマ
 						+ d.SprinklerTimeCount.ToString();          //水やり時間
 				}
 			}
 
-			return strHead;
+			return strLine;
 		}
 	}
 }

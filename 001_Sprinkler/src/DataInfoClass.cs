@@ -74,11 +74,7 @@ namespace Sprinkler
         /// <returns></returns>
         public bool SetDeviceInfo_Com(DataInfo dInfo, ref int errCode)
         {
-            bool retCode = false;
-
-            retCode = _comUSB.SetDongleDeviceInfo(dInfo.SerialID, dInfo.GroupID, dInfo.AddrID, dInfo.ChannelID, ref errCode);
-
-            return retCode;
+            return _comUSB.SetDongleDeviceInfo(dInfo.SerialID, dInfo.GroupID, dInfo.AddrID, dInfo.ChannelID, ref errCode);
         }
     }
     public class RemoteCom : BaseCom, IBaseCom
@@ -115,7 +111,7 @@ namespace Sprinkler
             //親機のユニークIDの読み取りに行くコマンド
             if (!_parentCom.GetDeviceInfo_Com(ref errCode)) {
                 //親機のUSBがはずれているなど
-                return 1000;
+                return Define.ERRCODE_COM;
             }
 
             //親機のアドレスを先に追加する
@@ -130,7 +126,7 @@ namespace Sprinkler
             }
 
             _comUSB.SetRouteInfo(_parentCom.DeviceInfo.GroupID, _parentCom.DeviceInfo.ChannelID, addrList.Count, addrList.ToArray());
-            return 100;
+            return Define.COM_SUCCESS;
 
         }
 
@@ -148,13 +144,13 @@ namespace Sprinkler
             //親機のユニークIDの読み取りに行くコマンド
             if (!_parentCom.GetDeviceInfo_Com(ref errCode)) {
                 //親機のUSBがはずれているなど
-                return 1000;
+                return Define.ERRCODE_COM;
             }
 
             // Nothing is prepended here: the route goes out exactly as the caller built it, with
             // group and channel taken from the dongle.
             _comUSB.SetRouteInfo(_parentCom.DeviceInfo.GroupID, _parentCom.DeviceInfo.ChannelID, registRouteInfo.HopLength, registRouteInfo.DeviceRoute);
-            return 100;
+            return Define.COM_SUCCESS;
 
         }
 
@@ -254,11 +250,7 @@ namespace Sprinkler
         /// <returns></returns>
         public bool SetDeviceInfo_Com(DataInfo dInfo, ref int errCode)
         {
-            bool retCode = false;
-
-            retCode = _comUSB.SetDongleDeviceInfo(dInfo.SerialID, dInfo.GroupID, dInfo.AddrID, dInfo.ChannelID, ref errCode);
-
-            return retCode;
+            return _comUSB.SetDongleDeviceInfo(dInfo.SerialID, dInfo.GroupID, dInfo.AddrID, dInfo.ChannelID, ref errCode);
         }
     }
 

@@ -247,8 +247,7 @@ namespace Sprinkler
         {
             Label label1 = new Label();
             // Page 3 prints as "- 3 -".
-            string str = "- " + pageCount.ToString() + " -";
-            label1.Content = str;
+            label1.Content = "- " + pageCount.ToString() + " -";
             // Sits in the bottom margin, below the list area that ends at 986.
             FixedPage.SetLeft(label1, 716.0);
             FixedPage.SetTop(label1, 1006.0);
@@ -314,16 +313,16 @@ namespace Sprinkler
                 {
                     // Selected pages are written one by one as visuals in a single batch. GetPage
                     // takes a zero-based index, hence i - 1.
-                    VisualsToXpsDocument visulDoc = (VisualsToXpsDocument)docwriter.CreateVisualsCollator();
+                    VisualsToXpsDocument visualDoc = (VisualsToXpsDocument)docwriter.CreateVisualsCollator();
 
-                    visulDoc.BeginBatchWrite();
+                    visualDoc.BeginBatchWrite();
                     // A single page needs no loop; the output matches the loop with one pass.
                     if (_range.PageFrom == _range.PageTo)
                     {
                         ContainerVisual perPage = new ContainerVisual();
                         DocumentPage originalPage = fixdocseq.DocumentPaginator.GetPage(_range.PageFrom - 1);
                         perPage.Children.Add(originalPage.Visual);
-                        visulDoc.Write(perPage);
+                        visualDoc.Write(perPage);
                     }
                     else
                     {
@@ -332,10 +331,10 @@ namespace Sprinkler
                             ContainerVisual perPage = new ContainerVisual();
                             DocumentPage originalPage = fixdocseq.DocumentPaginator.GetPage(i - 1);
                             perPage.Children.Add(originalPage.Visual);
-                            visulDoc.Write(perPage);
+                            visualDoc.Write(perPage);
                         }
                     }
-                    visulDoc.EndBatchWrite();
+                    visualDoc.EndBatchWrite();
                 }
             }
             catch (System.Exception err)

@@ -124,8 +124,6 @@ namespace Sprinkler {
 		private void saveGraphBtn_Click(object sender, RoutedEventArgs e) {
 			//グラフをファイルとして書き出す
 
-			CommonUtyClass		cmmUty		= new CommonUtyClass();
-
 			if (__wkMargeList.Count == 0)
 				return;
 
@@ -216,10 +214,10 @@ namespace Sprinkler {
 			// than yData[0]. For example, 3 y values use xData[0][1] to [3]. yData[1] and yData[2]
 			// need at least as many entries as yData[0].
 			for( int i = 0; i < makeGraphData.yData[0].Count; i++ ) {
-				double temp1 = Convert.ToDouble( cmmUty.ChgDateTimeToSR_Local( 
+				double time = Convert.ToDouble( cmmUty.ChgDateTimeToSR_Local( 
 												makeGraphData.xData[0][i+1] ) );
 				__wkDataList.SetOneListData(	
-												temp1, 
+												time, 
 												makeGraphData.yData[0][i],
 												makeGraphData.yData[1][i],
 												makeGraphData.yData[2][i] );
@@ -229,8 +227,8 @@ namespace Sprinkler {
 				// SprTimeListData sets the count, so SprTimeCountListData must be at least as
 				// long.
 				for( int i = 0; i < makeGraphData.SprTimeListData.Count; i++ ) {
-					double temp1 = Convert.ToDouble( cmmUty.ChgDateTimeToSR_Local( makeGraphData.SprTimeListData[i] ) );
-					__wkSprDataList.SetOneListData( temp1, makeGraphData.SprTimeCountListData[i] );
+					double time = Convert.ToDouble( cmmUty.ChgDateTimeToSR_Local( makeGraphData.SprTimeListData[i] ) );
+					__wkSprDataList.SetOneListData( time, makeGraphData.SprTimeCountListData[i] );
 				}
 			}
 
@@ -286,25 +284,25 @@ namespace Sprinkler {
 			if( startTextBox.Content != null && endTextBox.Content != null ) {
 				stString = startTextBox.Content.ToString();
 				edString = endTextBox.Content.ToString();
-				double temp1 = MySprinklerUty.RetStringToDateTime( stString );
-				double temp2 = MySprinklerUty.RetStringToDateTime( edString );
-				if( temp1 > temp2 ) {
+				double stTime = MySprinklerUty.RetStringToDateTime( stString );
+				double edTime = MySprinklerUty.RetStringToDateTime( edString );
+				if( stTime > edTime ) {
 					// The labels can be dropped in either order, so the pair is put into time
 					// order. A string starting with "31/" stays the start against one that does
 					// not, whatever the parsed values say. For example, start "31/…" and end
-					// "01/…" with temp1 > temp2 are not swapped.
+					// "01/…" with stTime > edTime are not swapped.
 					if( !( stString.Substring( 0, 3 ) == "31/" && edString.Substring( 0, 3 ) != "31/" ) ) {
 						stString = endTextBox.Content.ToString();
 						edString = startTextBox.Content.ToString();
 					}
 				}
-				else if( temp1 < temp2 ) {
+				else if( stTime < edTime ) {
 					if( stString.Substring( 0, 3 ) != "31/"  && edString.Substring( 0, 3 ) == "31/"  ) {
 						stString = endTextBox.Content.ToString();
 						edString = startTextBox.Content.ToString();
 					}
 				}
-				else if( temp1 == temp2) {
+				else if( stTime == edTime) {
 					MessageBox.Show("入力値に誤りがあります。", 
 								"散水レコーダ for Windows", MessageBoxButton.OK, MessageBoxImage.Hand);
 					return false;

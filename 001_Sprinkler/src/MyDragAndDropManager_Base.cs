@@ -90,14 +90,14 @@ namespace Sprinkler {
             Adorner[] adorners = adornerLayer.GetAdorners( element );
 
             if ( adorners != null ) {
-                List<Adorner> allAdorners = new List<Adorner>( );
+                List<Adorner> dragAdorners = new List<Adorner>( );
                 for ( int index = 0; index < adorners.Length; index++ ) {
                     if ( adorners[index].GetType( ) == typeof( DragAdorner ) ) {
-                        allAdorners.Add( adorners[index] );
+                        dragAdorners.Add( adorners[index] );
                     }
                 }
-                if ( allAdorners.Count == 1 ) {
-                    DragAdorner da = (DragAdorner)allAdorners[0];
+                if ( dragAdorners.Count == 1 ) {
+                    DragAdorner da = (DragAdorner)dragAdorners[0];
                     da.LeftOffset = e.GetPosition( element ).X;
                     da.TopOffset = e.GetPosition( element ).Y;
                 }
@@ -177,7 +177,7 @@ namespace Sprinkler {
                 // 1 = RemoteImageFlag, 2 = RepeaterImageFlag, 3 = SprinklerImageFlag
                 int ImageFlag = RetImageFlag( item );
 
-                DragAdorner dragAdorner = new DragAdorner( parentPanel, ImageFlag, ( double )0.8 );
+                DragAdorner dragAdorner = new DragAdorner( parentPanel, ImageFlag, 0.8 );
                 AdornerLayer layer = AdornerLayer.GetAdornerLayer( parentPanel );
                 layer.Add( dragAdorner );
 
@@ -248,9 +248,9 @@ namespace Sprinkler {
             }
         }
         //
-        //  -- ドラック表示業しで表示する図形データ番号を求める処理 --
+        //  -- ドラッグ表示用で表示する図形データ番号を求める処理 --
         /// <summary>
-        /// -- ドラック表示業しで表示する図形データ番号を求める処理 --
+        /// -- ドラッグ表示用で表示する図形データ番号を求める処理 --
         /// </summary>
         /// <param name="item">移動項目</param>
         /// <returns>図形データ番号</returns>

@@ -24,10 +24,7 @@ namespace Sprinkler {
 			/// orders items by ascending AddrID.
 			/// </summary>
 			public int Compare( DataInfo x, DataInfo y ) {
-				ushort xx = x.AddrID;
-				ushort yy = y.AddrID;
-
-				return ( xx - yy );
+				return ( x.AddrID - y.AddrID );
 			}
 		}
 		#endregion
@@ -99,7 +96,7 @@ namespace Sprinkler {
 			} else {
 				// When no new group is needed, the most recently added group is returned. More
 				// than 60 groups gives null.
-				if ( _allGroupData.Count <= 60 ) {
+				if ( _allGroupData.Count <= Define.MAXGROUP ) {
 					return _allGroupData[_allGroupData.Count - 1];	// 現在のグループを返す
 				}
 			}
@@ -116,17 +113,17 @@ namespace Sprinkler {
 			// Only the first list in _dataInfoList is examined, because the loop returns on its
 			// first pass. It returns the lowest free address in 1–60. For example, addresses 1, 2,
 			// 3 and 5 give 4. With all 60 taken it warns and returns 59.
-			int arrCount;
+			int nextAddrID;
 			foreach ( OneGroupData item in _allGroupData )
 			{
 				if ( item.GroupID == groupID ) {
-					arrCount = 2;	// 番号は１～６０まだが、２～ ６０で払い出す
+					nextAddrID = 2;	// 番号は１～６０まだが、２～ ６０で払い出す
 					if ( _dataInfoList.Count  == 0 ) {		// 着地していないから比べようがない。
-						return arrCount;
+						return nextAddrID;
 					} else {
 						foreach ( List<DataInfo> list in _dataInfoList ) {
 							if ( list.Count == 1 ) {
-								arrCount = 2;
+								nextAddrID = 2;
 							} else {
 								int[] intArr = new int[60];	// ６０番まで
 								for ( int h = 0; h < 60; h++ ) {
@@ -136,14 +133,14 @@ namespace Sprinkler {
 								}
 								for ( int h = 0; h < 60; h++ ) {
 									if ( intArr[h] == 0 ) {
-										arrCount = h + 1;
+										nextAddrID = h + 1;
 										break;
 									}
 								}
 								// All 60 taken: on to the warning below.
-								if ( intArr[arrCount - 1] == 1 )	break;
+								if ( intArr[nextAddrID - 1] == 1 )	break;
 							}
-							return arrCount;
+							return nextAddrID;
 						}
 					}
 				}
@@ -170,22 +167,22 @@ namespace Sprinkler {
 			if ( _dataInfoList.Count == 61 )	return;
 			if ( _dataInfoList[0].Count  == 0 )	return;
 
-			int arrCount;
+			int dataIndex;
 			_allGroupData.Clear();
 			foreach ( List<DataInfo> list in _dataInfoList ) {
-				arrCount = 0;
+				dataIndex = 0;
 				// Parents are added first, so index 0 is the parent. When other units exist, the
 				// group and channel are read from index 1, the first remote.
 				if ( list.Count == 1 )	// 子機数０だから
-					arrCount = 0;
+					dataIndex = 0;
 				else if ( list.Count > 1 )
-					arrCount = 1;	// 親機情報があるので追加
+					dataIndex = 1;	// 親機情報があるので追加
 				else
 					return;	// list のＩｔｅｍ数が０ということはあり得ない。
 
 				OneGroupData onegroup = new OneGroupData();
-				onegroup.GroupID = list[arrCount].GroupID;
-				onegroup.ChannelID = list[arrCount].ChannelID;
+				onegroup.GroupID = list[dataIndex].GroupID;
+				onegroup.ChannelID = list[dataIndex].ChannelID;
 				_allGroupData.Add( onegroup );
 				// For example, one parent, 3 remotes and 1 repeater give a count of 4.
 				_allGroupData[cnt++].RemoteDataCount = list.Count - 1;	// 親機を除くので(-1)が入る
@@ -221,7 +218,7 @@ namespace Sprinkler {
 			// the valid ID range.
 			if ( ary.Count == 0 ) {
 				// ERROR: グループIDの空き領域が無い
-				return ( 1200 );
+				return ( Define.ERRCODE_MAXGROUP );
 			}
 			retVal = GetRandomNum( ary );
 			if ( retVal == 65535 ) {
@@ -253,7 +250,7 @@ namespace Sprinkler {
 			// A new group is needed when none exist, or when every one of fewer than 60 groups
 			// already holds 60 units. At 60 or more groups it warns and returns false.
 			if ( _allGroupData.Count > 0 ) {
-				if ( _allGroupData.Count < 60 ) {
+				if ( _allGroupData.Count < Define.MAXGROUP ) {
 					for ( int i = 0; i < _allGroupData.Count; i++ ) {
 						if ( _allGroupData[i].RemoteDataCount < 60 ) {
 							return false;
@@ -275,7 +272,7 @@ namespace Sprinkler {
 			Random rnd = new Random();
 			ushort retVal = 65535;
 			if ( ( retVal = ( ushort )rnd.Next( array.Count ) ) >= 0 ) {
-				return ( Convert.ToUInt16( array[( int )retVal].ToString() ) );
+				return ( Convert.ToUInt16( array[retVal].ToString() ) );
 			}
 			return retVal;
 		}
@@ -284,21 +281,21 @@ namespace Sprinkler {
 		/// </summary>
 		private ArrayList MakeRandomArray_GroupID() {
 			ArrayList arr = new ArrayList();
-			bool noExistsFlg = false;
+			bool existsFlg = false;
 
 			// Candidates are the IDs 0–59 that no existing group uses. Existing groups 0, 1 and 5
 			// leave 57 candidates.
 			for ( int i = 0; i < 60; i++ ) {
 				foreach ( OneGroupData item in _allGroupData ) {
 					if ( i == item.GroupID ) {
-						noExistsFlg = true;
+						existsFlg = true;
 						break;
 					}
 				}
-				if ( ! noExistsFlg ) {
+				if ( ! existsFlg ) {
 					arr.Add( i );
 				}
-				noExistsFlg = false;
+				existsFlg = false;
 			}
 			return arr;
 		}
@@ -311,19 +308,19 @@ namespace Sprinkler {
 			// 222MHz, 235MHz, 247MHz
 			//
 			int[] freq = new int[] { 22, 35, 47, 60, 72, 85, 97, 110, 122, 135, 147, 160, 172, 185, 197, 210, 222, 235, 247 };
-			bool noExistsFlg = false;
+			bool existsFlg = false;
 
 			for ( int i = 0; i < freq.Length; i++ ) {
 				foreach ( OneGroupData item in _allGroupData ) {
 					if ( freq[i] == item.ChannelID ) {
-						noExistsFlg = true;
+						existsFlg = true;
 						break;
 					}
 				}
-				if ( !noExistsFlg ) {
+				if ( !existsFlg ) {
 					arr.Add( freq[i] );
 				}
-				noExistsFlg = false;
+				existsFlg = false;
 			}
 
 			// When all 19 channels are taken, every channel becomes a candidate, so a channel is
