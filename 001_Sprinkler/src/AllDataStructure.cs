@@ -171,23 +171,23 @@ namespace Sprinkler {
 
             // bRet takes the request result, so a failed request returns false and leaves
             // AllTimeData untouched.
-            if (bRet = comFunc_USB.GetSprinklerSetInfo(1, 62, ref _retStr_Cli, ref errCode))
+            if (bRet = comFunc_USB.GetSprinklerSetInfo(1, Define.DefMaxSendSprCount, ref _retStr_Cli, ref errCode))
             {
                 // The reply holds 10 slots, and slots beyond AllTimeData.Count are skipped. A slot
                 // with SprTime 0xFFFF, or one whose entry is not visible, is unchecked and zeroed.
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < Define.MaxTimeSettingsCount; i++)
                 {
                     if (_retStr_Cli.cmdData.Info[i].SprTime != 0xFFFF && i < remoteTimeData.AllTimeData.Count && remoteTimeData.AllTimeData[i]._isVisiblity)
                     {
                         remoteTimeData.AllTimeData[i].IsChecked        = true;
-                        remoteTimeData.AllTimeData[i].TimeInfo         = remoteTimeData.RetLocalSprinklerTime(Convert.ToUInt16(_retStr_Cli.cmdData.Info[i].SprTime));
+                        remoteTimeData.AllTimeData[i].TimeInfo         = remoteTimeData.RetLocalSprinklerTime(_retStr_Cli.cmdData.Info[i].SprTime);
                         remoteTimeData.AllTimeData[i].SprTimeCount     = _retStr_Cli.cmdData.Info[i].SprData;
 
                         // Without downloaded files for this remote, the humidity level is taken
                         // from 0 instead of the received RhData.
                         if (!Directory.Exists(sprDir) || Directory.GetFiles(sprDir).Length == 0)
                         {
-                            remoteTimeData.AllTimeData[i].HumidityData = remoteTimeData.RetHumidityLevelData((byte)0);
+                            remoteTimeData.AllTimeData[i].HumidityData = remoteTimeData.RetHumidityLevelData(0);
                         }
                         else
                         {
@@ -388,7 +388,7 @@ namespace Sprinkler {
         {
             // Each count is 0.4 degrees, starting at -19.5: 0 gives -19.5, 50 gives 0.5 and 255
             // gives 82.5. Soil temperature uses the same scale.
-            return Convert.ToDouble(((Convert.ToDouble(temprData) * 4.0) + 5.0) / 10.0 - 20.0); ;
+            return ((Convert.ToDouble(temprData) * 4.0) + 5.0) / 10.0 - 20.0;
         }
 
         /// <summary>
@@ -408,7 +408,7 @@ namespace Sprinkler {
                 return null;
             }
 
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < Define.DefChCount; i++)
             {
                 if (0 == i)
                 {
@@ -473,7 +473,7 @@ namespace Sprinkler {
             wkList.Sort();
 
             List<List<DateTime>> xData = new List<List<DateTime>>();
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < Define.DefChCount; i++)
             {
                 // All three entries are the same list instance, so changing one series' times
                 // changes all three.
@@ -648,7 +648,7 @@ namespace Sprinkler {
             // xP and yP are indexed [file][series][point], and each file must hold at least three
             // series. Points are concatenated per series in file order, and the results are
             // appended after any series already present.
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < Define.DefChCount; j++)
             {
                 List<DateTime> dtList = new List<DateTime>();
                 xP_Marge.Add(dtList);
@@ -662,7 +662,7 @@ namespace Sprinkler {
                 }
             }
 
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < Define.DefChCount; j++)
             {
                 List<double> dbList = new List<double>();
                 yP_Marge.Add(dbList);

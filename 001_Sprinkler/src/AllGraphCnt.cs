@@ -40,7 +40,7 @@ namespace Sprinkler
         {
             // Builds exactly three entries in fixed order, so index 0 is air temperature, 1 is
             // soil temperature and 2 is moisture level.
-            for (int cnti = 0; cnti < 3; cnti++)
+            for (int cnti = 0; cnti < Define.DefChCount; cnti++)
             {
                 GraphChResourceData myGraphChResourceData = new GraphChResourceData();
                 if (cnti == 0)
@@ -86,10 +86,10 @@ namespace Sprinkler
                 if ((myMakeGraphData.xData[0].Count != 0) && (myMakeGraphData.yData[0].Count != 0))
                 {
                     myOneGraphInfo.MyGraphData.MakeGraphObject = myMakeGraphData;
-                    myOneGraphInfo.MyGraphData.MakeGraphObject.StartxData = (DateTime)myMakeGraphData.xData[cnti][0];
-                    myOneGraphInfo.MyGraphData.MakeGraphObject.EndxData = (DateTime)myMakeGraphData.xData[cnti][(int)myMakeGraphData.xData[cnti].Count - 1];
-                    myOneGraphInfo.MyGraphData.MakeGraphObject.StartyData = (double)myMakeGraphData.yData[cnti][0];
-                    myOneGraphInfo.MyGraphData.MakeGraphObject.EndyData = (double)myMakeGraphData.yData[cnti][(int)myMakeGraphData.yData[cnti].Count - 1];
+                    myOneGraphInfo.MyGraphData.MakeGraphObject.StartxData = myMakeGraphData.xData[cnti][0];
+                    myOneGraphInfo.MyGraphData.MakeGraphObject.EndxData = myMakeGraphData.xData[cnti][myMakeGraphData.xData[cnti].Count - 1];
+                    myOneGraphInfo.MyGraphData.MakeGraphObject.StartyData = myMakeGraphData.yData[cnti][0];
+                    myOneGraphInfo.MyGraphData.MakeGraphObject.EndyData = myMakeGraphData.yData[cnti][myMakeGraphData.yData[cnti].Count - 1];
                     // Each loaded graph starts unzoomed (factor 1.0) and unscrolled (offsets 0).
                     myOneGraphInfo.MyGraphData.MakeGraphObject.gxZoomDataP = 1.0;
                     myOneGraphInfo.MyGraphData.MakeGraphObject.gyZoomDataP = 1.0;

@@ -68,15 +68,11 @@ namespace Sprinkler
         //----------------------------------------------------------
         public void SortTimeData(int nFlag)
         {
-            int nCount = 0;            //リスト比較用カウンタ
             if (this.Count < 2)
                 return;
 
             SortFlag = nFlag;
             OneSprSettingsData tmpData = new OneSprSettingsData();
-
-            Define def = new Define();
-            AllFileDataBase AllFileDataBase = AllFileDataBase.GetInstance();
 
             // Bubble sort by adjacent swaps, so entries with the same time keep their relative
             // order. Any nFlag other than 1 or 2 leaves the order unchanged.
@@ -114,7 +110,6 @@ namespace Sprinkler
                     }
 
                 }
-                nCount++;
             }
         }
         //----------------------------------------------------------
@@ -125,20 +120,18 @@ namespace Sprinkler
         //----------------------------------------------------------
         public void SortDispCheckData(int nFlag)
         {
-            int nCount = 0;            //リスト比較用カウンタ
             if (this.Count < 2)
                 return;
 
             SortDispFlag = nFlag;
             OneSprSettingsData tmpData = new OneSprSettingsData();
 
-            Define def = new Define();
-            AllFileDataBase AllFileDataBase = AllFileDataBase.GetInstance();
+            AllFileDataBase allFileDataBase = AllFileDataBase.GetInstance();
 
                 // The loop bound comes from the device's setting count rather than Count. The
                 // Count check below skips positions past the end, and entries beyond that bound
                 // are never moved.
-                int AllTimeSettingsCount = AllFileDataBase.RetAllTimeSettingsCount(Name);
+                int AllTimeSettingsCount = allFileDataBase.RetAllTimeSettingsCount(Name);
 
                 for (int i = 0; i < AllTimeSettingsCount - 1; i++)
                 {
@@ -178,7 +171,6 @@ namespace Sprinkler
                             }
                         }
                     }
-                    nCount++;
                 }
 
 
@@ -191,7 +183,7 @@ namespace Sprinkler
         {
             AllFileDataBase _allFileDataBase = AllFileDataBase.GetInstance();
             int AllTimeSettingsCount = _allFileDataBase.RetAllTimeSettingsCount(remoteName);
-            RemoteTimeData _dicTemp = _allFileDataBase.GetOneRemoteTimeDataFileInfo(remoteName);
+            RemoteTimeData remoteTimeData = _allFileDataBase.GetOneRemoteTimeDataFileInfo(remoteName);
             bool isVisChecked = true;   //表示チェック
 
             this.Clear();
@@ -204,40 +196,40 @@ namespace Sprinkler
 
                 // Positions past the loaded data are skipped, so the list can hold fewer entries
                 // than the count.
-                if (i < _dicTemp.AllTimeData.Count)
+                if (i < remoteTimeData.AllTimeData.Count)
                 {
                     //表示しない設定は表示させない
-                    if (_dicTemp.AllTimeData[i]._isVisiblity == true)
+                    if (remoteTimeData.AllTimeData[i]._isVisiblity == true)
                     {
                         // With detailID true, every visible entry is listed. Otherwise only
                         // checked ones are.
                         if (detailID == false)
-                            isVisChecked = _dicTemp.AllTimeData[i].IsChecked;
+                            isVisChecked = remoteTimeData.AllTimeData[i].IsChecked;
 
                         if (isVisChecked == true)
                         {
                             // Inverse of the sort key: 900 gives 900 / 360 = 2 hours and (900 %
                             // 360) / 6 = 30 minutes.
-                            timeData.SprTime_H = (UInt16)((_dicTemp.AllTimeData[i].TimeInfo) / 360);
-                            timeData.SprTime_M = (UInt16)(((_dicTemp.AllTimeData[i].TimeInfo) % 360) / 6);
-                            if (_dicTemp.AllTimeData[i].HumidityData > 0)
+                            timeData.SprTime_H = (UInt16)((remoteTimeData.AllTimeData[i].TimeInfo) / 360);
+                            timeData.SprTime_M = (UInt16)(((remoteTimeData.AllTimeData[i].TimeInfo) % 360) / 6);
+                            if (remoteTimeData.AllTimeData[i].HumidityData > 0)
                             {
-                                timeData.SprRhJudgeData = _dicTemp.AllTimeData[i].HumidityData;
+                                timeData.SprRhJudgeData = remoteTimeData.AllTimeData[i].HumidityData;
                             }
                             else
                             {
                                 // Non-positive humidity is also written back as 0 into the shared
                                 // time data, not just into this row.
-                                _dicTemp.AllTimeData[i].HumidityData = 0;
+                                remoteTimeData.AllTimeData[i].HumidityData = 0;
                                 timeData.SprRhJudgeData = 0;
                             }
                             // Integer division truncates, so 150 gives 2.
-                            timeData.SprTimeSpanSell = (UInt16)(_dicTemp.AllTimeData[i].SprTimeCount / 60);
+                            timeData.SprTimeSpanSell = (UInt16)(remoteTimeData.AllTimeData[i].SprTimeCount / 60);
                             // One-based position in the source data, which survives the sort
                             // below.
                             timeData.SprDataNum = i + 1;
-                            timeData.SprDelayTime = (UInt16)(_dicTemp.AllTimeData[i].SprDelayTime / 6);
-                            timeData.IsChecked = _dicTemp.AllTimeData[i].IsChecked;
+                            timeData.SprDelayTime = (UInt16)(remoteTimeData.AllTimeData[i].SprDelayTime / 6);
+                            timeData.IsChecked = remoteTimeData.AllTimeData[i].IsChecked;
 
                             this.Add(timeData);
                         }

@@ -15,7 +15,7 @@ namespace Sprinkler
         private double ReserveTimeImageH = 12;
 				DataGridInfo _dGridInfo;
 				bool[] _mouseDownFlag = new bool[10];
-				bool _mouseDownFlag2 = false;	// 押しっ放しチェック用
+				bool _mouseHeldFlag = false;	// 押しっ放しチェック用
 				bool _mouseClickFlag = false;	// ちゃんとクリックされたか
 				Point _clickPos = new Point();						// マウスクリック時の座標保存用
 
@@ -77,7 +77,7 @@ namespace Sprinkler
 				AllFileDataBase afDB = AllFileDataBase.GetInstance();
 				int timeCount = afDB.RetAllTimeSettingsCount(_dGridInfo.MyRemoteTimeData.Name);
 				
-				for (int i = 0; i < 10; i++)
+				for (int i = 0; i < Define.MaxTimeSettingsCount; i++)
 				{
 					if (i < timeCount)
 					{
@@ -181,18 +181,16 @@ namespace Sprinkler
 		private void TimeSettingCnt_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
 		{
 			_clickPos = e.GetPosition(this);
-			double clickY = _clickPos.Y;
-			if (clickY > NamePanel.Height+UpRectangle.Height)
+			if (_clickPos.Y > NamePanel.Height+UpRectangle.Height)
 			{
 				TimeSetting obj = sender as TimeSetting;
 				SetMyZIndex(obj);
 
 				if (obj.IsImageHitTest(sender, e) == true)
 				{
-					TimeSetting cnt = (TimeSetting)sender;
-					cnt.CaptureMouse();
+					obj.CaptureMouse();
 					//ドラッグした時にマウスのボタンが押されたままになっているか確認
-					_mouseDownFlag2 = true;
+					_mouseHeldFlag = true;
 				}
 			}
 			else
@@ -288,7 +286,7 @@ namespace Sprinkler
 			TimeSetting cnt = (TimeSetting)sender;
 			// マウスボタンが押されたまま　かつ マウスクリックだけではない
 			// ドラッグ中の場合　かつ ちゃんとクリックされていないなら
-			if (_mouseDownFlag2 == true && _mouseClickFlag != true &&
+			if (_mouseHeldFlag == true && _mouseClickFlag != true &&
 					IsClicked(_clickPos, e.GetPosition(this)) != true)
 			{
 				//移動させたい場所
@@ -338,7 +336,7 @@ namespace Sprinkler
 		{
 			// The drag flag is cleared before anything else, so later moves never drag without a
 			// new press.
-			_mouseDownFlag2 = false;
+			_mouseHeldFlag = false;
 			// On/off only toggles when the press began in the header and the release is within 2
 			// units of it; every release then drops the click flag.
 			if (_mouseClickFlag == true && IsClicked(_clickPos, e.GetPosition(this)) == true)
@@ -380,7 +378,7 @@ namespace Sprinkler
 		{
 			if( _dGridInfo == null )return;
 
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < Define.MaxTimeSettingsCount; i++)
 			{
 				TimeSetting cnt = RetTimeSettingCnt(i);
 				if (i < _dGridInfo.MyRemoteTimeData.AllTimeData.Count)
@@ -441,7 +439,7 @@ namespace Sprinkler
 			// (int)4.19 = 4, so 120.
 			double ts =
 			csFunc.ConvertRectToScale(timePos, 8640, _timePanelWidth - TimeSettingCnt.Width);
-			ts = (int)(ts / ((double)30)) * 30;
+			ts = (int)(ts / 30) * 30;
 			// 8610 is one 30-step below 8640, so a time never reaches the full scale and always
 			// fits in a ushort.
 			if (ts > 8610)
@@ -559,7 +557,6 @@ namespace Sprinkler
 			cnt.MinScale = _dGridInfo.MyRemoteTimeData.AllScaleData;
 			cnt.TimePos = thickness.Left;
 
-			RemoteTimeData rtData = new RemoteTimeData();
 			double humidityPos = RetHumidity_Pos(_dGridInfo.MyRemoteTimeData.AllTimeData[pNum].HumidityData);
 			MoveRhTextLine(RetLineTextBoxCnt(pNum), humidityPos);
 
@@ -568,7 +565,6 @@ namespace Sprinkler
 
 		TimeSetting RetTimeSettingCnt(int pNum)
 		{
-			TimeSetting cnt = null;
 			// Any number outside 0 to 9 returns null.
 			switch (pNum)
 			{
@@ -593,7 +589,7 @@ namespace Sprinkler
 				case 9:
 					return TimeSettingCnt10;
 			}
-			return cnt;
+			return null;
 		}
 		Rectangle RetLineTextBoxCnt(int num)
 		{
@@ -645,7 +641,7 @@ namespace Sprinkler
 		{
 			if( _dGridInfo == null )return;
 
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < Define.MaxTimeSettingsCount; i++)
 			{
 				// Every line is collapsed first, then only entries marked visible are shown, so
 				// lines past AllTimeData.Count stay collapsed.

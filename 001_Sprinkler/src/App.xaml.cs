@@ -152,7 +152,6 @@ namespace Sprinkler
             // StartupUri is always overwritten here, so the TestLauncher.xaml set in App.xaml
             // opens only for argument "20". When StartInit is true, any argument opens
             // InitWizard.xaml, and with no arguments SettingCnt.xaml opens.
-            Uri filePath = null;
             string pack = "pack://application:,,,/";
             string inifilePath = "SettingCnt.xaml";
             if (args.Args.Length > 0)
@@ -202,8 +201,7 @@ namespace Sprinkler
                     }
                 }
             }
-            filePath = new Uri(pack + inifilePath);
-            this.StartupUri = filePath;
+            this.StartupUri = new Uri(pack + inifilePath);
         }
         #region 親機XML情報
 

@@ -20,7 +20,7 @@ namespace Sprinkler
         public double ConvertRectToScale(double dRect, double allScale, double allRect)
         {
             // Inverse of ConvertScaleToRect: 300 on a 600 length with allScale 60 gives 30.
-            return Convert.ToDouble(dRect * (allScale / allRect));
+            return dRect * (allScale / allRect);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Sprinkler
         {
             // Maps dScale from 0..allScale onto 0..allRect: 30 of 60 on a 600 length gives 300. A
             // zero allScale yields Infinity or NaN, not an exception.
-            return Convert.ToDouble(dScale * (allRect / allScale));
+            return dScale * (allRect / allScale);
         }
     }
 

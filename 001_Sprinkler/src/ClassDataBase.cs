@@ -121,8 +121,6 @@ namespace Sprinkler
         /// <returns>true:新規登録成功 false:新規登録失敗</returns>
         public bool Add_Remote(ref RemoteData remoteData, List<RepeaterData> repeaterDataList, Window owner, ref int errCode)
         {
-            bool retValue = false;
-
             // ゾーンの情報を取得
             RemoteGroupInfo workRemoteGroupInfo = RemoteGroupInfo.GetInstance();
 
@@ -132,13 +130,13 @@ namespace Sprinkler
 
                 // SetRegistRoute must report 100 before the group, channel and address IDs are
                 // assigned to remoteData.
-                RemoteCom RemoteCom = new RemoteCom();
+                RemoteCom remoteCom = new RemoteCom();
 
                 // ゾーンの情報
                 OneGroupData oneGrpData = workRemoteGroupInfo.GetGroupInfo();
 
                 // 子機に送信チャネルを登録する
-                if (RemoteCom.SetRegistRoute(remoteData, repeaterDataList, ref errCode) == 100)  // 成功
+                if (remoteCom.SetRegistRoute(remoteData, repeaterDataList, ref errCode) == Define.COM_SUCCESS)  // 成功
                 {
                     // Group and channel come from the current zone info. The address ID is the
                     // next free one in that group and must fit UInt16.
@@ -146,7 +144,6 @@ namespace Sprinkler
                     remoteData.Data.ChannelID = oneGrpData.ChannelID;
                     // 子機に登録ネットワークIDを登録する
                     remoteData.Data.AddrID = Convert.ToUInt16(workRemoteGroupInfo.GetNextNewRemoteAddrID(oneGrpData.GroupID));
-                    remoteData.Name = remoteData.Name;
 
                     // 子機に割りあてるセッティングに失敗したらリトライ(5回)
                     for (int cnt = 0; cnt < 5; cnt++)
@@ -154,7 +151,7 @@ namespace Sprinkler
                         // This makes up to 5 device-info writes, 0.5 s apart. A successful write
                         // followed by 3 failed time sets is sent again, so one call can try the
                         // clock up to 15 times.
-                        if (RemoteCom.SetDeviceInfo_Com(remoteData.Data, ref errCode) == true)
+                        if (remoteCom.SetDeviceInfo_Com(remoteData.Data, ref errCode) == true)
                         {
                             //時刻をセットする
                             byte[] routeInfo = new byte[WaterSpCLRDLL.WaterSpCLR.DefMAXHOP_COUNT];
@@ -197,7 +194,7 @@ namespace Sprinkler
             }
 
             // The unit is not added to any list here. Add_RemoteXML does that after success.
-            return retValue;
+            return false;
         }
         /// <summary>子機を復活登録処理</summary>
         /// <param name="remoteData">対象子機の情報オブジェクト</param>
@@ -206,21 +203,19 @@ namespace Sprinkler
         /// <returns>true:復活登録成功 false:復活登録失敗</returns>
         public bool Repair_Remote(RemoteData remoteData, RegistRouteInfo registRouteInfo, Window owner, ref int errCode)
         {
-            bool retValue = false;
-
             RemoteGroupInfo workRemoteGroupInfo = RemoteGroupInfo.GetInstance();
 
             // ゾーンの情報を取得
             OneGroupData oneGrpData;
-            RemoteCom RemoteCom = new RemoteCom();
+            RemoteCom remoteCom = new RemoteCom();
 
             // SetDeviceInfo_Com runs only if SetRegistRoute returns 100. Unlike Add_Remote there
             // is a single attempt at each, followed by 3 time-set tries.
             oneGrpData = workRemoteGroupInfo.GetGroupInfo();
 
             // 子機に送信チャネルを登録する
-            if (RemoteCom.SetRegistRoute(registRouteInfo, ref errCode) == 100 &&   // 成功
-                RemoteCom.SetDeviceInfo_Com(remoteData.Data, ref errCode))
+            if (remoteCom.SetRegistRoute(registRouteInfo, ref errCode) == Define.COM_SUCCESS &&   // 成功
+                remoteCom.SetDeviceInfo_Com(remoteData.Data, ref errCode))
             {
                 ComFunc_USB usbFunc = new ComFunc_USB();
                 // The route length passed is HopLength + 1, taken from the stored route rather
@@ -236,7 +231,7 @@ namespace Sprinkler
 
                 }
             }
-            return retValue;
+            return false;
         }
 
         /// <summary>ＸＭＬデータベースに子機を新規登録処理</summary>
@@ -245,13 +240,12 @@ namespace Sprinkler
         /// <returns>true:新規登録成功 false:新規登録失敗</returns>
         public bool Add_RemoteXML(RemoteData remoteData, ref string mesText)
         {
-            bool retValue = true;
             MyAppData appData = new MyAppData();
             AllFileDataBase _myFileDataBase = AllFileDataBase.GetInstance();
 
             // 子機ディレクトリの作成
             // The folder is made first, so a unit whose folder can't be made is never saved.
-            if (MakeRemoteDirectory(remoteData.Name))    //'7  子機ファイル用ディレクトリ作成
+            if (MakeRemoteDirectory(remoteData.Name))    // 子機ファイル用ディレクトリ作成
             {
 
                 mesText = "子機を登録しました。";
@@ -273,7 +267,7 @@ namespace Sprinkler
             _myFileDataBase.ResetAllFileDataBase();
             RemoteGroupInfo.GetInstance().CreateGroupInfo();
 
-            return retValue;
+            return true;
 
         }
         /// <summary>ＸＭＬデータベースに子機を復活登録処理</summary>
@@ -288,11 +282,11 @@ namespace Sprinkler
 
 
         /// <summary>子機削除処理</summary>
-        /// <param name="RemoteData">削除する子機オブジェクト</param>
+        /// <param name="remoteData">削除する子機オブジェクト</param>
         /// <param name="owner">オーナーウィンドウ</param>
         /// <returns>true:削除成功 false:削除失敗</returns>
 
-        public bool Del_Remote(RemoteData RemoteData, Window owner)
+        public bool Del_Remote(RemoteData remoteData, Window owner)
         {
 
             // Only the first entry with the name is removed. The result of DelRemoteDirectory does
@@ -302,7 +296,7 @@ namespace Sprinkler
             bool retValue = true;
 
             // 子機が存在するかの確認
-            if ((findIndex = IsExistRemote(RemoteData.Name)) >= 0)
+            if ((findIndex = IsExistRemote(remoteData.Name)) >= 0)
             {
                 this.RemoveAt(findIndex);
             }
@@ -324,7 +318,7 @@ namespace Sprinkler
                 RemoteGroupInfo.GetInstance().CreateGroupInfo();
 
                 // 子機ディレクトリを削除
-                DelRemoteDirectory(RemoteData.Name);
+                DelRemoteDirectory(remoteData.Name);
 
             }
 
@@ -398,9 +392,9 @@ namespace Sprinkler
         }
 
         /// <summary>登録子機リストに存在するかどうかの確認</summary>
-        /// <param name="Name">子機名</param>
+        /// <param name="name">子機名</param>
         /// <returns>見つかれば位置を、見つからなかったら -1</returns>
-        public int IsExistRemote(string Name)
+        public int IsExistRemote(string name)
         {
             // Returns the index of the first equal name. The comparison is ordinal and
             // case-sensitive.
@@ -409,7 +403,7 @@ namespace Sprinkler
 
             foreach (RemoteData oneRemote in this)
             {
-                if (oneRemote.Name == Name)
+                if (oneRemote.Name == name)
                 {
                     status = true;
                     break;
@@ -431,7 +425,7 @@ namespace Sprinkler
             MyAppData appData = new MyAppData();
 
             // The limit counts remotes and repeaters together and is met only at exactly 60.
-            if ((this.Count + appData.MyRepeaterInfoCollection.Count) == 60)
+            if ((this.Count + appData.MyRepeaterInfoCollection.Count) == Define.MAXGROUP)
             {
                 return true;
             }
@@ -445,12 +439,9 @@ namespace Sprinkler
         public bool DelRemoteDirectory(string remoteName)
         {
             Define def = new Define();
-            bool retValue = false;
             // The name is passed to BackupData.CreateBackupDirectory together with the
             // deleted-data backup path.
-            retValue = BackupData.CreateBackupDirectory(remoteName, def._xmlBackUpDirPath_Del);
-
-            return retValue;
+            return BackupData.CreateBackupDirectory(remoteName, def._xmlBackUpDirPath_Del);
         }
 
 

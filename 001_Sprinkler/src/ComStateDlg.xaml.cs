@@ -243,7 +243,7 @@ namespace Sprinkler {
             this._remainTime = closeTime - 1;
             this._remoteName_OpenBulb = remoteTimeData.Name;
 
-            AddCloseButtonState(false);
+            SetCloseButtonEnabled(false);
             ManualOpenBulbFunc(remoteTimeData, closeTime);
         }
 
@@ -407,7 +407,7 @@ namespace Sprinkler {
                 // RepairRemoteImp do that; RegistRemoteImp just leaves its loop.
                 if (this._comKindFunc == ComKindFunc.OpenBulbID) {
 
-                    AddCloseButtonState(true);
+                    SetCloseButtonEnabled(true);
                     this.SetMesText("\r\n水やりが終わりました。");
 
                 }else if( this._comKindFunc == ComKindFunc.RegistRemoteID // 登録ボタンから呼ばれたComStateDlg
@@ -473,8 +473,8 @@ namespace Sprinkler {
                                 if (comDataObject._comState == true) {
                                     ((SettingCnt)this._owner).DownloadData_UpdateLayout(comDataObject._remoteName);
 
-                                    GetSprSettings_StartClass gF = new GetSprSettings_StartClass();
-                                    gF.GetSprDataFunc(this, comDataObject._remoteName);
+                                    GetSprSettings_StartClass getSprSettings = new GetSprSettings_StartClass();
+                                    getSprSettings.GetSprDataFunc(this, comDataObject._remoteName);
                                     ((SettingCnt)this._owner).AllTimeSettings_UpdateLayout();
                                 }
 
@@ -542,7 +542,7 @@ namespace Sprinkler {
                             EndMesText((ComDataObject)e.Result);
                         }
 
-                        AddCloseButtonState(true);
+                        SetCloseButtonEnabled(true);
                         break;
 
                     case ComKindFunc.GetSprID:
@@ -552,7 +552,7 @@ namespace Sprinkler {
                         break;
 
                     case ComKindFunc.RepairRemoteWindowID: {
-                            MyAppData gCF = new MyAppData();
+                            MyAppData myApp = new MyAppData();
 
                             ComDataObject cData = (ComDataObject)e.Result;
 
@@ -560,7 +560,7 @@ namespace Sprinkler {
                             // repair failed. Both windows then close without a message.
                             if (this.ThreadResult) {
 
-                                gCF.MyRemoteInfoCollection.Repair_RemoteXML(cData._remoteData);
+                                myApp.MyRemoteInfoCollection.Repair_RemoteXML(cData._remoteData);
 
                                 if (((ComDataObject)e.Result)._comState == true) {
                                     EndMesText("子機を登録しました。");
@@ -585,7 +585,7 @@ namespace Sprinkler {
                     case ComKindFunc.RegistRemoteID:
 
                     case ComKindFunc.RegistRemoteWindowID: {
-                            MyAppData gCF = new MyAppData();
+                            MyAppData myApp = new MyAppData();
 
                             ComDataObject cData = (ComDataObject)e.Result;
 
@@ -593,7 +593,7 @@ namespace Sprinkler {
 
                             if (this.ThreadResult) {
 
-                                gCF.MyRemoteInfoCollection.Add_RemoteXML(cData._remoteData, ref rtnChkStr);
+                                myApp.MyRemoteInfoCollection.Add_RemoteXML(cData._remoteData, ref rtnChkStr);
 
                                 if (((ComDataObject)e.Result)._comState == true) {
                                     EndMesText("子機を登録しました。");
@@ -617,7 +617,7 @@ namespace Sprinkler {
                                     // then closes this dialog and its owner.
                                     cData._remoteData.IsRegist = false;                                    
 
-                                    gCF.MyRemoteInfoCollection.Add_RemoteXML(cData._remoteData, ref rtnChkStr);
+                                    myApp.MyRemoteInfoCollection.Add_RemoteXML(cData._remoteData, ref rtnChkStr);
 
                                     
                                     EndMesText("子機の登録をキャンセルしました。");
@@ -654,11 +654,11 @@ namespace Sprinkler {
                         // leaves the owner open.
                         if (this.ThreadResult) {
 
-                            MyAppData gCF = new MyAppData();
+                            MyAppData myApp = new MyAppData();
 
                             ComDataObject cData = (ComDataObject)e.Result;
 
-                            gCF.MyRepeaterInfoCollection.Add_RepeaterXML(cData._repeaterData);
+                            myApp.MyRepeaterInfoCollection.Add_RepeaterXML(cData._repeaterData);
 
                             MessageBox.Show("中継機を登録しました。",
                                             "散水レコーダ for Windows",
@@ -697,11 +697,9 @@ namespace Sprinkler {
         private void SetWaitImage(ComKindFunc kind) {
 
 
-            new System.Windows.Controls.Image();
-
             // Both images share one grid cell, so both are hidden first and exactly one is then
             // shown.
-            DispAllWaitImage();
+            HideAllWaitImages();
 
             switch (kind) {
                 case ComKindFunc.DownloadID:
@@ -722,7 +720,7 @@ namespace Sprinkler {
 
         }
 
-        private void DispAllWaitImage() {
+        private void HideAllWaitImages() {
             this.WaitImage.Visibility = Visibility.Hidden;
             this.WaitImage_Comstate.Visibility = Visibility.Hidden;
         }
@@ -748,11 +746,11 @@ namespace Sprinkler {
 /// <summary>
 /// Messageを表示する共通　専用
 /// </summary>
-/// <param name="nFlag"></param>
+/// <param name="isSuccess"></param>
 ///=============================================================================
-        void EndMesText(bool nFlag) {
+        void EndMesText(bool isSuccess) {
 
-            if (nFlag) {
+            if (isSuccess) {
                 mesTextBlock.Text = "通信が終わりました。";
 
             } else {
@@ -776,11 +774,11 @@ namespace Sprinkler {
         /// <summary>
         /// Messageを表示する共通
         /// </summary>
-        /// <param name="comErrState"></param>
+        /// <param name="comData"></param>
         ///=============================================================================
-        void EndMesText(ComDataObject comErrState) {
+        void EndMesText(ComDataObject comData) {
 
-            EndMesText(comErrState._comState);
+            EndMesText(comData._comState);
         }
 
 
@@ -789,40 +787,37 @@ namespace Sprinkler {
             e.Cancel = this._bw.IsBusy;
         }
 
-        private void AddCloseButtonState(bool canFlag) {
-            this.CloseBtn.IsEnabled = canFlag;
+        private void SetCloseButtonEnabled(bool isEnabled) {
+            this.CloseBtn.IsEnabled = isEnabled;
         }
 
         ComDataObject SetComDataObject(string remoteName, List<RepeaterData> repeaterDataList, ComKindFunc comKindFlag) {
 
-            ComDataObject rtnData = new ComDataObject() {
+            return new ComDataObject() {
 
                 _remoteName = remoteName,
                 _repeaterDataList = repeaterDataList, 
                 _commandFlag = comKindFlag
             };
-            return rtnData;
         }
 
         ComDataObject SetComDataObject(RemoteData remoteData, RegistRouteInfo registRouteInfo, ComKindFunc comKindFlag) {
 
-            ComDataObject rtnData = new ComDataObject() {
+            return new ComDataObject() {
 
                 _remoteData = remoteData, 
                 _registRouteInfo = registRouteInfo,
                 _commandFlag = comKindFlag
             };
-            return rtnData;
         }
 
         ComDataObject SetComDataObject(RemoteTimeData remoteTimeData, ComKindFunc comKindFlag) {
 
-            ComDataObject rtnData = new ComDataObject() { 
+            return new ComDataObject() { 
 
                 _remoteTimeData = remoteTimeData, 
                 _commandFlag = comKindFlag 
             };
-            return rtnData;
         }
 
         ComDataObject SetComDataObject(RemoteTimeData remoteTimeData, ushort closeTime, ComKindFunc comKindFlag) {
@@ -1078,8 +1073,8 @@ namespace Sprinkler {
 
                     for (int i = 0; i < _gSprLogFileInfoCollection.Count; i++) {
                         for (int j = 0; j < _gSprLogFileInfoCollection[i].OneSprLog.Count; j++) {
-                            tmpBufdl.Add((double)_gSprLogFileInfoCollection[i].OneSprLog[j].Time);
-                            tmpBufdlCount.Add((double)_gSprLogFileInfoCollection[i].OneSprLog[j].TimeCount);
+                            tmpBufdl.Add(_gSprLogFileInfoCollection[i].OneSprLog[j].Time);
+                            tmpBufdlCount.Add(_gSprLogFileInfoCollection[i].OneSprLog[j].TimeCount);
                         }
                     }
 
@@ -1394,13 +1389,13 @@ namespace Sprinkler {
             bool rsltFlag = false;
             int errState = 0;
 
-            AllFileDataBase _gFuncBase = AllFileDataBase.GetInstance();
+            AllFileDataBase allFileDataBase = AllFileDataBase.GetInstance();
 
             ComDataObject comDataReceived = new ComDataObject();
 
             ComFunc_USB comFunc = new ComFunc_USB();
 
-            RegistRouteInfo registInfo = _gFuncBase.MyConnectList.GetRouteInfo(comDataObject._remoteTimeData.Name);
+            RegistRouteInfo registInfo = allFileDataBase.MyConnectList.GetRouteInfo(comDataObject._remoteTimeData.Name);
             comFunc.SetRouteInfo(registInfo.GroupID,
                                 registInfo.ChannelID,
                                 registInfo.HopLength,
@@ -1445,10 +1440,9 @@ namespace Sprinkler {
                     Thread.Sleep(1000);
 
                     // 減らす前の残り時間を通知する
-                    int y;
                     // bw_ProgressChanged does not use the number passed here; SprinklerComMes
                     // reads _remainTime itself on the UI thread.
-                    bWorker.ReportProgress(y = _remainTime--);
+                    bWorker.ReportProgress(_remainTime--);
                 }
             }
 
@@ -1467,7 +1461,7 @@ namespace Sprinkler {
             bool rsltFlag = false;
             int errState = 0;
 
-            MyAppData gFC = new MyAppData();
+            MyAppData myApp = new MyAppData();
 
             RemoteData remoteData = new RemoteData();
             remoteData.Name = comDataObject._remoteName;
@@ -1485,14 +1479,14 @@ namespace Sprinkler {
                     break;
                 }
 
-                rsltFlag = gFC.MyRemoteInfoCollection.Add_Remote(ref comDataObject._remoteData, comDataObject._repeaterDataList, this, ref errState);
+                rsltFlag = myApp.MyRemoteInfoCollection.Add_Remote(ref comDataObject._remoteData, comDataObject._repeaterDataList, this, ref errState);
                 if (rsltFlag) {
                     break;
                 }
 
                 //  1000=1秒
                 //  600秒=10分
-                if ((stopwatch.ElapsedMilliseconds / 1000) > 600 || rsltFlag == true) {
+                if ((stopwatch.ElapsedMilliseconds / 1000) > Define.MAX_REGISTWAITTIME || rsltFlag == true) {
                     break;
                 }
 
@@ -1504,12 +1498,11 @@ namespace Sprinkler {
                 // 中継機登録をいっしょに使用するケース.
                 if (comDataObject._repeaterDataList != null) {
 
-                    AllFileDataBase _gFuncBase = AllFileDataBase.GetInstance();
-                    Connect_Repeater cR = new Connect_Repeater();
-                    if (_gFuncBase.MyConnectList.Add_Remote(comDataObject._remoteData)) {	// マスタに登録できた時.
+                    AllFileDataBase allFileDataBase = AllFileDataBase.GetInstance();
+                    if (allFileDataBase.MyConnectList.Add_Remote(comDataObject._remoteData)) {	// マスタに登録できた時.
 
                         foreach (RepeaterData repeaterData in comDataObject._repeaterDataList) {
-                            _gFuncBase.MyConnectList.Insert_Repeater(repeaterData, remoteData);
+                            allFileDataBase.MyConnectList.Insert_Repeater(repeaterData, remoteData);
                         }
                     } else {	// 登録できなかった
 
@@ -1538,7 +1531,7 @@ namespace Sprinkler {
             bool rsltFlag = false;
             int errState = 0;
 
-            MyAppData gFC = new MyAppData();
+            MyAppData myApp = new MyAppData();
 
             Stopwatch stopwatch = new Stopwatch();
             stopwatch.Start();
@@ -1552,7 +1545,7 @@ namespace Sprinkler {
                     break;
                 }
 
-                rsltFlag = gFC.MyRemoteInfoCollection.Repair_Remote(comDataObject._remoteData, 
+                rsltFlag = myApp.MyRemoteInfoCollection.Repair_Remote(comDataObject._remoteData, 
                     comDataObject._registRouteInfo, 
                     this,   // .DialogResult で見に行くため.こっちは処理が終わらないと、見に来ない
                     ref errState);
@@ -1562,7 +1555,7 @@ namespace Sprinkler {
 
                 //  1000=1秒
                 //  600秒=10分
-                if ((stopwatch.ElapsedMilliseconds / 1000) > 600 || rsltFlag == true) {
+                if ((stopwatch.ElapsedMilliseconds / 1000) > Define.MAX_REGISTWAITTIME || rsltFlag == true) {
                     break;
                 }
 
@@ -1602,9 +1595,9 @@ namespace Sprinkler {
 
             ComDataObject retCom = new ComDataObject();
 
-            AllFileDataBase _gFuncBase = AllFileDataBase.GetInstance();
+            AllFileDataBase allFileDataBase = AllFileDataBase.GetInstance();
             
-            RegistRouteInfo wkInfo = _gFuncBase.MyConnectList.GetRouteInfo(comDataObject._remoteName);
+            RegistRouteInfo wkInfo = allFileDataBase.MyConnectList.GetRouteInfo(comDataObject._remoteName);
             // When the remote has no route entry, no radio call is made. errState stays 0 and
             // SetErr maps it to ComError.
             if (wkInfo != null) {
@@ -1612,20 +1605,20 @@ namespace Sprinkler {
                 ComFunc_USB comFunc = new ComFunc_USB();
 
                 // One slot per possible hop.
-                ushort[] rcvRssi = new ushort[WaterSpCLRDLL.WaterSpCLR.DefMAXHOP_COUNT];
-                ushort[] rcvRemainBat = new ushort[WaterSpCLRDLL.WaterSpCLR.DefMAXHOP_COUNT];
-                sbyte[] rcvPec = new sbyte[WaterSpCLRDLL.WaterSpCLR.DefMAXHOP_COUNT];
-                DataInfo rcvLastKnockDate = new DataInfo();
+                ushort[] rcvFrom = new ushort[WaterSpCLRDLL.WaterSpCLR.DefMAXHOP_COUNT];
+                ushort[] rcvTo = new ushort[WaterSpCLRDLL.WaterSpCLR.DefMAXHOP_COUNT];
+                sbyte[] rcvRssi = new sbyte[WaterSpCLRDLL.WaterSpCLR.DefMAXHOP_COUNT];
+                DataInfo rcvDataInfo = new DataInfo();
 
 
                 for( int dlCount = 0; dlCount < 2; dlCount++ ){
 
                     // Up to two tries. Only a successful test updates the stored result, using the
-                    // per-hop rcvPec values and the route's HopLength.
-                    if (rsltFlag = comFunc.RemoteComTest(wkInfo , ref rcvRssi, ref rcvRemainBat, ref rcvPec, ref rcvLastKnockDate, ref errState)) {
+                    // per-hop rcvRssi values and the route's HopLength.
+                    if (rsltFlag = comFunc.RemoteComTest(wkInfo , ref rcvFrom, ref rcvTo, ref rcvRssi, ref rcvDataInfo, ref errState)) {
                         //----------------
                         //-- データベース更新
-                        _gFuncBase.MyConnectList.SetComTestResult(comDataObject._remoteName, rcvPec, wkInfo.HopLength);
+                        allFileDataBase.MyConnectList.SetComTestResult(comDataObject._remoteName, rcvRssi, wkInfo.HopLength);
                     }
 
                     if (rsltFlag) {
@@ -1658,7 +1651,7 @@ namespace Sprinkler {
 
             bool rsltFlag = false;
 
-            MyAppData gFC = new MyAppData();
+            MyAppData myApp = new MyAppData();
 
             // Only the first repeater of the list is registered. The list must hold at least one
             // entry, or the indexer throws and completion shows the failure text through e.Error.
@@ -1670,7 +1663,7 @@ namespace Sprinkler {
             comDataObject._remoteData = remoteData;
 
             // A single attempt with no error code, so _MyErrorID is left as it was.
-            rsltFlag = gFC.MyRepeaterInfoCollection.Add_Repeater(ref comDataObject._repeaterData, this);
+            rsltFlag = myApp.MyRepeaterInfoCollection.Add_Repeater(ref comDataObject._repeaterData, this);
 
             e.Result = comDataObject;
             this.ThreadResult = rsltFlag;
