@@ -60,9 +60,9 @@ namespace Sprinkler
 					{
 						SolidColorBrush scb = new SolidColorBrush();
 
-						int intR = 51 * (byte)red;
-						int intG = 51 * (byte)green;
-						int intB = 51 * (byte)blue;
+						int intR = 51 * red;
+						int intG = 51 * green;
+						int intB = 51 * blue;
 						scb.Color = Color.FromArgb(255, System.Convert.ToByte(intR), System.Convert.ToByte(intG), System.Convert.ToByte(intB));
 
 						Border border = new Border();
@@ -94,13 +94,10 @@ namespace Sprinkler
 		{
 			Type type = typeof(Brushes);
 			PropertyInfo[] pi = type.GetProperties();
-			int count = -1;
 			foreach (PropertyInfo p in pi)
 			{
-				count++;
 				BrushConverter brushConverter = new BrushConverter();
 				Brush brush = brushConverter.ConvertFromString(p.Name) as Brush;
-				string color = String.Format("#{0}", brush.ToString().Substring(3));
 				Rectangle rect = new Rectangle();
 				rect.Fill = brush;
 				rect.ToolTip = p.Name;
@@ -138,11 +135,9 @@ namespace Sprinkler
 			_selectSolidColorBrush = (SolidColorBrush)SelectColor.Fill;
 
 			RadialGradientBrush wrk = new RadialGradientBrush();
-			wrk.GradientOrigin = new Point(0.5, 0.5);
 			wrk.GradientOrigin = new Point(0.3, 0.3);
 			wrk.RadiusX = 0.5;
 			wrk.RadiusY = 0.5;
-			BrushConverter brushConverter = new BrushConverter();
 			wrk.GradientStops.Add(firstGradientStop);
 			wrk.GradientStops.Add(secondGradientStop);
 			SelectEllipse.Fill = wrk;

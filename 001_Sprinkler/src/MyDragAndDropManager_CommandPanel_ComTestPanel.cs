@@ -14,7 +14,7 @@ namespace Sprinkler
     {
         private Window              _owner;
         private StackPanel          _itemsControl;
-        private RemoteInfoCollection      _remoteInfoCollecton;
+        private RemoteInfoCollection      _remoteInfoCollection;
         private RepeaterInfoCollection    _repeaterInfoCollection;
 
         public MyDragAndDropManager_CommandPanel_ComTestPanel(Window w,
@@ -24,7 +24,7 @@ namespace Sprinkler
         {
             _owner = w;
             _itemsControl = itemsControl;
-            _remoteInfoCollecton = remoteInfoCollection;
+            _remoteInfoCollection = remoteInfoCollection;
             _repeaterInfoCollection = repeaterInfoCollection;
 
             _myDragAndDropItem = MyDragAndDropItem.GetInstance();
@@ -148,9 +148,7 @@ namespace Sprinkler
 
         public bool IsMouseOver(Visual target)
         {
-            bool yhei = true;
-
-            return yhei;
+            return true;
 
 
         }

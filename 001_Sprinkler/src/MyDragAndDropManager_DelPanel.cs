@@ -12,7 +12,7 @@ namespace Sprinkler
     {
         private Window      _owner;
         private StackPanel  _itemsControl;
-        private RemoteInfoCollection _remoteInfoCollecton;
+        private RemoteInfoCollection _remoteInfoCollection;
         private RepeaterInfoCollection _repeaterInfoCollection;
 
         public MyDragAndDropManager_DelPanel(Window w,
@@ -22,7 +22,7 @@ namespace Sprinkler
         {
             _owner = w;
             _itemsControl = itemsControl;
-            _remoteInfoCollecton = remoteInfoCollection;
+            _remoteInfoCollection = remoteInfoCollection;
             _repeaterInfoCollection = repeaterInfoCollection;
 
             _myDragAndDropItem = MyDragAndDropItem.GetInstance();
@@ -85,7 +85,7 @@ namespace Sprinkler
                         myDB.MyConnectList.Remove_Remote((Connect_Remote)(_myDragAndDropItem.SourceItem));
 
                         // 子機情報からも削除
-                        _remoteInfoCollecton.Del_Remote(((Connect_Remote)(_myDragAndDropItem.SourceItem)).Name);
+                        _remoteInfoCollection.Del_Remote(((Connect_Remote)(_myDragAndDropItem.SourceItem)).Name);
                     }
                     else if (_myDragAndDropItem.SourceItemType == typeof(RemoteData))
                     {
@@ -98,7 +98,7 @@ namespace Sprinkler
                         myDB.MyConnectList.Remove_Remote(tmpRemote);
 
                         // 子機情報からも削除
-                        _remoteInfoCollecton.Del_Remote((RemoteData)(_myDragAndDropItem.SourceItem), _owner);
+                        _remoteInfoCollection.Del_Remote((RemoteData)(_myDragAndDropItem.SourceItem), _owner);
                     }
                     else if (_myDragAndDropItem.SourceItemType == typeof(RepeaterData))
                     {
@@ -139,9 +139,7 @@ namespace Sprinkler
 
         public bool IsMouseOver(Visual target)
         {
-            bool isHII = true;
-
-            return isHII;
+            return true;
 
 
         }

@@ -12,8 +12,7 @@ namespace Sprinkler
         {
             // value must be a Thickness; the cast throws otherwise. Thickness is a struct, so the
             // source value is left unchanged.
-            Thickness t = new Thickness();
-            t = (Thickness)value;  //object形をThickness形にCastする
+            Thickness t = (Thickness)value;  //object形をThickness形にCastする
             t.Top += 25;                       //Topのみ+25でThicknessを返す
             return t;
         }

@@ -116,7 +116,6 @@ namespace Sprinkler
 
         private static bool IsMySystemDataBaseDirectoryImp(string filename, string dirPath)
         {
-            Define def = new Define();
             // The walk starts at the file's parent folder and climbs one level at a time. It ends
             // on a match, or when GetParent returns null at the root.
             string backWorkString = Directory.GetParent(filename).ToString() ;
@@ -192,7 +191,7 @@ namespace Sprinkler
         /// <returns>true:正しい false:パス名が長すぎる</returns>
         public static bool IsNameMaxLength(string filename)
         {
-            bool isFalse = true;
+            bool isValid = true;
             Define def = new Define();
 
             // The length tested includes the XML data path, so the same name can pass or fail
@@ -203,9 +202,9 @@ namespace Sprinkler
             if (filename.Length >= Define.MAX_PATH)
             {
                 MessageBox.Show("登録名またはアプリケーションのインストールフォルダの\nパス名が長すぎます。\n\n登録名を短く変更してください。", Define.RECO_TITLE, MessageBoxButton.OK, MessageBoxImage.Stop);
-                isFalse = false;
+                isValid = false;
             }
-            return isFalse;
+            return isValid;
         }
 
 
@@ -241,14 +240,14 @@ namespace Sprinkler
         /// <returns>true:59日経過していない  false: 59日無交信</returns>
         public static bool IsReset(uint time)
         {
-            uint wckTm;
+            uint resetTime;
             CommonUtyClass commonUty = new CommonUtyClass();
 
             // 5,097,600 seconds is 59 days (59 × 86,400). The log counts as reset once the given
             // time plus 59 days is earlier than now, both in WaterSp internal seconds.
-            wckTm = time + 5097600u;
+            resetTime = time + 5097600u;
 
-            if (wckTm < commonUty.ChgDateTimeToSR(DateTime.Now))
+            if (resetTime < commonUty.ChgDateTimeToSR(DateTime.Now))
             {
                 return false; // リセットされている
             }
@@ -263,12 +262,12 @@ namespace Sprinkler
             bool status = false;
             string strBat = "";
             // 電池の容量が少なくなっていたら
-            if (89 < batData && batData <= 100)
+            if (Define.BAT_CHANGE_LIMIT < batData && batData <= Define.BAT_WARNING_LIMIT)
             {
                 strBat = "電池残量が少なくなっています。";
 
             }
-            else if (batData <= 89)
+            else if (batData <= Define.BAT_CHANGE_LIMIT)
             {
                 strBat = "電池を交換してください。\n\n" +
                "電池を交換する場合は記録データと時刻がリセットされます。\n" +
@@ -316,7 +315,7 @@ namespace Sprinkler
         public static bool IsOverSprJudgeTimeLimit(double jgData)
         {
             // Exactly 10 is still within the limit.
-            if (jgData > 10d)
+            if (jgData > Define.RHMaxData)
             {
                 return true;
             }
@@ -365,7 +364,7 @@ namespace Sprinkler
             // The first registered remote unit supplies the IDs. Repeaters are used only when no
             // remote exists, and with neither the collection builds its own values through
             // Add_Parent().
-            bool wckHdl;
+            bool result;
             bool isInitRemoteHdl = false;
 
             MyAppData appData = new MyAppData();
@@ -395,14 +394,14 @@ namespace Sprinkler
             parentInfo.AddrID = 1;
             if (!isInitRemoteHdl)
             {
-                wckHdl = appData.MyParentInfoCollection.Add_Parent();
+                result = appData.MyParentInfoCollection.Add_Parent();
             }
             else
             {
-                wckHdl = appData.MyParentInfoCollection.Add_Parent(parentInfo);
+                result = appData.MyParentInfoCollection.Add_Parent(parentInfo);
             }
 
-            return wckHdl;
+            return result;
         }
 
         /// <summary>秒数から10分単位に切り捨てたタイマ値を作成する</summary>
@@ -438,12 +437,8 @@ namespace Sprinkler
         ///            表示メッセージ</returns>
         public static string DispRemoteName(string remoteName, string mes)
         {
-            string retValue;
-
             // For example ("Pump1", "done") gives "< Pump1 >\n  done".
-            retValue = "< " + remoteName + " >\n" + "  " + mes;
-
-            return retValue;
+            return "< " + remoteName + " >\n" + "  " + mes;
         }
 
         /// <summary>情報スキャン処理を開始する前の前処理</summary>
@@ -468,11 +463,10 @@ namespace Sprinkler
         /// <summary>散水レコーダ子機の設定書き込み処理を開始する</summary>
         public static void SendCom_Click(RemoteTimeData remoteTimeData, Window owner)
         {
-            AllFileDataBase _myFileDataBase;
-            _myFileDataBase = AllFileDataBase.GetInstance();
+            AllFileDataBase myFileDataBase = AllFileDataBase.GetInstance();
 
             // Settings are written only when downloaded data exists and a name is set.
-            if (!_myFileDataBase.IsExistDownloadData()) return;
+            if (!myFileDataBase.IsExistDownloadData()) return;
             if (remoteTimeData.Name == "") return;
 
             SetSprinklerSettingWindow setting = new SetSprinklerSettingWindow(remoteTimeData);
@@ -521,14 +515,14 @@ namespace Sprinkler
                 return;
 
             AllFileDataBase af = AllFileDataBase.GetInstance();
-            OnePointHelp onePoinHelp;
+            OnePointHelp onePointHelp;
 
             if (af.GetOneRemoteDownloadDataFileInfo(remoteName)[0].DownloadData != "")
             {
-                if (global::Sprinkler.Properties.Settings.Default.OnePoint_graph)
+                if (Settings.Default.OnePoint_graph)
                 {
-                    onePoinHelp = new OnePointHelp(DataTemplateLoader.Keys.graph);
-                    onePoinHelp.ShowDialog();
+                    onePointHelp = new OnePointHelp(DataTemplateLoader.Keys.graph);
+                    onePointHelp.ShowDialog();
                 }
                 GraphWindow graphWin = new GraphWindow(remoteName, 2, owner);
                 graphWin.Show();
@@ -541,7 +535,7 @@ namespace Sprinkler
         /// <return>true:いる  false:いない</return>
         public static bool IsExistWindow(string wTitle)
         {
-            bool qck = false;
+            bool isExist = false;
 
             foreach (Process pck in Process.GetProcesses())
             {
@@ -556,12 +550,12 @@ namespace Sprinkler
             {
                 if (!IntPtr.Zero.Equals(pck.MainWindowHandle) && pck.MainWindowTitle == wTitle)
                 {
-                    qck = true;
+                    isExist = true;
                     break;
                 }
             }
 
-            return qck;
+            return isExist;
         }
 
 

@@ -32,8 +32,8 @@ namespace Sprinkler
         private void Window_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
             //中継機の一覧取得
-            MyAppData mySpriklerData = new MyAppData();
-            this.RepeaterDataInfo.RepeaterNameCombo.ItemsSource = mySpriklerData.MyRepeaterInfoCollection;
+            MyAppData myAppData = new MyAppData();
+            this.RepeaterNameCombo.ItemsSource = myAppData.MyRepeaterInfoCollection;
 
         }
 
@@ -42,7 +42,7 @@ namespace Sprinkler
         /// </summary>
         private void NewRepeaterRegist_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            MyAppData mySpriklerData = new MyAppData();
+            MyAppData myAppData = new MyAppData();
             //コンボボックスに入力された名前をチェックして、利用可能だったら保存処理を行う。
             RepeaterData nRData = new RepeaterData();
             // The combo is editable, so this is either a typed name or the Name of a selected
@@ -59,7 +59,7 @@ namespace Sprinkler
 
             // The limit is checked before the duplicate check, so a full list rejects any name
             // here without reaching the duplicate message.
-            if (mySpriklerData.MyRepeaterInfoCollection.IsOverMaxRegistCount() == true)
+            if (myAppData.MyRepeaterInfoCollection.IsOverMaxRegistCount() == true)
             {
                 //中継機の登録の最大数チェック
                 return;
@@ -75,7 +75,7 @@ namespace Sprinkler
 
             // -1 means the name is not registered yet; only then is the reserved-name check
             // reached.
-            if (mySpriklerData.MyRepeaterInfoCollection.IsExistRepeater(nRData.Name) == -1)
+            if (myAppData.MyRepeaterInfoCollection.IsExistRepeater(nRData.Name) == -1)
             {
                 //入力された名前が予約語じゃないことを確認して、予約されていたら、注意メッセージを出す。
                 if (MySprinklerUty.IsSystemCanUseName(nRData.Name) == false)

@@ -28,7 +28,7 @@ namespace Sprinkler {
             
                 if (firstTime < _onePointList[i].XPoint) {
                     this.XPoint.Insert(0,this._onePointList[i].XPoint);
-                    this.YPoint.Insert(0,(double)this._onePointList[i].YPoint);
+                    this.YPoint.Insert(0,this._onePointList[i].YPoint);
                 }
             }
             //マージンを設定
@@ -66,7 +66,6 @@ namespace Sprinkler {
 
         #region "Private"
         private DateTime RetFirstTime(DateTime lastTime) {
-            new CommonUtyClass();
             // GraphDispInterval times 86400/600 gives a count of 10-minute slots, and dividing by
             // 144 slots per day gives whole days with the fraction cut off. For example, 3.5 gives
             // 504 slots and then 3 days.

@@ -25,9 +25,9 @@ namespace Sprinkler
             // The graph takes the width left beside the settings panel, e.g. 800 − 300 = 500. It
             // is skipped when not positive, because a negative Width throws, and when the panel's
             // Width is NaN.
-            double preparW = e.NewSize.Width - AllTimeSettingsCnt.Width;
-            if (preparW > 0d) myGraph.Width = e.NewSize.Width - AllTimeSettingsCnt.Width;
-            this.Height = Settings.Default.DataGridW; ;
+            double graphWidth = e.NewSize.Width - AllTimeSettingsCnt.Width;
+            if (graphWidth > 0d) myGraph.Width = e.NewSize.Width - AllTimeSettingsCnt.Width;
+            this.Height = Settings.Default.DataGridW;
             myGraph.UpdateLayout();
             this.UpdateLayout();
         }

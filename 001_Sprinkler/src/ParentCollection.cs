@@ -59,12 +59,8 @@ namespace Sprinkler
         //----------------------------------------------------------
         public bool Add_Parent()
         {
-            MyAppData myAppData;
             bool ret = false;
             int errCode = 0;
-
-
-            myAppData = new MyAppData();
 
 
             // GetDeviceInfo_Com fills _parentCom.DeviceInfo, which every step below reads.

@@ -8,9 +8,9 @@ namespace Sprinkler
     /// </summary>
     public partial class PrintPreview : Window
     {
-        private bool dispFlag;
-        private bool dispFlagSpr;
         private bool dispFlagMarge;
+        private bool dispFlagRec;
+        private bool dispFlagSpr;
 
         public PrintPreview()
         {
@@ -40,28 +40,28 @@ namespace Sprinkler
             if (selHeaderText == "記録データ／水やり記録一覧")
             {
                 // Each flag makes this document build once per window; later visits reuse it.
-                if (!dispFlag)
+                if (!dispFlagMarge)
                 {
                     datalistCntMargePrint.MyCreateDocument();
-                    dispFlag = true;
+                    dispFlagMarge = true;
                 }
                 return;
             }
             if (selHeaderText == "記録データ一覧")
             {
-                if (!dispFlagSpr)
+                if (!dispFlagRec)
                 {
                     datalistCntPrint.MyCreateDocument();
-                    dispFlagSpr = true;
+                    dispFlagRec = true;
                 }
                 return;
             }
             if (selHeaderText == "水やり記録一覧")
             {
-                if (!dispFlagMarge)
+                if (!dispFlagSpr)
                 {
                     datalistCntSprPrint.MyCreateDocument();
-                    dispFlagMarge = true;
+                    dispFlagSpr = true;
                 }
                 return;
             }

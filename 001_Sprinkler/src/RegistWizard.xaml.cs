@@ -29,11 +29,11 @@ namespace Sprinkler
         protected override void OnSourceInitialized(EventArgs e)
         {
             base.OnSourceInitialized(e);
-            chkBox();
+            LoadStartCheck();
 
         }
 
-        private void chkBox()
+        private void LoadStartCheck()
         {
             try
             {
@@ -112,7 +112,7 @@ namespace Sprinkler
                 // On false nothing on screen changes and no remote dialog opens.
                 if (myApp.MyParentInfoCollection.Add_Parent())
                 {
-                    NextBtnClick_Imp1();
+                    RegistRemoteAndShowEnd();
                 }
             }
             else if (nextFlag == 2)
@@ -127,7 +127,7 @@ namespace Sprinkler
             {
                 if (MySprinklerUty.InitParent())
                 {
-                    NextBtnClick_Imp1();
+                    RegistRemoteAndShowEnd();
                 }
             }
         }
@@ -201,7 +201,7 @@ namespace Sprinkler
             return repeaterForm.LastNewRepeaterName;
         }
 
-        private void NextBtnClick_Imp1()
+        private void RegistRemoteAndShowEnd()
         {
             if (!NewRemoteRegist(ref _remoteName))
             {

@@ -330,10 +330,9 @@ namespace Sprinkler
             // コマンド送信データの作成
         	//	アプリ情報の設定
             var sendData = new WaterSpCLR.AllComData_CLI<WaterSpCLR.Cmd_SetSprinklerInfo_CLI>();
-            var define = new Define();
             // The command always carries 62 slots, and unused ones hold 0xffff, 0xffff and 0xff.
             // InfoCount and the loop bound must stay equal.
-            sendData.cmdData.SetInfoCount(62);
+            sendData.cmdData.SetInfoCount(Define.DefMaxSendSprCount);
             sendData.cmdData.SetOffset(1000);
             RemoteTimeData timeData = new RemoteTimeData();
             sendData.SetRegistRouteInfo(this._registRouteInfo.GroupID, this._registRouteInfo.ChannelID, this._registRouteInfo.HopLength, this._registRouteInfo.DeviceRoute);
@@ -344,7 +343,7 @@ namespace Sprinkler
             // Slots are numbered 1 to 62. A slot is filled only when its index is below the stored
             // setting count for this name and the slot is checked. AllTimeData must therefore hold
             // at least that many entries.
-            for (int i = 0; i < 62; i++)
+            for (int i = 0; i < Define.DefMaxSendSprCount; i++)
             {
                 //　データのクリア
                 sendData.cmdData.Info[i].No = (byte)(i + 1);
@@ -393,7 +392,7 @@ namespace Sprinkler
             sendData.cmdData.Info.SetSetCount(setCount);
             // The receive buffer is sized to the requested count before the call, so setCount
             // bounds how many entries can come back.
-            getData.cmdData.SetInfoCount((int)sendData.cmdData.Info.GetSetCount());
+            getData.cmdData.SetInfoCount(sendData.cmdData.Info.GetSetCount());
             sendData.SetRegistRouteInfo(this._registRouteInfo.GroupID, this._registRouteInfo.ChannelID, this._registRouteInfo.HopLength, this._registRouteInfo.DeviceRoute);
             //	データの送受信
             Boolean ret = false;
@@ -515,15 +514,13 @@ namespace Sprinkler
             sendData.SetRegistRouteInfo(this._registRouteInfo.GroupID, this._registRouteInfo.ChannelID, this._registRouteInfo.HopLength, this._registRouteInfo.DeviceRoute);
             //UTCに変更
             DateTime now = DateTime.UtcNow;
-            now = now.AddSeconds(((_registRouteInfo.HopLength - 1) * 0.33));
+            now = now.AddSeconds(((_registRouteInfo.HopLength - 1) * Define.MINCOMTIME_ONEHOP));
             DateTimeOffset jst = DateTimeOffset.Now;
             CommonUtyClass commonUty = new CommonUtyClass();
 
             sendData.cmdData.SetSetTime(commonUty.ChgDateTimeToSR(now));
             sendData.cmdData.SetDiffTime(unchecked((uint)(jst.Offset.Hours * 3600)));
             sendData.cmdData.SetSmrTime(0);
-
-            UInt32 setTime = commonUty.ChgDateTimeToSR(now);
 
             WaterSpCLR.AllComData_CLI<WaterSpCLR.Cmd_GetTime_CLI> getData = new WaterSpCLR.AllComData_CLI<WaterSpCLR.Cmd_GetTime_CLI>();
             // Runs up to two rounds. If the reply equals now minus one day, a second command with
@@ -605,7 +602,7 @@ namespace Sprinkler
                 UInt32 nowTime = commonUty.ChgDateTimeToSR(now);
                 UInt32 setTime = GetChangeTimeDate();
                 
-                if (nowTime - setTime > (10 * 60))
+                if (nowTime - setTime > Define.TM_10MINUTES)
                 {
                     SetChangeTimeFlag(0);
                     retFlag = true;

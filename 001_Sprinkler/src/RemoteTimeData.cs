@@ -130,7 +130,6 @@ namespace Sprinkler
     public bool SetTimeInfo()
     {
       //データを格納する
-      bool ret = true;
 
       //増築分
       List<TimeDataInfo> AddTimeDataList = new List<TimeDataInfo>();
@@ -155,7 +154,7 @@ namespace Sprinkler
       _myXmlData.SetXMLObject(this);
 
       // Always true.
-      return ret;
+      return true;
     }
 
     //デバイス上のスケール時刻から、グローバル時刻に変更する
