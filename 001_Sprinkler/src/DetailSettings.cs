@@ -128,13 +128,13 @@ namespace Sprinkler
             DetailSettingsData getData;
 
             getData = Softwarelistview.Items[detailSettDat.RetDownloadIntervalID()] as DetailSettingsData;
-            if (detailSettDat.SetDownloadInterval((int)getData.Data) == false) return;
+            if (detailSettDat.SetDownloadInterval(getData.Data) == false) return;
 
             getData = Softwarelistview.Items[detailSettDat.GraphDispIntervalID()] as DetailSettingsData;
-            if (detailSettDat.SetGraphDispInterval((int)getData.Data) == false) return;
+            if (detailSettDat.SetGraphDispInterval(getData.Data) == false) return;
 
             getData = Softwarelistview.Items[detailSettDat.OneSettingsDisplayHeightID()] as DetailSettingsData;
-            if (detailSettDat.SetOneSettingsDisplayHeight((int)getData.Data) == false) return;
+            if (detailSettDat.SetOneSettingsDisplayHeight(getData.Data) == false) return;
 
             getData = Softwarelistview.Items[detailSettDat.DispRegistWizardID()] as DetailSettingsData;
             detailSettDat.SetDispRegistWizard(getData.DispCheck);
@@ -207,9 +207,8 @@ namespace Sprinkler
                                           "場合があります。\n\nよろしいですか？", "散水レコーダ for Windows", MessageBoxButton.YesNo, MessageBoxImage.Warning))
                 {
                     var afd = AllFileDataBase.GetInstance();
-                    foreach (OneRegistInfo ellipsisVar in RegistInfoView.SelectedItems)
+                    foreach (OneRegistInfo selectItem in RegistInfoView.SelectedItems)
                     {
-                        OneRegistInfo selectItem = ellipsisVar;
                         var remTimeDat = afd.GetOneRemoteTimeDataFileInfo(selectItem.Name);
                         ComStateDlg setClockDlg = new ComStateDlg(remTimeDat, ComStateDlg.ComKindFunc.SetTimeID);
                         setClockDlg.ShowDialog();
@@ -288,7 +287,6 @@ namespace Sprinkler
 
         private void SendBtn_Click(object sender, RoutedEventArgs e)
         {
-            var afd = AllFileDataBase.GetInstance();
             RemoteTimeData temp = SetSprSendData();
             if (temp != null)
             {
@@ -396,7 +394,7 @@ namespace Sprinkler
 
                 // 値を格納する
                 DetailSetDataHelper.RetAllTimeDataFromAllSprSettingsDataCollection(
-                    (wd as OneSprSettingsData), setCntTemp.AllTimeData[createSettCont]);
+                    wd, setCntTemp.AllTimeData[createSettCont]);
                 setCntTemp.AllTimeData[createSettCont]._isVisiblity = true;
 
                 createSettCont++;

@@ -100,8 +100,8 @@ namespace Sprinkler
         }
 
         /// <summary>
-        /// Values run from 0 in this order. They are exposed as ints and matched literally (3 to 9)
-        /// in RetCheckBoxDataTemplateKey, so adding or reordering members needs both kept in step.
+        /// Values run from 0 in this order. They are exposed as ints, and RetCheckBoxDataTemplateKey
+        /// matches those ints against these members.
         /// </summary>
         private enum SoftwareSettingsID
         {
@@ -396,31 +396,31 @@ namespace Sprinkler
         {
             switch (data.Id)
             {
-                case 3:
+                case (int)SoftwareSettingsID.DispRegistWizard:
                     //かんたん登録設定画面の表示設定
                     return "DispWizard_CheckBox";
 
-                case 4:
+                case (int)SoftwareSettingsID.MainDispList:
                     //水やり設定画面付属の子機一覧画面
                     return "MainDispList_CheckBox";
 
-                case 5:
+                case (int)SoftwareSettingsID.MainDispRhString:
                     //水分判定線の説明表示設定
                     return "MainDispRhString_CheckBox";
 
-                case 6:
+                case (int)SoftwareSettingsID.HelpMainDisp:
                     //水やり設定説明画面の表示設定
                     return "HelpMainDisp_CheckBox";
 
-                case 7:
+                case (int)SoftwareSettingsID.HelpGraphDisp:
                     //グラフ説明画面の表示設定
                     return "HelpGraphDisp_CheckBox";
 
-                case 8:
+                case (int)SoftwareSettingsID.HelpRegistDisp:
                     //登録説明画面の表示設定
                     return "HelpRegistDisp_CheckBox";
 
-                case 9:
+                case (int)SoftwareSettingsID.HelpDetailDisp:
                     //詳細設定説明画面の表示設定
                     return "HelpDetailDisp_CheckBox";
 

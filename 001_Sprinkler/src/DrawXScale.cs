@@ -247,7 +247,7 @@ namespace Sprinkler
 
             // Seconds, rounded down to whole ten minutes, then back to ticks.
             lfirstTime = (long)(lfirstTime / Math.Pow(10, 7));
-            lfirstTime = lfirstTime / 600 * 600;
+            lfirstTime = lfirstTime / Define.TM_10MINUTES * Define.TM_10MINUTES;
             lfirstTime = (long)(lfirstTime * Math.Pow(10, 7));
 
             _dispFirstTime  = new DateTime(lfirstTime);
@@ -333,7 +333,7 @@ namespace Sprinkler
 
             // The interval is replaced by the result of MySprinklerUty.Make10minTimeSpan, and the
             // width is recomputed from it rather than kept from the loops.
-            _timeInterval = MySprinklerUty.Make10minTimeSpan(_timeInterval.TotalSeconds);;
+            _timeInterval = MySprinklerUty.Make10minTimeSpan(_timeInterval.TotalSeconds);
             _rectInterval = _calcScaleFunc.ConvertScaleToRect(_timeInterval.Ticks, _alldefTime.Ticks, _allRect);
         }
 
@@ -343,7 +343,7 @@ namespace Sprinkler
         private double CalcAdjustData(double data, double dataInterval)
         {
             double tmpValue = -5;       // 最小5桁まで
-            int digit       = (int)-5;
+            int digit       = -5;
             double ret      = data;
 
             double pow = Math.Pow(10, Math.Abs(tmpValue));
@@ -351,10 +351,10 @@ namespace Sprinkler
             //digitには間隔の桁数の値を入れる
             for (; digit < DefMinSplit; digit++)
             {
-                if (Math.Pow(10, (double)digit) <= Math.Abs(dataInterval) && 
-                    Math.Abs(dataInterval) < Math.Pow(10, (double)(digit + 1)))
+                if (Math.Pow(10, digit) <= Math.Abs(dataInterval) && 
+                    Math.Abs(dataInterval) < Math.Pow(10, digit + 1))
                 {
-                    if (Math.Abs(dataInterval) != Math.Pow(10, (double)(digit + 1)))
+                    if (Math.Abs(dataInterval) != Math.Pow(10, digit + 1))
                     {
                         ret = CalcData(Math.Floor(Math.Abs(ret) * pow) / pow, (int)Math.Abs(tmpValue) - 1);
                     }

@@ -330,11 +330,11 @@ namespace Sprinkler
                 sdata = string.Format("{0:d}", (int)data);
             }
 
-            Brush brush = (Brush)_lineBrush;
+            Brush brush = _lineBrush;
             // Hidden labels are still drawn, in white, rather than skipped.
             if (!_isCheckedDisp)
             {
-                brush = (Brush)Brushes.White;
+                brush = Brushes.White;
             }
 
             FormattedText ft = new FormattedText(sdata, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("メイリオ"), 12, brush);
@@ -358,7 +358,7 @@ namespace Sprinkler
         private void DrawOneScaleLineInfo(int pos, double offset)
         {
             // 太さ１ドット
-            Pen pen = new Pen((Brush)_lineBrush, 1);
+            Pen pen = new Pen(_lineBrush, 1);
 
             // 横線
             Point pt0 = new Point(0, pos + offset);
@@ -476,7 +476,7 @@ namespace Sprinkler
             }
             else
             {
-                nNeg = Math.Abs((int)digit);
+                nNeg = Math.Abs(digit);
             }
 
             if (0 <= dbRemain && dbRemain < 4)
@@ -540,8 +540,8 @@ namespace Sprinkler
             // Math.Pow(10, 1) is 10. Without this, the span would be 0.
             if (_endData == _startData)
             {
-                _startData = _startData - Math.Pow(10, (double)Math.Abs(-1));
-                _endData = _endData + Math.Pow(10, (double)Math.Abs(-1));
+                _startData = _startData - Math.Pow(10, Math.Abs(-1));
+                _endData = _endData + Math.Pow(10, Math.Abs(-1));
             }
             _allData = Math.Abs(_endData - _startData);
         }

@@ -45,7 +45,6 @@ namespace Sprinkler
         {
             get
             {
-                SolidColorBrush ans = Brushes.Black;
                 // CurrentItemNum only returns 0 to 2, so one of the three branches always runs.
                 int itemNum = CurrentItemNum();
                 Color MyColor=new Color();
@@ -60,12 +59,10 @@ namespace Sprinkler
                 {
                     MyColor = Sprinkler.Properties.Settings.Default.DataLine_rh;
                 }
-                ans = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, MyColor.R, MyColor.G, MyColor.B));
-                return ans;
+                return new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, MyColor.R, MyColor.G, MyColor.B));
             }
             set
             {
-                SolidColorBrush ans = Brushes.Black;
                 int itemNum = CurrentItemNum();
 
                 if (itemNum == 0)
@@ -89,7 +86,6 @@ namespace Sprinkler
         {
             get
             {
-                SolidColorBrush ans = System.Windows.Media.Brushes.Gray;
                 MyAppData myApp = new MyAppData();
                 int itemNum = CurrentItemNum();
                 if (itemNum == 0)

@@ -215,7 +215,6 @@ namespace Sprinkler
             // The printed row height is taken from the first row of the colour list, so that row
             // must already be generated, or the cast result is null.
             ListViewItem listItem = (ListViewItem)this.listView.ItemContainerGenerator.ContainerFromIndex(0);
-            double listH = listItem.Height;
 
             previewWindow.datalistCntPrint.SetListH(listItem.ActualHeight);
             previewWindow.datalistCntPrint.DataContext = this.datalistCnt.RetDataList();
@@ -343,12 +342,12 @@ namespace Sprinkler
             // Only RGB is compared and alpha is ignored, because GraphLineColor always forces
             // alpha to 255. A stored colour (128,255,0,0) therefore matches a brush of
             // (255,255,0,0).
-            SolidColorBrush aa = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, col.R, col.G, col.B)); ;
-            if (brush.Color.R == aa.Color.R)
+            SolidColorBrush opaqueBrush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, col.R, col.G, col.B));
+            if (brush.Color.R == opaqueBrush.Color.R)
             {
-                if (brush.Color.G == aa.Color.G)
+                if (brush.Color.G == opaqueBrush.Color.G)
                 {
-                    if (brush.Color.B == aa.Color.B)
+                    if (brush.Color.B == opaqueBrush.Color.B)
                     {
                         return true;
                     }

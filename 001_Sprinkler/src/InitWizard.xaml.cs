@@ -239,7 +239,7 @@ namespace Sprinkler
             remoteTimeData.Name = _remoteName;
             // Ten slots are created. The four list entries fill slots 0 to 3, and slots 4 to 9
             // keep their defaults.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Define.MaxTimeSettingsCount; i++)
             {
                 remoteTimeData.AllTimeData.Add(new TimeDataInfo());
             }

@@ -23,19 +23,12 @@ namespace Sprinkler {
 				return Binding.DoNothing;
 			}
 
-			Connect_Remote	header;
-			header = item.Header as Connect_Remote;
-			string name = header?.Name;
-
-
-			ItemsControl itemsControl = ItemsControl.ItemsControlFromItemContainer( item );
-
 			return Orientation.Horizontal;
 		}
 		/// <summary>
 		/// Only one-way binding is supported.
 		/// </summary>
-		public object ConvertBack( object value, Type targetType, object parametaer, System.Globalization.CultureInfo culture ) {
+		public object ConvertBack( object value, Type targetType, object parameter, System.Globalization.CultureInfo culture ) {
 			throw new NotSupportedException("failed");
 		}
 	}

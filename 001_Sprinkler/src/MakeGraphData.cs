@@ -71,7 +71,7 @@ namespace Sprinkler
                 }
                 else
                 {
-                    return 600;
+                    return Define.DefRecInterval;
                 }
  
             }
@@ -131,7 +131,7 @@ namespace Sprinkler
             rhLenData = new List<int>();
             _rhLenBaseData = new List<int>();
 
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < Define.DefChCount; i++)
             {
                 List<DateTime> xD = new List<DateTime>();
                 xData.Add(xD);
@@ -142,8 +142,6 @@ namespace Sprinkler
                 _xBaseData.Add(xB);
                 List<double> yB = new List<double>();
                 _yBaseData.Add(yB);
-                _rhBaseData = new List<DateTime>();
-                _rhLenBaseData = new List<int>();
 
             }
 
@@ -299,14 +297,13 @@ namespace Sprinkler
             if (_yBaseData[chNum].Count > 0 && wRect.Height > 0)
             {
                 double ret = 20;
-                double save = ret;
                 // The result is framed by double.MaxValue at both ends. It is two longer than the
                 // data, so value i sits at index i + 1. Out-of-limit values are also written as
                 // double.MaxValue.
                 yPos.Add(double.MaxValue);
                 for (int i = 0; i < _yBaseData[chNum].Count; i++)
                 {
-                    if (CheckLimiData(chNum, i))
+                    if (CheckLimitData(chNum, i))
                     {
                         // Inverted because screen y grows downward. Example: range -5..35, height
                         // 400, value 25 gives 30/40 × 400 = 300, so the point sits 100 from the
@@ -381,11 +378,11 @@ namespace Sprinkler
         /// Plot limits, inclusive. Channels 0 and 1 accept -9 to 60. Channel 2 accepts 15 to 162
         /// after RetHumidityRowData converts the value.
         /// </summary>
-        private bool CheckLimiData(int chNum, int dNum)
+        private bool CheckLimitData(int chNum, int dNum)
         {
             if (chNum == 0 || chNum == 1)
             {
-                if ((-9 > _yBaseData[chNum][dNum]) || (60 < _yBaseData[chNum][dNum]))
+                if ((Define.LOW_LIMIT > _yBaseData[chNum][dNum]) || (Define.UP_LIMIT < _yBaseData[chNum][dNum]))
                 {
                     return false;
                 }
@@ -393,8 +390,8 @@ namespace Sprinkler
             else
             {
                 RemoteTimeData rData = new RemoteTimeData();
-                int rhData = rData.RetHumidityRowData(_yBaseData[chNum][dNum]);
-                if ((15 > rhData) || (162 < rhData))
+                int rawRh = rData.RetHumidityRowData(_yBaseData[chNum][dNum]);
+                if ((Define.LOW_RH_LIMIT > rawRh) || (Define.UP_RH_LIMIT < rawRh))
                 {
                     return false;
                 }
@@ -420,20 +417,20 @@ namespace Sprinkler
         /// </summary>
         private void GetAllChMinData()
         {
-            // Channels 0 and 1 share one minimum, ignoring values below -9 as CheckLimiData does.
+            // Channels 0 and 1 share one minimum, ignoring values below -9 as CheckLimitData does.
             // It stays double.MaxValue when no value qualifies, which SetLimitDataMargin detects.
             int chNO = (int)chID.TemprID;
             MinYData = double.MaxValue;
             for (int i = 0; i < _yBaseData[chNO].Count; i++)
             {
-                if ((Convert.ToDouble(_yBaseData[chNO][i]) < MinYData) && (Convert.ToDouble(_yBaseData[chNO][i]) >= -9))
+                if ((Convert.ToDouble(_yBaseData[chNO][i]) < MinYData) && (Convert.ToDouble(_yBaseData[chNO][i]) >= Define.LOW_LIMIT))
                     MinYData = Convert.ToDouble(_yBaseData[chNO][i]);
             }
 
             chNO = (int)chID.GeoID;
             for (int i = 0; i < _yBaseData[chNO].Count; i++)
             {
-                if ((Convert.ToDouble(_yBaseData[chNO][i]) < MinYData) && (Convert.ToDouble(_yBaseData[chNO][i]) >= -9))
+                if ((Convert.ToDouble(_yBaseData[chNO][i]) < MinYData) && (Convert.ToDouble(_yBaseData[chNO][i]) >= Define.LOW_LIMIT))
                     MinYData = Convert.ToDouble(_yBaseData[chNO][i]);
             }
 
@@ -451,14 +448,14 @@ namespace Sprinkler
             MaxYData = double.MinValue;
             for (int i = 0; i < _yBaseData[chNO].Count; i++)
             {
-                if ((Convert.ToDouble(_yBaseData[chNO][i]) > MaxYData) && (Convert.ToDouble(_yBaseData[chNO][i]) <= 60))
+                if ((Convert.ToDouble(_yBaseData[chNO][i]) > MaxYData) && (Convert.ToDouble(_yBaseData[chNO][i]) <= Define.UP_LIMIT))
                     MaxYData = Convert.ToDouble(_yBaseData[chNO][i]);
             }
 
             chNO = (int)chID.GeoID;
             for (int i = 0; i < _yBaseData[chNO].Count; i++)
             {
-                if ((Convert.ToDouble(_yBaseData[chNO][i]) > MaxYData) && (Convert.ToDouble(_yBaseData[chNO][i]) <= 60))
+                if ((Convert.ToDouble(_yBaseData[chNO][i]) > MaxYData) && (Convert.ToDouble(_yBaseData[chNO][i]) <= Define.UP_LIMIT))
                     MaxYData = Convert.ToDouble(_yBaseData[chNO][i]);
             }
         }

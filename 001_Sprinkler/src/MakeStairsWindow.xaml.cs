@@ -73,7 +73,7 @@ namespace Sprinkler
             dlInfo.RemoteName = fileName;
             dlInfo.LastTime = lasttime;
             // Keep this in step with the 600 s spacing used in MakeSprStartTimeData.
-            dlInfo.Interval = 600;
+            dlInfo.Interval = Define.TM_10MINUTES;
             
 
             // Must run before the two lines below, which read the lists it fills.
@@ -251,7 +251,7 @@ namespace Sprinkler
 
             // If (datacount - 1) * 600 is larger than lasttime, this cast wraps around instead of
             // throwing.
-            UInt32 firstTime = unchecked((UInt32)(lasttime - ((datacount - 1) * 600)));
+            UInt32 firstTime = unchecked((UInt32)(lasttime - ((datacount - 1) * Define.TM_10MINUTES)));
             _sprStartTimeData.Add(firstTime + rnd.Next(6000));
             // Both lists are cleared above, and after the loop the duration list always holds one
             // more entry than the start list.
