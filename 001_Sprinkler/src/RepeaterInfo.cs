@@ -100,7 +100,6 @@ namespace Sprinkler
 			Boolean retValue = true;
 			int statusCode = 0;
 			RemoteGroupInfo groupInfo = RemoteGroupInfo.GetInstance();
-			repeaterData.Name = repeaterData.Name;
 			if ((retValue = IsParentOrSameSerialID(ref repeaterData)) == true)
 			{
 				if (IsExistRepeater(repeaterData.Name) == -1)
@@ -188,13 +187,11 @@ namespace Sprinkler
 		{
 			// Returns 255 when no entry has the name; Convert.ToByte throws if the stored address
 			// exceeds 255.
-			byte AddrID;
 			foreach (var repeaterData in this)
 			{
 				if (repeaterData.Name == name)
 				{
-					AddrID = Convert.ToByte(repeaterData.Data.AddrID);
-					return AddrID;
+					return Convert.ToByte(repeaterData.Data.AddrID);
 				}
 			}
 
@@ -250,7 +247,7 @@ namespace Sprinkler
 		{
 			MyAppData myAppData = new MyAppData();
 			// Repeaters and remote units share one registration limit of 60.
-			if ((this.Count + myAppData.MyRemoteInfoCollection.Count) == 60)
+			if ((this.Count + myAppData.MyRemoteInfoCollection.Count) == Define.MAXGROUP)
 			{
 				MessageBox.Show("登録数の最大を超えたため、これ以上、登録はできません。", Define.appName, MessageBoxButton.OK, MessageBoxImage.Warning);
 				return true;

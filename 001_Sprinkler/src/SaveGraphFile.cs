@@ -35,11 +35,11 @@ namespace Sprinkler
             bool bEnd   = false;
             CommonUtyClass commonutyclass = new CommonUtyClass();
 
-            List<double> li0    = new List<double>();
-            List<double> li1    = new List<double>();
-            List<double> li2    = new List<double>();
-            List<double> rsli   = new List<double>();
-            List<double> rsli1  = new List<double>();
+            List<double> temprList      = new List<double>();
+            List<double> geoList        = new List<double>();
+            List<double> rhList         = new List<double>();
+            List<double> sprTimeList    = new List<double>();
+            List<double> sprCountList   = new List<double>();
 
             // Either end above 2177420400 is shifted down by 946771200 before it is compared with
             // TimeData and SprinklerTime. Each end is checked on its own.
@@ -72,9 +72,9 @@ namespace Sprinkler
             {
                 if (startPos <= o1.TimeData && o1.TimeData <= endPos)
                 {
-                    li0.Add(o1.TemprData);
-                    li1.Add(o1.TemprGeoData);
-                    li2.Add(o1.RhData);
+                    temprList.Add(o1.TemprData);
+                    geoList.Add(o1.TemprGeoData);
+                    rhList.Add(o1.RhData);
 
                     // Any reading in the range writes the file, which ends at the last of them.
                     lastPos = o1.TimeData;
@@ -99,8 +99,8 @@ namespace Sprinkler
             {
                 if (startPos <= sp.SprinklerTime && sp.SprinklerTime <= endPos)
                 {
-                    rsli.Add(sp.SprinklerTime);
-                    rsli1.Add(sp.SprinklerTimeCount);
+                    sprTimeList.Add(sp.SprinklerTime);
+                    sprCountList.Add(sp.SprinklerTimeCount);
                 }
             }
             if (bRet)
@@ -110,11 +110,11 @@ namespace Sprinkler
                 // time, truncated to uint, and interval is truncated to int.
                 info.LastTime   = (uint)(lastPos);
                 info.Interval   = (int)interval;
-                info.DownloadData       = info.BufToXmlData(li0.ToArray(), 0);
-                info.DownloadData2      = info.BufToXmlData(li1.ToArray(), 0);
-                info.DownloadData3      = info.BufToXmlData(li2.ToArray(), 0);
-                info.DownloadDataRh     = info.BufToXmlData(rsli.ToArray(), 0);
-                info.DownloadDataRhSecCount = info.BufToXmlData(rsli1.ToArray(), 0);
+                info.DownloadData       = info.BufToXmlData(temprList.ToArray(), 0);
+                info.DownloadData2      = info.BufToXmlData(geoList.ToArray(), 0);
+                info.DownloadData3      = info.BufToXmlData(rhList.ToArray(), 0);
+                info.DownloadDataRh     = info.BufToXmlData(sprTimeList.ToArray(), 0);
+                info.DownloadDataRhSecCount = info.BufToXmlData(sprCountList.ToArray(), 0);
 
                 // The method returns the file-writing result once the range has been accepted.
                 bRet                    = info.ManualMakeFile(filename);
@@ -132,42 +132,40 @@ namespace Sprinkler
                                         double startPos, double interval
                                         )
         {
-            bool bRet   = false;
             CommonUtyClass commonutyclass = new CommonUtyClass();
 
-            List<double> li0    = new List<double>();
-            List<double> li1    = new List<double>();
-            List<double> li2    = new List<double>();
-            List<double> rsli   = new List<double>();
-            List<double> rsli1  = new List<double>();
+            List<double> temprList      = new List<double>();
+            List<double> geoList        = new List<double>();
+            List<double> rhList         = new List<double>();
+            List<double> sprTimeList    = new List<double>();
+            List<double> sprCountList   = new List<double>();
 
             // Nothing is filtered here: every reading and every watering entry is written, and
             // startPos becomes LastTime.
             foreach (var o1 in dList)
             {
-                li0.Add(o1.TemprData);
-                li1.Add(o1.TemprGeoData);
-                li2.Add(o1.RhData);
+                temprList.Add(o1.TemprData);
+                geoList.Add(o1.TemprGeoData);
+                rhList.Add(o1.RhData);
             }
 
             foreach (var sp in dListSpr)
             {
-                rsli.Add(sp.SprinklerTime);
-                rsli1.Add(sp.SprinklerTimeCount);
+                sprTimeList.Add(sp.SprinklerTime);
+                sprCountList.Add(sp.SprinklerTimeCount);
             }
 
             DownLoadDataInfo info   = new DownLoadDataInfo();
             info.LastTime   = (uint)(startPos);
             info.Interval   = (int)interval;
 
-            info.DownloadData           = info.BufToXmlData(li0.ToArray(), 0);
-            info.DownloadData2          = info.BufToXmlData(li1.ToArray(), 0);
-            info.DownloadData3          = info.BufToXmlData(li2.ToArray(), 0);
-            info.DownloadDataRh         = info.BufToXmlData(rsli.ToArray(), 0);
-            info.DownloadDataRhSecCount = info.BufToXmlData(rsli1.ToArray(), 0);
+            info.DownloadData           = info.BufToXmlData(temprList.ToArray(), 0);
+            info.DownloadData2          = info.BufToXmlData(geoList.ToArray(), 0);
+            info.DownloadData3          = info.BufToXmlData(rhList.ToArray(), 0);
+            info.DownloadDataRh         = info.BufToXmlData(sprTimeList.ToArray(), 0);
+            info.DownloadDataRhSecCount = info.BufToXmlData(sprCountList.ToArray(), 0);
 
-            bRet                    = info.ManualMakeFile(filename);
-            return bRet;
+            return info.ManualMakeFile(filename);
         }
     }
 }

@@ -137,7 +137,7 @@ namespace Sprinkler
 			this.PanelMouseDownFlag = true;
 
 			MyAppData myApp = new MyAppData( );
-			( ( System.Windows.Controls.Button )sender ).Background = ( System.Windows.Media.Brush )myApp.GetRemoteNameSelectColor( );
+			( ( System.Windows.Controls.Button )sender ).Background = myApp.GetRemoteNameSelectColor( );
 		}
 
 		private void Panel_MouseLeftButtonUp( object sender, System.Windows.Input.MouseButtonEventArgs e )
@@ -228,7 +228,6 @@ namespace Sprinkler
 		// ユーザー設定画面から呼び出されて、ダウンロードデータ再読み込み
 		public void DownloadData_UpdateLayout( string remoteName )
 		{
-			Define define = new Define( );
 			AllFileDataBase allFileDataBase = AllFileDataBase.GetInstance( );
 			allFileDataBase.ResetDownloadFileDataBase( );
 

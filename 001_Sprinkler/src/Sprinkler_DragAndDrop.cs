@@ -73,8 +73,8 @@ namespace Sprinkler
             HitPoint = MouseUtilities.GetMousePosition(_itemsControl);
             // HitPoint ends up holding the press position relative to the parent window, not
             // relative to the panel.
-            HitPoint.X = (double)(e.GetPosition(_parentWindow)).X;
-            HitPoint.Y = (double)(e.GetPosition(_parentWindow)).Y;
+            HitPoint.X = e.GetPosition(_parentWindow).X;
+            HitPoint.Y = e.GetPosition(_parentWindow).Y;
         }
 
         public virtual void typeView_PreviewMouseLeftButtonUp(object sender, System.Windows.Input.MouseEventArgs e)
@@ -159,10 +159,10 @@ namespace Sprinkler
             // added and DoDragAndDropImpFunc is never called.
             var _dragScopeElement = _parentWindow.Content as Panel;
 
-            var iformattableSource = e.Source as DependencyObject;
+            var source = e.Source as DependencyObject;
             // Returning here skips the whole drag, so nothing starts for a source that is not a
             // DependencyObject.
-            if (iformattableSource == null)
+            if (source == null)
             {
                 return;
             }
@@ -171,8 +171,8 @@ namespace Sprinkler
             {
                 // AllowDrop and Background are saved here so both can be restored once the drag
                 // has ended.
-                var currentDragDropEffects = _dragScopeElement.AllowDrop;
-                var currentDragScopeElementBackground = _dragScopeElement.Background;
+                var originalAllowDrop = _dragScopeElement.AllowDrop;
+                var originalBackground = _dragScopeElement.Background;
 
                 // A panel with a null background is not hit-tested, so empty areas would raise no
                 // drag events; Transparent makes the whole surface take part.
@@ -201,12 +201,12 @@ namespace Sprinkler
                 var layer = AdornerLayer.GetAdornerLayer(_dragScopeElement);
                 layer.Add(adorner);
 
-                // The overrides shown call DragDrop.DoDragDrop, which blocks until the drop or
+                // The overrides call DragDrop.DoDragDrop, which blocks until the drop or
                 // cancel. That is why the restore steps below run only after the drag is over.
                 DoDragAndDropImpFunc();
 
-                _dragScopeElement.Background = currentDragScopeElementBackground;
-                _dragScopeElement.AllowDrop = currentDragDropEffects;
+                _dragScopeElement.Background = originalBackground;
+                _dragScopeElement.AllowDrop = originalAllowDrop;
 
                 // Must come after the drag; removing the adorner earlier would hide the follow
                 // visual while dragging.
@@ -422,16 +422,16 @@ namespace Sprinkler
             // started.
             var _dragScopeElement = _parentWindow.Content as Panel;
 
-            var iformattableSource = e.Source as DependencyObject;
-            if (iformattableSource == null)
+            var source = e.Source as DependencyObject;
+            if (source == null)
             {
                 return;
             }
 
             if (_dragScopeElement != null)
             {
-                var currentDragDropEffects = _dragScopeElement.AllowDrop;
-                var currentDragScopeElementBackground = _dragScopeElement.Background;
+                var originalAllowDrop = _dragScopeElement.AllowDrop;
+                var originalBackground = _dragScopeElement.Background;
 
                 if (_dragScopeElement.Background == null)
                 {
@@ -458,8 +458,8 @@ namespace Sprinkler
                 // below run afterwards.
                 DoDragAndDropImpFunc();
 
-                _dragScopeElement.Background = currentDragScopeElementBackground;
-                _dragScopeElement.AllowDrop = currentDragDropEffects;
+                _dragScopeElement.Background = originalBackground;
+                _dragScopeElement.AllowDrop = originalAllowDrop;
 
                 AdornerLayer.GetAdornerLayer(_dragScopeElement).Remove(adorner);
                 _dragScopeElement.PreviewDragOver -= typeView_DragOver;

@@ -99,11 +99,7 @@ namespace Sprinkler
                     new FrameworkPropertyMetadata(new PropertyChangedCallback(OnPropertyChanged))
                     );
 
-        /// <summary>
-        /// This is registered as "IsCheckedDisp", which matches the CLR wrapper rather than this
-        /// field's name.
-        /// </summary>
-        public static readonly DependencyProperty IsCheckedProperty =
+        public static readonly DependencyProperty IsCheckedDispProperty =
            DependencyProperty.Register
                    (
                    "IsCheckedDisp",
@@ -164,8 +160,8 @@ namespace Sprinkler
 
         public bool IsCheckedDisp
         {
-            get { return (bool)GetValue(IsCheckedProperty); }
-            set { SetValue(IsCheckedProperty, value); }
+            get { return (bool)GetValue(IsCheckedDispProperty); }
+            set { SetValue(IsCheckedDispProperty, value); }
         }
         
         /// <summary>
@@ -192,7 +188,7 @@ namespace Sprinkler
                     timeSettingCnt._timeDataInfo.HumidityPos = (double)e.NewValue;
                 }
             }
-            else if (e.Property == IsCheckedProperty)
+            else if (e.Property == IsCheckedDispProperty)
             {
                 if (timeSettingCnt._timeDataInfo != null)
                 {
@@ -268,18 +264,18 @@ namespace Sprinkler
             //------------
             CalcScaleFunc calcScaleFunc = new CalcScaleFunc();
             //------------
-            double dSum_secTime;
+            double sumTime;
             //------------
 
             string str_hours, str_minutes;
 
             // StartTime is added, which is 0 after MyInitSettingsData.
-            dSum_secTime = timeInfo + StartTime;
+            sumTime = timeInfo + StartTime;
             // The cast truncates toward zero, and d2 pads to two digits. For example, 900 / 360 =
             // 2.5 gives "02".
-            str_hours = string.Format("{0:d2}", (int)(dSum_secTime / 360));
+            str_hours = string.Format("{0:d2}", (int)(sumTime / 360));
             RemoteTimeData remoteTimeData = new RemoteTimeData();
-            str_minutes = string.Format("{0:d2}", (int)remoteTimeData.RetTimeInfo_SelectSpan(dSum_secTime, 5));
+            str_minutes = string.Format("{0:d2}", (int)remoteTimeData.RetTimeInfo_SelectSpan(sumTime, 5));
 
             TimeTextBox.HourText.Text = str_hours;
             TimeTextBox.MinText.Text = str_minutes;
@@ -294,14 +290,12 @@ namespace Sprinkler
             //--------------------------
             // MyReserveTimeImage MouseMove Event
             //--------------------------
-            double localHumiPosY;
             // Left stays 0, so the image and time box always sit at the left edge.
             Thickness margin =new Thickness();
 
-            localHumiPosY = humiPosY;
             // this.Height is the explicit Height. If it is unset it is NaN, the test is false and
             // nothing moves.
-            if (localHumiPosY >= MySetTimeButton.Height / 2 && localHumiPosY <= this.Height)
+            if (humiPosY >= MySetTimeButton.Height / 2 && humiPosY <= this.Height)
             {
                 // The time box and the image get the same top, offset by half the image height.
                 margin.Top = humiPosY + (ReserveTimeImage.Height / 2);
@@ -328,9 +322,9 @@ namespace Sprinkler
             // into the time data.
             IsCheckedDisp = _timeDataInfo.IsChecked;
             // StartTime must be set before SetTimeText, which adds it to the time.
-            StartTime = (double)0;
+            StartTime = 0;
             // set TimeInit data
-            EndTime = (double)(_daySecond);
+            EndTime = _daySecond;
 
             SetTimeText(_timeDataInfo.TimeInfo);
 

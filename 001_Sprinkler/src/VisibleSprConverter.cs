@@ -11,7 +11,7 @@ namespace Sprinkler {
 		//***********************************************************************************
 		//表示用
 		//***********************************************************************************
-		public object Convert(object value, Type targetType, object paramter, System.Globalization.CultureInfo cultureInfo) {
+		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo cultureInfo) {
 			// The opposite of VisibleConverter: true shows, while false and null collapse. A
 			// non-bool value throws on the cast.
 			if(value == null )
@@ -26,7 +26,7 @@ namespace Sprinkler {
 		//***********************************************************************************
 		//OneWay未対応
 		//***********************************************************************************
-		public object ConvertBack(object value, Type targetType, object paramter, System.Globalization.CultureInfo cultureInfo) {
+		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo cultureInfo) {
 			// Only one-way binding is supported.
 			throw new NotSupportedException();
 		}

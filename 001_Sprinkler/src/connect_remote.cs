@@ -23,7 +23,7 @@ namespace Sprinkler
 
         //-----------------------------------
         //-----------------------------------
-        private ObservableCollection<Connect_Repeater> _moreConnect;
+        private ObservableCollection<Connect_Repeater> _connect;
 
         /// <summary>
         /// The list is created on first access, so Connect never returns null. XmlSerializer adds
@@ -34,11 +34,11 @@ namespace Sprinkler
         {
             get
             {
-                if (_moreConnect == null)
+                if (_connect == null)
                 {
-                    _moreConnect = new ObservableCollection<Connect_Repeater>();
+                    _connect = new ObservableCollection<Connect_Repeater>();
                 }
-                return _moreConnect;
+                return _connect;
             }
         }
 

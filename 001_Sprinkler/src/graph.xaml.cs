@@ -24,7 +24,7 @@ namespace Sprinkler
 		private PointCollection m_pDataBase;
 		private bool _mouseDownFlag;
 		private bool _mouseMoveFlag;
-		private bool _mouseDraggFlag;
+		private bool _mouseDragFlag;
 		private double _startxPosBuf;
 		private double _startyPosBuf;
 		private double _defstartyData;
@@ -101,16 +101,11 @@ namespace Sprinkler
         {
             get
             {
-                var define = new Define();
-                return (string)GetValue(GraphFileDataProperty);
+                return (string)GetValue(GraphFileNameProperty);
             }
-            set { SetValue(GraphFileDataProperty, value); }
+            set { SetValue(GraphFileNameProperty, value); }
         }
-        /// <summary>
-        /// Registered under the name "GraphFileName", so bindings must use that name, not the field
-        /// name.
-        /// </summary>
-        public static readonly DependencyProperty GraphFileDataProperty = DependencyProperty.Register("GraphFileName", typeof(string), typeof(MyGraph), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty GraphFileNameProperty = DependencyProperty.Register("GraphFileName", typeof(string), typeof(MyGraph), new FrameworkPropertyMetadata(null));
         /// <summary>
         /// Compared only against "1". Null or any other value selects the layout without the name
         /// column.
@@ -228,29 +223,29 @@ namespace Sprinkler
         /// </summary>
         public bool IsCheckedDisp1
         {
-            get { return (bool)GetValue(IsCheckedProperty1); }
-            set { SetValue(IsCheckedProperty1, value); }
+            get { return (bool)GetValue(IsCheckedDisp1Property); }
+            set { SetValue(IsCheckedDisp1Property, value); }
         }
-        public static readonly DependencyProperty IsCheckedProperty1 = DependencyProperty.Register("IsCheckedDisp1", typeof(bool), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty IsCheckedDisp1Property = DependencyProperty.Register("IsCheckedDisp1", typeof(bool), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
         public bool IsCheckedDisp2
         {
-            get { return (bool)GetValue(IsCheckedProperty2); }
-            set { SetValue(IsCheckedProperty2, value); }
+            get { return (bool)GetValue(IsCheckedDisp2Property); }
+            set { SetValue(IsCheckedDisp2Property, value); }
         }
-        public static readonly DependencyProperty IsCheckedProperty2 = DependencyProperty.Register("IsCheckedDisp2", typeof(bool), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty IsCheckedDisp2Property = DependencyProperty.Register("IsCheckedDisp2", typeof(bool), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
         public bool IsCheckedDisp3
         {
-            get { return (bool)GetValue(IsCheckedProperty3); }
-            set { SetValue(IsCheckedProperty3, value); }
+            get { return (bool)GetValue(IsCheckedDisp3Property); }
+            set { SetValue(IsCheckedDisp3Property, value); }
         }
-        public static readonly DependencyProperty IsCheckedProperty3 = DependencyProperty.Register("IsCheckedDisp3", typeof(bool), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty IsCheckedDisp3Property = DependencyProperty.Register("IsCheckedDisp3", typeof(bool), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
 		public string NameData
 		{
-			get { return (string)GetValue(MyNameProperty); }
-			set { SetValue(MyNameProperty, value); }
+			get { return (string)GetValue(NameDataProperty); }
+			set { SetValue(NameDataProperty, value); }
 		}
-		public static readonly DependencyProperty MyNameProperty = DependencyProperty.Register("NameData", typeof(string), typeof(MyGraph), new FrameworkPropertyMetadata(null));
+		public static readonly DependencyProperty NameDataProperty = DependencyProperty.Register("NameData", typeof(string), typeof(MyGraph), new FrameworkPropertyMetadata(null));
 
         /// <summary>
         /// One callback serves every property. Slider changes move a label, and the later branches
@@ -263,30 +258,30 @@ namespace Sprinkler
 
 			var mv = target as MyGraph;
 			if (e.Property == HumiData1Property) {
-			    mv.SetRhLineText(0, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(0, e);
 			} else if (e.Property == HumiData2Property) {
-			    mv.SetRhLineText(1, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(1, e);
 			} else if (e.Property == HumiData3Property) {
-			    mv.SetRhLineText(2, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(2, e);
 			} else if (e.Property == HumiData4Property) {
-			    mv.SetRhLineText(3, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(3, e);
 			} else if (e.Property == HumiData5Property) {
-			    mv.SetRhLineText(4, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(4, e);
 			} else if (e.Property == HumiData6Property) {
-			    mv.SetRhLineText(5, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(5, e);
 			} else if (e.Property == HumiData7Property) {
-			    mv.SetRhLineText(6, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(6, e);
 			} else if (e.Property == HumiData8Property) {
-			    mv.SetRhLineText(7, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(7, e);
 			} else if (e.Property == HumiData9Property) {
-			    mv.SetRhLineText(8, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(8, e);
 			} else if (e.Property == HumiData10Property) {
-			    mv.SetRhLineText(9, (DependencyPropertyChangedEventArgs) e);
+			    mv.SetRhLineText(9, e);
 			}
 
 			// Both the IsCheckedDisp1 and IsCheckedDisp3 branches do nothing until _makeGraphData
 			// has been cached by SetMakeGraphData.
-			if (e.Property == IsCheckedProperty1) {
+			if (e.Property == IsCheckedDisp1Property) {
 				if (mv._makeGraphData != null) {
 					mv._makeGraphData.IsCheckedDisp1 = (bool) e.NewValue;
 					for (int i = 0; i < 2; ++i) {
@@ -294,10 +289,10 @@ namespace Sprinkler
 					}
 				}
 				return;
-			} else if (e.Property == IsCheckedProperty2) {
+			} else if (e.Property == IsCheckedDisp2Property) {
 				mv.IsCheckedDisp3 = (bool) e.NewValue;
 				return;
-			} else if (e.Property == IsCheckedProperty3) {
+			} else if (e.Property == IsCheckedDisp3Property) {
 				if (mv._makeGraphData != null) {
 					mv.SetMyDispDrawLine(2, (bool) e.NewValue);
 				}
@@ -324,24 +319,20 @@ namespace Sprinkler
         {
             get
             {
-                double pos = 0;
                 CalcScaleFunc ScaleCalc = new CalcScaleFunc();
 
-                pos = ScaleCalc.ConvertScaleToRect(this._makeGraphData.StartxData.Subtract(this._defstartxData).Ticks, this._defAllXScaleData,
+                return ScaleCalc.ConvertScaleToRect(this._makeGraphData.StartxData.Subtract(this._defstartxData).Ticks, this._defAllXScaleData,
                     this.GraphScrollViewer.ViewportWidth * this._makeGraphData.gxZoomDataP);
-                return pos;
             }
         }
         double EndXPos
         {
             get
             {
-                double pos = 0;
                 CalcScaleFunc ScaleCalc = new CalcScaleFunc();
 
-                pos = ScaleCalc.ConvertScaleToRect(this._makeGraphData.EndxData.Subtract(this._defstartxData).Ticks, this._defAllXScaleData,
+                return ScaleCalc.ConvertScaleToRect(this._makeGraphData.EndxData.Subtract(this._defstartxData).Ticks, this._defAllXScaleData,
                      this.GraphScrollViewer.ViewportWidth * this._makeGraphData.gxZoomDataP);
-                return pos;
             }
         }
         double StartYPos
@@ -418,14 +409,12 @@ namespace Sprinkler
 		}
 		private void InitDispRhLineText()
 		{
-			var define = new Define();
-			var alldb = AllFileDataBase.GetInstance();
 			if (this.DataContext == null) {
 				return;
 			}
 			var data = (DataGridInfo)this.DataContext;
 
-			for (int i = 0; i < 10; ++i) {
+			for (int i = 0; i < Define.MaxTimeSettingsCount; ++i) {
 				Visibility v = Visibility.Visible;
 
 				FrameworkElement f1txt = RetLineTextBoxCnt(i);
@@ -591,7 +580,7 @@ namespace Sprinkler
 
             // Scrollbar RepeatButtons and Thumbs exist only after the ScrollViewer template is
             // applied, so they are collected once the control has loaded.
-            GetRepeaterButton(GraphScrollViewer);
+            GetRepeatButtons(GraphScrollViewer);
             GetThumbButton(GraphScrollViewer);
             
            if (StartFlag == "1") {
@@ -624,7 +613,7 @@ namespace Sprinkler
             if (0 < _startxPosBuf && _startxPosBuf < GraphScrollViewer.ViewportWidth
                 && 0 < _startyPosBuf && _startyPosBuf < GraphScrollViewer.ViewportHeight)
             {
-                _mouseDraggFlag = true;
+                _mouseDragFlag = true;
                 Point currentPoint = e.GetPosition(drawingSurface);
                 selectionSquare = new DrawingVisual();
                 drawingSurface.AddVisual(selectionSquare);
@@ -670,7 +659,7 @@ namespace Sprinkler
             }
             // Every release ends the press, so later moves without one never count as a drag.
             _mouseDownFlag = false;
-            if (_mouseDraggFlag)
+            if (_mouseDragFlag)
             {
                 drawingSurface.DeleteVisual(selectionSquare);
                 drawingSurface.ReleaseMouseCapture();
@@ -678,18 +667,18 @@ namespace Sprinkler
         }
         private void remoteImage_MouseEnter(object sender, MouseEventArgs e)
         {
-            RemoteBlockHorverImage(true);
+            RemoteBlockHoverImage(true);
         }
         private void remoteImage_MouseLeave(object sender, MouseEventArgs e)
         {
-            RemoteBlockHorverImage(false);
+            RemoteBlockHoverImage(false);
         }
         private void OnMouseMove(object sender, MouseEventArgs e)
         {
             if (_mouseDownFlag)
             {
                 _mouseMoveFlag = true;
-                if (_mouseDraggFlag)
+                if (_mouseDragFlag)
                 {
                     // Only X tracks the mouse. Y is fixed 2 px below the viewport so the rectangle
                     // covers the full height.
@@ -819,7 +808,7 @@ namespace Sprinkler
         /// <summary>
         /// Hover colouring applies only in the StartFlag "1" layout and never while printing.
         /// </summary>
-        private void RemoteBlockHorverImage(bool stat)
+        private void RemoteBlockHoverImage(bool stat)
         {
 			if (PrintFlag == "1") {
 				return;
@@ -970,7 +959,7 @@ namespace Sprinkler
 			} else {
 				v = Visibility.Collapsed;
 			}
-			for (int i = 0; i < 10; ++i) {
+			for (int i = 0; i < Define.MaxTimeSettingsCount; ++i) {
 	            RetLineTextBoxCnt(i).Visibility = v;
       	      	RetLineCnt(i).Visibility = v;
 			}
@@ -1007,9 +996,6 @@ namespace Sprinkler
             Thickness m1 = new Thickness();
             m1.Bottom = 1;
             this.GraphXScaleScrollViewer.Margin = m1;
-
-            Thickness m2 = new Thickness();
-            m2.Bottom += SystemParameters.HorizontalScrollBarHeight;
 
             // A stored size of 0 means none was saved yet, so the current size is kept.
             if (this._makeGraphData.GraphPanelWidth != 0) {
@@ -1152,16 +1138,13 @@ namespace Sprinkler
         			return true;
         		}
 
-				// Holds EndxData and StartxData respectively. A range shorter than 1 h 30 min is
-				// refused.
-				TimeSpan msta = new TimeSpan(this._makeGraphData.EndxData.Ticks);
-				TimeSpan mend = new TimeSpan(this._makeGraphData.StartxData.Ticks);
-				TimeSpan mhour = new TimeSpan(1, 30, 0);
-				if (msta - mend < mhour) {
+				// A range shorter than 1 h 30 min is refused.
+				TimeSpan endTime = new TimeSpan(this._makeGraphData.EndxData.Ticks);
+				TimeSpan startTime = new TimeSpan(this._makeGraphData.StartxData.Ticks);
+				TimeSpan minSpan = new TimeSpan(1, 30, 0);
+				if (endTime - startTime < minSpan) {
 					return true;
 				}
-
-	            xp = this.GraphScrollViewer.ExtentWidth / this.DispIntervalXPos;
 
 	            Rect vwRect = new Rect(0, 0, this.GraphScrollViewer.ViewportWidth *  xp,
 	                                             this.GraphScrollViewer.ViewportHeight * this._makeGraphData.gyZoomDataP);
@@ -1171,7 +1154,7 @@ namespace Sprinkler
 	       		// 160 px.
 	       		if (xData.Length > 4) {
 	        		if (Math.Abs(xData[3] - xData[2]) * 5 < this.GraphScrollViewer.ViewportWidth) {
-	        			this._makeGraphData.gxZoomDataP = xp;;
+	        			this._makeGraphData.gxZoomDataP = xp;
 	          			return false;
 	       			}
 	       		}
@@ -1215,9 +1198,7 @@ namespace Sprinkler
 				} else {
 					// When a channel has no data, all ten band labels are hidden and that
 					// channel's previous path is left as it was.
-					Visibility v = Visibility.Visible;
-					v = Visibility.Collapsed;
-					InitDispTimeSettingCntState(v);
+					InitDispTimeSettingCntState(Visibility.Collapsed);
 				}
              }
         }
@@ -1317,37 +1298,37 @@ namespace Sprinkler
         /// </summary>
         private void CreateScaleAdorner()
         {
-            AdornerLayer adornerLayerTmp = AdornerLayer.GetAdornerLayer(this as Visual);
+            AdornerLayer adornerLayerTmp = AdornerLayer.GetAdornerLayer(this);
             if (adornerLayerTmp != null && _yscaleAdorner == null) {
    		    	_yscaleAdorner = new yScaleAdorner(GraphYScaleScrollViewer, 40, this.StartFlag);
        		   	adornerLayerTmp.Add(_yscaleAdorner);
             }
-            AdornerLayer adornerLayerTmp1 = AdornerLayer.GetAdornerLayer(this as Visual);
+            AdornerLayer adornerLayerTmp1 = AdornerLayer.GetAdornerLayer(this);
             if (adornerLayerTmp1 != null && _yscaleLineAdorner == null) {
    		    	_yscaleLineAdorner = new yScaleLineAdorner(GraphScrollViewer);
    		    	_yscaleLineAdorner.SetLineColor(myApp.GetScaleLineColor());
        		   	adornerLayerTmp1.Add(_yscaleLineAdorner);
             }
 
-            AdornerLayer adornerLayerTmp2 = AdornerLayer.GetAdornerLayer(this as Visual);
+            AdornerLayer adornerLayerTmp2 = AdornerLayer.GetAdornerLayer(this);
             if (adornerLayerTmp2 != null && _yscaleAdorner_geo == null) {
    		    	_yscaleAdorner_geo = new yScaleAdorner(GraphYScaleScrollViewer_Geo, 40, this.StartFlag);
    		    	_yscaleAdorner_geo.SetScaleKind(1);
        		   	adornerLayerTmp2.Add(_yscaleAdorner_geo);
             }
-            AdornerLayer adornerLayerTmp3 = AdornerLayer.GetAdornerLayer(this as Visual);
+            AdornerLayer adornerLayerTmp3 = AdornerLayer.GetAdornerLayer(this);
             if (adornerLayerTmp3 != null && _yscaleLineAdorner_geo == null) {
    		    	_yscaleLineAdorner_geo = new yScaleLineAdorner(GraphScrollViewer);
    		    	_yscaleLineAdorner_geo.SetLineColor(myApp.GetScaleLineColor());
        		   	adornerLayerTmp3.Add(_yscaleLineAdorner_geo);
             }
-            AdornerLayer adornerLayerTmp4 = AdornerLayer.GetAdornerLayer(this as Visual);
+            AdornerLayer adornerLayerTmp4 = AdornerLayer.GetAdornerLayer(this);
             if (adornerLayerTmp4 != null && _xscaleAdorner == null) {
    		    	_xscaleAdorner = new XScaleAdorner(this.GraphXScaleScrollViewer, 40);
        		   	adornerLayerTmp4.Add(_xscaleAdorner);
             }
 
-            AdornerLayer adornerLayerTmp5 = AdornerLayer.GetAdornerLayer(this as Visual);
+            AdornerLayer adornerLayerTmp5 = AdornerLayer.GetAdornerLayer(this);
             if (adornerLayerTmp5 != null && _xscaleLineAdorner == null) {
    		    	_xscaleLineAdorner = new xScaleLineAdorner(GraphScrollViewer);
    		    	_xscaleLineAdorner.SetLineColor(myApp.GetScaleLineColor());
@@ -1389,11 +1370,6 @@ namespace Sprinkler
 
 
             if (_yscaleAdorner_geo != null) {
-            	_yscaleAdorner_geo.SetScaleData("水分", Yoffset,
-                    							_makeGraphData.MinYData_Rh, _makeGraphData.MaxYData_Rh,
-                    							_makeGraphData.MinYData_Rh, _makeGraphData.MaxYData_Rh,
-                    							this.GraphScrollViewer.ViewportHeight * this._makeGraphData.gyZoomDataP, vwRect);
-
             	_yscaleAdorner_geo.SetScaleData("水分", Yoffset,
                     							_makeGraphData.MinYData_Rh, _makeGraphData.MaxYData_Rh,
                     							_makeGraphData.MinYData_Rh, _makeGraphData.MaxYData_Rh,
@@ -1481,7 +1457,7 @@ namespace Sprinkler
         /// Depth-first search that does not descend into a RepeatButton once found. Results are
         /// appended to _buttons.
         /// </summary>
-        private void GetRepeaterButton(DependencyObject parent)
+        private void GetRepeatButtons(DependencyObject parent)
         {
             int size = VisualTreeHelper.GetChildrenCount(parent);
 			for (int i = 0; i < size; ++i) {
@@ -1489,7 +1465,7 @@ namespace Sprinkler
                 RepeatButton myButton = p as RepeatButton;
 
                 if (myButton == null){
-                    GetRepeaterButton(p);
+                    GetRepeatButtons(p);
                 }
                 else{
                     _buttons.Add(myButton);
@@ -1497,7 +1473,7 @@ namespace Sprinkler
             }
         }
         /// <summary>
-        /// Same walk as GetRepeaterButton, collecting Thumbs into _thumbbuttons.
+        /// Same walk as GetRepeatButtons, collecting Thumbs into _thumbbuttons.
         /// </summary>
         private void GetThumbButton(DependencyObject parent)
         {

@@ -47,7 +47,7 @@ namespace Sprinkler
                 Pen penLine = new Pen();
                 // Shifted one unit up and left, with the height raised by one, so the bottom edge
                 // still lands on the element's height.
-                Rect myRectangler = new Rect(-1.0, -1.0, _wRect, AdornedElement.RenderSize.Height + 1.0);
+                Rect rect = new Rect(-1.0, -1.0, _wRect, AdornedElement.RenderSize.Height + 1.0);
                 penLine.Thickness = 0.1;
                 penLine.Brush = Brushes.Black;
 
@@ -66,11 +66,11 @@ namespace Sprinkler
                 }
                 else
                 {
-                    lgb.GradientStops.Add(new GradientStop(Color.FromArgb(255, (byte)255, (byte)228, (byte)149), 0.0));
-                    lgb.GradientStops.Add(new GradientStop(Color.FromArgb(255, (byte)255, (byte)244, (byte)213), 0.5));
-                    lgb.GradientStops.Add(new GradientStop(Color.FromArgb(255, (byte)255, (byte)228, (byte)149), 1.0));
+                    lgb.GradientStops.Add(new GradientStop(Color.FromArgb(255, 255, 228, 149), 0.0));
+                    lgb.GradientStops.Add(new GradientStop(Color.FromArgb(255, 255, 244, 213), 0.5));
+                    lgb.GradientStops.Add(new GradientStop(Color.FromArgb(255, 255, 228, 149), 1.0));
                 }
-                drawingContext.DrawRectangle(lgb, penLine, myRectangler);
+                drawingContext.DrawRectangle(lgb, penLine, rect);
 
                 // A new DrawYScale is built on every render from the latest stored values.
                 drawYScale = new DrawYScale(drawingContext, _offset, _startData, _endData, _defstartData, _defendData,

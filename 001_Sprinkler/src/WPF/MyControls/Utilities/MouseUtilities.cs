@@ -27,7 +27,7 @@ namespace WPF.MyControls.Utilities
             // PresentationSource.
             Win32Point mouse = new Win32Point();
             GetCursorPos(ref mouse);
-            return relativeTo.PointFromScreen(new Point((double)mouse.X, (double)mouse.Y));
+            return relativeTo.PointFromScreen(new Point(mouse.X, mouse.Y));
         }
     }
 }
