@@ -9,7 +9,7 @@ namespace Sprinkler.Tests
 {
     public class GraphDataTests
     {
-        // Job 15: a download file read back into the series MakeGraphData.XmlDataToBuf merges.
+        // A download file read back into the series MakeGraphData.XmlDataToBuf merges.
         // MakeGraphData (a WPF brush field) and GraphPoint's merge (Properties.Settings, which
         // holds WPF colours) cannot load under Mono, so this stops at the file's own series.
         [Fact]
@@ -49,7 +49,7 @@ namespace Sprinkler.Tests
             }
         }
 
-        // Job 11: the editor turns a drag height into a moisture level and back (AllTimeSettings).
+        // The editor turns a drag height into a moisture level and back (AllTimeSettings).
         [Fact]
         public void HumidityPositionAndLevel_RoundTripOnTheEditorScale()
         {
@@ -62,7 +62,7 @@ namespace Sprinkler.Tests
             Assert.Equal(200.0, r.RetHumidity_InfoToPos(2.0, 200, 10, 2), 6);
         }
 
-        // Job 12: what the upload sends — the moisture byte and the unit's clock scale.
+        // What the upload sends — the moisture byte and the unit's clock scale.
         [Fact]
         public void UploadConversions_MoistureByteAndUnitTimeRoundTrip()
         {
@@ -87,7 +87,7 @@ namespace Sprinkler.Tests
             }
         }
 
-        // Job 11: the minutes shown beside a time handle (TimeSetting.SetTimeText).
+        // The minutes shown beside a time handle (TimeSetting.SetTimeText).
         [Fact]
         public void TimeInfo_MinutesWithinTheHour()
         {

@@ -8,7 +8,8 @@ using static WaterSpCLRDLL.WaterSpCLR;
 namespace Sprinkler.Tests
 {
 	/// <summary>
-	/// Jobs 8, 9, 14, 16 and 22, each at the deepest piece of its chain that Mono can load.
+	/// Deleting a unit, the communication test, the download, the graph zoom and the schedule
+	/// table, each at the deepest piece of its chain that Mono can load.
 	/// Their windows, MyAppData's lists (Application.Current) and RemoteGroupInfo (built from
 	/// them) cannot load, so each test starts just below them, on the data folder beside
 	/// Sprinkler.exe and on the driver stand-in.
@@ -46,7 +47,7 @@ namespace Sprinkler.Tests
 			return "畑" + Guid.NewGuid().ToString("N").Substring(0, 6);
 		}
 
-		// Job 8: the delete panel takes the unit out of the tree, then Del_Remote saves the list,
+		// The delete panel takes the unit out of the tree, then Del_Remote saves the list,
 		// rebuilds the groups (RemoteGroupInfo, which cannot load) and backs up the unit's folder.
 		[Fact]
 		public void DeletedUnitLeavesTheTreeAndItsFolderIsMovedToTheDeleteBackup()
@@ -74,7 +75,7 @@ namespace Sprinkler.Tests
 			Assert.True(File.Exists(moved + "\\" + Define.reserveTimeInfo_Xml_f));
 		}
 
-		// Job 9: the test panel's RemoteComTest over dongle -> repeater -> unit, its reply turned
+		// The test panel's RemoteComTest over dongle -> repeater -> unit, its reply turned
 		// into one level per link of the tree; a unit out of reach gives the no-response text.
 		[Fact]
 		public void ComTestShowsTheWeakerReadingOfEachLinkInTheTree()
@@ -104,7 +105,7 @@ namespace Sprinkler.Tests
 			Assert.Equal(Define.COM_ERROR_3, _def.GetErr(err));
 		}
 
-		// Job 14: ComStateDlg's download worker up to the readings file. A unit whose clock was
+		// ComStateDlg's download worker up to the readings file. A unit whose clock was
 		// never set counts as reset (the dialog then sets the clock and asks again). The watering
 		// log step (GetSprinklerAllData) names MessageBox, so it cannot be run here.
 		[Fact]
@@ -147,7 +148,7 @@ namespace Sprinkler.Tests
 			Assert.Equal(saved.LastTime, db.GetDownloadFileListLastTime(name));
 		}
 
-		// Job 16: the graph's zoom arithmetic (MyGraph's SetZoomXData, IsZoomMaxOver and
+		// The graph's zoom arithmetic (MyGraph's SetZoomXData, IsZoomMaxOver and
 		// StartXPos, in a UserControl). DrawXScale/DrawYScale hold WPF brushes and cannot load.
 		[Fact]
 		public void DraggedRangeBecomesTimesAndTheZoomedPanelScrollsToIt()
@@ -161,7 +162,7 @@ namespace Sprinkler.Tests
 			Assert.Equal(800.0, calc.ConvertScaleToRect(TimeSpan.FromHours(6).Ticks, day, 800 * 4), 6);
 		}
 
-		// Job 22: the detail screen's table built from a unit's saved schedule (CreateCollection,
+		// The detail screen's table built from a unit's saved schedule (CreateCollection,
 		// as SprSettings_Load and SetSprCountDlg call it) and saved to SprSettingsInfo.xml; a row
 		// goes back into the schedule as SetSprSendData (and the first-run wizard) send it.
 		[Fact]

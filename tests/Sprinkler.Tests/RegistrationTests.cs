@@ -11,7 +11,7 @@ using Xunit;
 namespace Sprinkler.Tests
 {
     /// <summary>
-    /// Jobs 5 and 7: a unit registered on the driver stand-in, and the route tree (ConnectList)
+    /// A unit registered on the driver stand-in, and the route tree (ConnectList)
     /// as the drag managers change it. Files go to Define's folder beside Sprinkler.exe.
     /// MyAppData (and so Add_Remote's group info, Add_RemoteXML and GetRouteInfo) reads
     /// Application.Current, which Mono cannot load, so those steps are not reached here.

@@ -3,7 +3,7 @@ using Xunit;
 namespace Sprinkler.Tests
 {
 	/// <summary>
-	/// The slips of issue 7 whose code loads without WPF. The clock's hop delay is tested beside
+	/// Slips whose code loads without WPF. The clock's hop delay is tested beside
 	/// the clock in DeviceTests.
 	/// </summary>
 	public class SlipTests
