@@ -1,7 +1,7 @@
 /*
  * Stand-in for TdWaterSP_UsbDll.dll, the driver of the radio USB dongle through which the app
  * talks to its watering units. The dongle and its driver are a device's and cannot be had, so
- * this plain C library answers NativeMethods' P/Invokes (002_WaterSpCLRDLL/src/NativeMethods.cs)
+ * this plain C library answers NativeMethods' P/Invokes (WaterSpCLRDLL/src/NativeMethods.cs)
  * from a small model: it keeps what the calls set (dongle and unit IDs, clocks, schedules, valves,
  * logs) and answers from it. Build: gcc -shared -fPIC -o libTdWaterSP_UsbDll.so TdWaterSP_UsbDll.c
  *
