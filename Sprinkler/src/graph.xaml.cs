@@ -150,72 +150,72 @@ namespace Sprinkler
         /// </summary>
         public double SliderData1
         {
-            get { return (double)GetValue(HumiData1Property); }
-            set { SetValue(HumiData1Property, value); }
+            get { return (double)GetValue(SliderData1Property); }
+            set { SetValue(SliderData1Property, value); }
         }
-        public static readonly DependencyProperty HumiData1Property = DependencyProperty.Register("SliderData1", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData1Property = DependencyProperty.Register("SliderData1", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         public double SliderData2
         {
-            get { return (double)GetValue(HumiData2Property); }
-            set { SetValue(HumiData2Property, value); }
+            get { return (double)GetValue(SliderData2Property); }
+            set { SetValue(SliderData2Property, value); }
         }
-        public static readonly DependencyProperty HumiData2Property = DependencyProperty.Register("SliderData2", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData2Property = DependencyProperty.Register("SliderData2", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         public double SliderData3
         {
-            get { return (double)GetValue(HumiData3Property); }
-            set { SetValue(HumiData3Property, value); }
+            get { return (double)GetValue(SliderData3Property); }
+            set { SetValue(SliderData3Property, value); }
         }
-        public static readonly DependencyProperty HumiData3Property = DependencyProperty.Register("SliderData3", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData3Property = DependencyProperty.Register("SliderData3", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         public double SliderData4
         {
-            get { return (double)GetValue(HumiData4Property); }
-            set { SetValue(HumiData4Property, value); }
+            get { return (double)GetValue(SliderData4Property); }
+            set { SetValue(SliderData4Property, value); }
         }
-        public static readonly DependencyProperty HumiData4Property = DependencyProperty.Register("SliderData4", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData4Property = DependencyProperty.Register("SliderData4", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         public double SliderData5
         {
-            get { return (double)GetValue(HumiData5Property); }
-            set { SetValue(HumiData5Property, value); }
+            get { return (double)GetValue(SliderData5Property); }
+            set { SetValue(SliderData5Property, value); }
         }
-        public static readonly DependencyProperty HumiData5Property = DependencyProperty.Register("SliderData5", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData5Property = DependencyProperty.Register("SliderData5", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
         public double SliderData6
         {
-            get { return (double)GetValue(HumiData6Property); }
-            set { SetValue(HumiData6Property, value); }
+            get { return (double)GetValue(SliderData6Property); }
+            set { SetValue(SliderData6Property, value); }
         }
-        public static readonly DependencyProperty HumiData6Property = DependencyProperty.Register("SliderData6", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData6Property = DependencyProperty.Register("SliderData6", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         public double SliderData7
         {
-            get { return (double)GetValue(HumiData7Property); }
-            set { SetValue(HumiData7Property, value); }
+            get { return (double)GetValue(SliderData7Property); }
+            set { SetValue(SliderData7Property, value); }
         }
-        public static readonly DependencyProperty HumiData7Property = DependencyProperty.Register("SliderData7", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData7Property = DependencyProperty.Register("SliderData7", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         public double SliderData8
         {
-            get { return (double)GetValue(HumiData8Property); }
-            set { SetValue(HumiData8Property, value); }
+            get { return (double)GetValue(SliderData8Property); }
+            set { SetValue(SliderData8Property, value); }
         }
-        public static readonly DependencyProperty HumiData8Property = DependencyProperty.Register("SliderData8", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData8Property = DependencyProperty.Register("SliderData8", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         public double SliderData9
         {
-            get { return (double)GetValue(HumiData9Property); }
-            set { SetValue(HumiData9Property, value); }
+            get { return (double)GetValue(SliderData9Property); }
+            set { SetValue(SliderData9Property, value); }
         }
-        public static readonly DependencyProperty HumiData9Property = DependencyProperty.Register("SliderData9", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData9Property = DependencyProperty.Register("SliderData9", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         public double SliderData10
         {
-            get { return (double)GetValue(HumiData10Property); }
-            set { SetValue(HumiData10Property, value); }
+            get { return (double)GetValue(SliderData10Property); }
+            set { SetValue(SliderData10Property, value); }
         }
-        public static readonly DependencyProperty HumiData10Property = DependencyProperty.Register("SliderData10", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
+        public static readonly DependencyProperty SliderData10Property = DependencyProperty.Register("SliderData10", typeof(double), typeof(MyGraph), new FrameworkPropertyMetadata(OnPropertyChanged));
 
         /// <summary>
         /// This flag switches channels 0 and 1 (temperature and Geo paths) together. IsCheckedDisp2
@@ -257,25 +257,25 @@ namespace Sprinkler
                 return;
 
 			var mv = target as MyGraph;
-			if (e.Property == HumiData1Property) {
+			if (e.Property == SliderData1Property) {
 			    mv.SetRhLineText(0, e);
-			} else if (e.Property == HumiData2Property) {
+			} else if (e.Property == SliderData2Property) {
 			    mv.SetRhLineText(1, e);
-			} else if (e.Property == HumiData3Property) {
+			} else if (e.Property == SliderData3Property) {
 			    mv.SetRhLineText(2, e);
-			} else if (e.Property == HumiData4Property) {
+			} else if (e.Property == SliderData4Property) {
 			    mv.SetRhLineText(3, e);
-			} else if (e.Property == HumiData5Property) {
+			} else if (e.Property == SliderData5Property) {
 			    mv.SetRhLineText(4, e);
-			} else if (e.Property == HumiData6Property) {
+			} else if (e.Property == SliderData6Property) {
 			    mv.SetRhLineText(5, e);
-			} else if (e.Property == HumiData7Property) {
+			} else if (e.Property == SliderData7Property) {
 			    mv.SetRhLineText(6, e);
-			} else if (e.Property == HumiData8Property) {
+			} else if (e.Property == SliderData8Property) {
 			    mv.SetRhLineText(7, e);
-			} else if (e.Property == HumiData9Property) {
+			} else if (e.Property == SliderData9Property) {
 			    mv.SetRhLineText(8, e);
-			} else if (e.Property == HumiData10Property) {
+			} else if (e.Property == SliderData10Property) {
 			    mv.SetRhLineText(9, e);
 			}
 
