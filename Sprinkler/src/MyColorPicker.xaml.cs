@@ -25,7 +25,7 @@ namespace Sprinkler
 		/// <summary>
 		/// 選択色
 		/// </summary>
-		private static readonly DependencyProperty SelectColorProperty =
+		private static readonly DependencyProperty SelectColorsProperty =
 			DependencyProperty.Register("SelectColors", typeof(Brush), typeof(MyColorPicker),
 										new FrameworkPropertyMetadata(Brushes.Black));
 
@@ -34,8 +34,8 @@ namespace Sprinkler
 		/// </summary>
 		public Brush SelectColors
 		{
-			get { return (Brush)GetValue(SelectColorProperty); }
-			set { SetValue(SelectColorProperty, value); }
+			get { return (Brush)GetValue(SelectColorsProperty); }
+			set { SetValue(SelectColorsProperty, value); }
 		}
 
 		#endregion
